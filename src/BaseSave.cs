@@ -1,0 +1,10 @@
+/*
+ * Declares an empty base type with only a parameterless constructor.
+ */
+using UnityEngine;
+using PririTo;
+
+public class BaseSave {
+    public BaseSave() {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BaseWorkFlowCtrl : MonoBehaviour
+{
+    protected BaseGameController GameCtrl;
+
+    public virtual void Init(BaseGameController ctrl)
+    {
+        GameCtrl = ctrl;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DontDestroyCom : MonoBehaviour
+{
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}

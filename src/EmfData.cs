@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EmfData {
+    public string status;
+    public string message;
+}

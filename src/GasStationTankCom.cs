@@ -1,0 +1,31 @@
+/*
+ * Each OnGasTankGetOil call starts a coroutine that scales the pipe up, runs PipeFlow for three
+ * seconds, stops it, then collapses the pipe's x scale.
+ */
+using DG.Tweening;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GasStationTankCom : MonoBehaviour
+{
+    public PipeFlow PipeFlow;
+    public GameObject gasPipe;
+    private void OnGasTankGetOil(object[] args)
+    {
+       StartCoroutine(OpenOil());
+    }
+
+    IEnumerator OpenOil()
+    {
+        gasPipe.transform.DOScale(Vector3.one*2,2);
+        // Matches the two-second tween, so flow starts once the pipe is extended.
+        yield return new WaitForSeconds(2);
+        PipeFlow.Flow(delegate { });
+        yield return new WaitForSeconds(3);
+        PipeFlow.Stop();
+        yield return new WaitForSeconds(1);
+        gasPipe.transform.DOScale(new Vector3(0,2,2),2);
+        yield return new WaitForSeconds(2);
+    }
+}

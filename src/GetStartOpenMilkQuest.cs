@@ -1,0 +1,71 @@
+using UnityEngine;
+using System.Numerics;
+
+public class GetStartOpenMilkQuest : BaseQuest
+{
+    private int addedPieces;
+    private int targetPieces;
+
+    public GetStartOpenMilkQuest(int i, string des, int typeInt, string value, string reward, int rType) : base(i, des, typeInt, value, reward, rType)
+    {
+    }
+
+    public override void Start(System.Action<BaseQuest> fcb)
+    {
+        addedPieces = 0;
+        targetPieces = GetTargetInt();
+        if (addedPieces > targetPieces)
+        {
+            addedPieces = targetPieces;
+        }
+        EvtDispatcher.AddListener(Events.OnGetBaseBox, OnChange);
+        base.Start(fcb);
+    }
+
+    private void OnChange(object[] args)
+    {
+        addedPieces = targetPieces;
+        QuestHandler.SetQuestValue(id, addedPieces);
+        if (IsFinish())
+        {
+            onFinishCb?.Invoke(this);
+        }
+        EvtDispatcher.Trigger(Events.OnRefreshQuestUI);
+    }
+
+    public override float GetProgress()
+    {
+        return Mathf.Clamp((float)addedPieces / (float)targetPieces, 0, 1);
+    }
+
+    public override string GetInfoTxt()
+    {
+        return base.GetInfoTxt();
+    }
+
+    public override int GetCurrentValue()
+    {
+        return addedPieces;
+    }
+
+    public override int GetTargetValue()
+    {
+        return targetPieces;
+    }
+
+    public override void OnChange()
+    {
+        base.OnChange();
+    }
+
+    public override void OnFinish()
+    {
+        EvtDispatcher.RemoveListener(Events.OnGetBaseBox, OnChange);
+        base.OnFinish();
+    }
+
+    public override bool IsFinish()
+    {
+        return addedPieces >= targetPieces;
+    }
+}

@@ -1,0 +1,5 @@
+public class Percentage
+{
+    public string txt;
+    public float percent;
+}

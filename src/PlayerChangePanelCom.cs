@@ -1,0 +1,83 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PlayerChangePanelCom : MonoBehaviour
+{
+    public Image RootImg;
+    public Button CloseBtn;
+    public Text TitleTxt;
+    public ScrollRect CharactListRootSRct;
+    public Image ClickAreaImg;
+    public Image triangleImg;
+    public Text IntroduceTxt;
+    public LayoutGroup AbilityLygp;
+    public LayoutGroup HorizonLygp;
+    public Image Ability01Img;
+    public Image Ability02Img;
+    public GameObject CharacterItem;
+    public Text DescribeTxt01;
+    public Text DescribeTxt02;
+    public Image LockedBgImg;
+    public Image bg_card_blueImg;
+    public Image bg_card_currentImg;
+    public Image card_role_horseImg;
+    public Image card_role_chickenImg;
+    public Image card_role_lightningImg;
+    public Image card_role_spiderImg;
+    public Image subscript_mainplayerImg;
+    public Image subscript_worker_fodderImg;
+    public Image subscript_worker_milkImg;
+    public Image LockImg;
+    public PlayerChangeUICtrl playerUICtrl;
+    public Button UnlockButton;
+    public GameObject NoAd;
+    public GameObject Reward;
+    public Image grayImg;
+    public GameObject flash;
+    public Text number;
+    public GameObject Alter;
+    public Text AlterTxt;
+    public Text watchText;
+    public GameObject loadingTimeBg;
+    public Text loadingText;
+    private void Awake()
+    {
+        RootImg = transform.Find("Root").GetComponent<Image>();
+        CloseBtn = transform.Find("CloseBtn").GetComponent<Button>();
+        TitleTxt = transform.Find("Root/TitleTxt").GetComponent<Text>();
+        CharactListRootSRct = transform.Find("Root/CharactListRoot").GetComponent<ScrollRect>();
+        ClickAreaImg = transform.Find("CloseBtn/ClickArea").GetComponent<Image>();
+        triangleImg = transform.Find("Root/CharactShow/intro/triangle").GetComponent<Image>();
+        IntroduceTxt = transform.Find("Root/CharactShow/intro/Image/Text").GetComponent<Text>();
+        AbilityLygp = transform.Find("Root/CharactShow/Ability").GetComponent<LayoutGroup>();
+        HorizonLygp = transform.Find("Root/CharactListRoot/Horizon").GetComponent<LayoutGroup>();
+        Ability01Img = transform.Find("Root/CharactShow/Ability/Ability01").GetComponent<Image>();
+        Ability02Img = transform.Find("Root/CharactShow/Ability/Ability02").GetComponent<Image>();
+        CharacterItem = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn").gameObject;
+        DescribeTxt01 = transform.Find("Root/CharactShow/Ability/Ability01/Describe").GetComponent<Text>();
+        DescribeTxt02 = transform.Find("Root/CharactShow/Ability/Ability02/Describe").GetComponent<Text>();
+        LockedBgImg = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn/Locked/LockedBg").GetComponent<Image>();
+        bg_card_blueImg = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn/CardBG/bg_card_blue").GetComponent<Image>();
+        bg_card_currentImg = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn/CardBG/bg_card_current").GetComponent<Image>();
+        card_role_horseImg = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn/Character/card_role_horse").GetComponent<Image>();
+        card_role_chickenImg = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn/Character/card_role_chicken").GetComponent<Image>();
+        card_role_lightningImg = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn/Character/card_role_lightning").GetComponent<Image>();
+        card_role_spiderImg = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn/Character/card_role_spider").GetComponent<Image>();
+        subscript_mainplayerImg = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn/CharacterState/subscript_mainplayer").GetComponent<Image>();
+        subscript_worker_fodderImg = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn/CharacterState/subscript_worker_fodder").GetComponent<Image>();
+        subscript_worker_milkImg = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn/CharacterState/subscript_worker_milk").GetComponent<Image>();
+        LockImg = transform.Find("Root/CharactListRoot/Horizon/CharacterBtn/Locked/Lock").GetComponent<Image>();
+        playerUICtrl = transform.Find("Root/CharactShow/Player").GetComponent<PlayerChangeUICtrl>();
+        UnlockButton = transform.Find("Root/CharactShow/UnlockButton/Button").GetComponent<Button>();
+        grayImg = UnlockButton.transform.Find("bg_gray").GetComponent<Image>();
+        flash = UnlockButton.transform.Find("flash").gameObject;
+        number = UnlockButton.transform.Find("number").GetComponent<Text>();
+        Alter = transform.Find("Root/CharactShow/UnlockButton/Alter").gameObject;
+        AlterTxt = transform.Find("Root/CharactShow/UnlockButton/Alter/Text").GetComponent<Text>();
+        NoAd = UnlockButton.transform.Find("NoAd").gameObject;
+        Reward = UnlockButton.transform.Find("reward").gameObject;
+        watchText = UnlockButton.transform.Find("reward/Text").GetComponent<Text>();
+        loadingTimeBg = UnlockButton.transform.Find("reward/LoadingBg").gameObject;
+        loadingText = UnlockButton.transform.Find("reward/timer").GetComponent<Text>();
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * Declares an empty class with no members or behaviour.
+ */
+using UnityEngine;
+public class RateIOSUtils
+{
+}

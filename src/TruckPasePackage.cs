@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TruckPasePackage : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

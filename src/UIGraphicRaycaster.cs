@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIGraphicRaycaster : GraphicRaycaster {
+    public void SetLayerMask(LayerMask m) {
+        m_BlockingMask = m;
+    }
+}
