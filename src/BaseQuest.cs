@@ -96,7 +96,7 @@ public class BaseQuest
         return QuestHandler.GetQuestHasGotVideoReward(id);
     }
 
-    public void GetReward(int diffType, Vector3 pos)
+    public void GetReward(int diffType, UnityEngine.Vector3 pos)
     {
         switch (rewardType)
         {

@@ -26,6 +26,7 @@ public class GameADManager : ADManager
     /// set, both request paths refuse, so requests cannot stack.
     /// </summary>
     private bool isPlayingInterAds;
+    public GameADManager() : base(new List<string> { Const.BNR_ID }, new List<string> { Const.INT_ID }, new List<string> { Const.RV_ID }) { }
     public void ShowRewardAD(string evtName, string rewardDes, Action<bool> cb)
     {
         // Players who bought ad removal get the reward at once, reported as success, with no ad

@@ -80,7 +80,7 @@ public class JumpNumCom : MonoBehaviour
                     dic.Add(percents[j].txt, percents[j].percent);
                 }
             }
-            selectedTxt = (string)dic.GetRand();
+            selectedTxt = (string)RandomUtils.GetRand(dic);
         }
         else
         {

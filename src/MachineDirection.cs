@@ -10,7 +10,7 @@ using PririTo;
 using UnityEngine.UI;
 using DG.Tweening;
 
-public class MachineDirection : PririTo.UIObject
+public class MachineDirection : PririTo.UIObject, DirectionHandler
 {
     public MachineDirectionCom m_panel;
     private bool IsInit;
@@ -48,7 +48,7 @@ public class MachineDirection : PririTo.UIObject
     /// For type 2 the keys are MachineDirection_Title2 and MachineDirection_Des2, and child 2 of
     /// centerImage is the only picture shown.
     /// </summary>
-    public void ChangePanel(int type, bool iconState)
+    public void ChangePanel(int type, bool iconState = true)
     {
         IsInit = true;
         string titleStr = Mgr.localizationMgr.GetStr("MachineDirection_Title" + type);

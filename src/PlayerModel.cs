@@ -112,11 +112,11 @@ public class PlayerModel
 		return info.coinStr;
 	}
 
-	public void SetCoin(int coin, bool needAnim, Vector3 pos, bool forceSave = false)
+	public void SetCoin(int coin, bool needAnim = false, Vector3 pos = default, bool force = false)
 	{
 		var lastCoin = GetCoin();
 		info.coinStr = coin;
-		if (forceSave)
+		if (force)
 		{
 			Mgr.saveMgr.Save<PlayerInfo>(info);
 		}

@@ -96,7 +96,7 @@ public class RollNumCom : MonoBehaviour
                 dic.Add(this.percents[j].txt, this.percents[j].percent);
             }
         }
-        string result = (string)dic.GetRand();
+        string result = (string)RandomUtils.GetRand(dic);
         return result;
     }
 

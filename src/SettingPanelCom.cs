@@ -54,7 +54,7 @@ public class SettingPanelCom : MonoBehaviour
     public Button IntersitialBtn;
     public Button MoreMoneyBtn;
     public Button ToggleUIBtn;
-    public ConfigPanelToggle ShowUI;
+    public UIToggleCom ShowUI;
     public Button AddMilkBtn;
     public Button AddPackageBtn;
     public Button AddCheeseBtn;
@@ -106,7 +106,7 @@ public class SettingPanelCom : MonoBehaviour
         IntersitialBtn = transform.Find("CheatRoot/Grid/Intersitial/ClickBtn").GetComponent<Button>();
         MoreMoneyBtn = transform.Find("CheatRoot/Grid/MoreMoneyItem/ClickBtn").GetComponent<Button>();
         ToggleUIBtn = transform.Find("CheatRoot/Grid/ToggleUIItem/ClickBtn").GetComponent<Button>();
-        ShowUI = transform.Find("CheatRoot/Grid/ToggleUIItem/ClickBtn").GetComponent<ConfigPanelToggle>();
+        ShowUI = transform.Find("CheatRoot/Grid/ToggleUIItem/ClickBtn").GetComponent<UIToggleCom>();
         AddMilkBtn = transform.Find("CheatRoot/Grid/MoreMilk/ClickBtn").GetComponent<Button>();
         AddPackageBtn = transform.Find("CheatRoot/Grid/MorePackage/ClickBtn").GetComponent<Button>();
         AddCheeseBtn = transform.Find("CheatRoot/Grid/MoreCheese/ClickBtn").GetComponent<Button>();

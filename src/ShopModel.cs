@@ -94,9 +94,9 @@ public class ShopModel
     {
         return info.hasWatchTech;
     }
-    public void SetWatchTech(bool index)
+    public void SetWatchTech(bool isSet)
     {
-        info.hasWatchTech = index;
+        info.hasWatchTech = isSet;
         Save();
     }
     //职员CD限制

@@ -15,6 +15,11 @@ using UnityEngine.UI;
 
 public static class UnityExtension
 {
+    public static RectTransform rectTransform(this Component com)
+    {
+        return com.transform as RectTransform;
+    }
+
     public static void SetX(this Transform trans, float x)
     {
         trans.position = new Vector3(x, trans.position.y, trans.position.z);

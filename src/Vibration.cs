@@ -21,7 +21,7 @@ public class VibrationUtils
         vibrate = Mgr.saveMgr.Load<SettingInfo>().vibrate;
     }
 
-    public static void Vibrate(float sec)
+    public static void Vibrate(float sec = 0.1f)
     {
         if (vibrate)
         {

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -6,37 +5,54 @@ using Xunit;
 
 public class SaveTests
 {
-    static string NewDataDir()
+    static GameSaveManager NewSaveManager()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "farm-tests", Path.GetRandomFileName());
-        Directory.CreateDirectory(dir);
-        EngineHost.Reset();
-        EngineHost.PersistentDataPath = dir;
-        return dir;
+        // as Mgr.Init builds it
+        GameSaveManager saveMgr = new GameSaveManager(new PririTo.LoadManager(), new SaveFactory());
+        saveMgr.Init();
+        return saveMgr;
     }
 
     [Fact]
-    public void SavedSettingsComeBackFromThePlayerPrefsFileInANewRun()
+    public void ASavedInfoComesBackInTheNextRun()
     {
-        string dir = NewDataDir();
-        SettingInfo info = new SettingInfo();
-        info.InitDefault();
-        info.music = false;
-        info.voiceAdjust = 0.25f;
-        PlayerPrefsHelper.SetData(typeof(SettingInfo).ToString(), info);
+        string dir = GameRun.Restart();
+        GameSaveManager saveMgr = NewSaveManager();
+        SettingInfo setting = saveMgr.Load<SettingInfo>();
+        setting.music = false;
+        setting.voiceAdjust = 0.25f;
+        saveMgr.Save(setting);
+        saveMgr.SetRecord(eRecord.None, "kept");
 
-        EngineHost.PersistentDataPath = NewDataDir();   // another run elsewhere,
-        EngineHost.PersistentDataPath = dir;            // then back: PlayerPrefs reads its file again
-        SettingInfo loaded = new SettingInfo();
-        loaded.Fill(PlayerPrefsHelper.GetData<SettingInfo>(typeof(SettingInfo).ToString()));
+        GameRun.Restart(dir);
+        saveMgr = NewSaveManager();
+        SettingInfo loaded = saveMgr.Load<SettingInfo>();
         Assert.False(loaded.music);
         Assert.Equal(0.25f, loaded.voiceAdjust);
+        Assert.Equal("kept", saveMgr.GetValue(eRecord.None));
     }
 
     [Fact]
-    public void ADataKeyNeverSavedIsNotThere()
+    public void LoadOfAnInfoNeverSavedGivesItsDefaultsAndStoresThem()
     {
-        NewDataDir();
-        Assert.False(PlayerPrefsHelper.IsExists(typeof(ShopInfo).ToString()));
+        GameRun.Restart();
+        GameSaveManager saveMgr = NewSaveManager();
+        Assert.False(saveMgr.IsExist<SettingInfo>());
+        SettingInfo defaults = new SettingInfo();
+        defaults.InitDefault();
+
+        SettingInfo setting = saveMgr.Load<SettingInfo>();
+        Assert.Equal(defaults.music, setting.music);
+        Assert.Equal(defaults.voiceAdjust, setting.voiceAdjust);
+        Assert.True(saveMgr.IsExist<SettingInfo>());
+        Assert.True(saveMgr.IsExist<PlayerInfo>());   // Init stores the player's defaults too
+    }
+
+    [Fact]
+    public void ARecordBeforeInitThrows()
+    {
+        GameRun.Restart();
+        GameSaveManager saveMgr = new GameSaveManager(new PririTo.LoadManager(), new SaveFactory());
+        Assert.Throws<System.NullReferenceException>(() => saveMgr.HasRecord(eRecord.None));
     }
 }

@@ -104,7 +104,7 @@ namespace PririTo
         {
             if(musicSources != null && musicSources.ContainsKey(name))
             {
-                if (musicSources[name].NotNull())
+                if (UnityUtils.NotNull(musicSources[name]))
                 {
                     musicSources[name].Stop();
                     UnityEngine.Object.Destroy(musicSources[name].gameObject);

@@ -25,6 +25,7 @@ namespace UnityEngine
                 Time.deltaTime = Time.fixedDeltaTime;
                 CoreRuntime.RunStarts();
                 CoreRuntime.RunUpdate("FixedUpdate");
+                PhysicsStep();
                 CoreRuntime.ResumeCoroutines(1);
             }
             Time.time = now;

@@ -30,8 +30,7 @@ namespace UnityEngine.Networking
         {
             if (done || sentFrame < 0 || Time.frameCount <= sentFrame) return done;
             done = true;
-            string path = url.StartsWith("jar:") ? url.Substring(4) : url;
-            if (path.StartsWith("file://")) path = Uri.UnescapeDataString(path.Substring(7));
+            string path = url.StartsWith("file://") ? Uri.UnescapeDataString(url.Substring(7)) : url;
             if (!Path.IsPathRooted(path) || path.Contains("://"))
             {
                 netError = true;

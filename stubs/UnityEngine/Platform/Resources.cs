@@ -13,7 +13,8 @@
      An object gets a RectTransform when its line lists RectTransform, a listed component is a UnityEngine.UI or
      TMPro type (or Canvas), or its parent has one.
    - Comp.member = value sets a field or property (any access) of the object's first Comp; value is the rest of
-     the line, read as string, bool, number or enum member name.
+     the line, read as string, bool, number or enum member name, or as &path: an object of this prefab (its
+     GameObject, or its component of the member's type), as the Inspector wires references.
    - Blank lines and lines starting with // are ignored. */
 using System;
 using System.Collections.Generic;
@@ -121,7 +122,7 @@ namespace UnityEngine
                         else throw new FormatException(where + "unknown flag " + f);
                     }
                     foreach (var t in comps) addComponent.MakeGenericMethod(t).Invoke(go, null);
-                    if (assign) Assign(go, tail, where);
+                    if (assign) Assign(go, tail, where, objs);
                 }
                 return objs.Count == 0 ? null : objs["."];
             }
@@ -138,7 +139,7 @@ namespace UnityEngine
         }
 
         // "Comp.member = value"
-        static void Assign(GameObject go, string text, string where)
+        static void Assign(GameObject go, string text, string where, Dictionary<string, GameObject> objs)
         {
             int eq = text.IndexOf('=');
             string lhs = text.Substring(0, eq).Trim(), value = text.Substring(eq + 1).Trim();
@@ -151,14 +152,16 @@ namespace UnityEngine
             for (var t = comp.GetType(); t != null; t = t.BaseType)
             {
                 var f = t.GetField(member, all);
-                if (f != null) { f.SetValue(comp, Convert(value, f.FieldType)); return; }
+                if (f != null) { f.SetValue(comp, Convert(value, f.FieldType, objs)); return; }
                 var p = t.GetProperty(member, all);
-                if (p != null && p.CanWrite) { p.SetValue(comp, Convert(value, p.PropertyType)); return; }
+                if (p != null && p.CanWrite) { p.SetValue(comp, Convert(value, p.PropertyType, objs)); return; }
             }
             throw new FormatException(where + "no member " + lhs);
         }
 
-        static object Convert(string v, Type t) =>
+        static object Convert(string v, Type t, Dictionary<string, GameObject> objs) =>
+            v.StartsWith("&") ? (objs.TryGetValue(v.Substring(1), out var o) ? (t == typeof(GameObject) ? o : o.GetComponent(t))
+                : throw new FormatException("no object " + v)) :
             t == typeof(string) ? v : t.IsEnum ? Enum.Parse(t, v, true) : System.Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
 
         // component types by simple name, or by full name when the name has a namespace

@@ -1,0 +1,5 @@
+//Resource slots of a need list; Diamond is the coin slot, like BoxType.Money
+public enum eResourceType
+{
+	Diamond = 4,
+}

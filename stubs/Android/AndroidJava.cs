@@ -1,0 +1,122 @@
+// Stand-in for Unity's Android bridge (UnityEngine.AndroidJavaObject, AndroidJavaClass, AndroidJavaException) and the phone's Java classes the game calls: the activity's ad service and pages, and the JUTool helper.
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public sealed class AndroidJavaException : Exception
+    {
+        internal AndroidJavaException(string message) : base(message) { }
+    }
+
+    public class AndroidJavaObject
+    {
+        internal readonly string cls;
+        internal string unityObject; // JUTool's SetUnityObject: the GameObject its answers go to
+
+        // wraps a Java class or an object the Java side already has: no constructor runs
+        internal AndroidJavaObject(string className, bool existing) { JavaSide.Find(className); cls = className; }
+
+        public AndroidJavaObject(string className, params object[] args) : this(className, false) =>
+            JavaSide.Check(className, "<init>", "constructor", JavaSide.Sig(args, null));
+
+        public void Call(string methodName, params object[] args) => JavaSide.Call(this, methodName, args, null);
+
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) =>
+            (ReturnType)JavaSide.Call(this, methodName, args, typeof(ReturnType));
+
+        public FieldType GetStatic<FieldType>(string fieldName) => (FieldType)JavaSide.GetStatic(cls, fieldName, typeof(FieldType));
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className, true) { }
+    }
+
+    // The Java side of the phone. Ads always fill: a load is ready, a show plays to its end (a reward video rewards), then
+    // closes. The activity answers as the game's Java plugin does, by UnitySendMessage("OppoReceiver", "ReceiveMessage", json).
+    internal static class JavaSide
+    {
+        const string Player = "com.unity3d.player.UnityPlayer", Activity = "com.unity3d.player.UnityPlayerActivity",
+            JUTool = "gametools.com.jutool.JUTool", Str = "Ljava/lang/String;", Obj = "Ljava/lang/Object;";
+        const float LoadTime = 0.5f, AdTime = 2f; // seconds (unscaled) an ad takes to load and to play
+        static readonly Dictionary<string, string> methods = new Dictionary<string, string>();
+
+        static JavaSide()
+        {
+            foreach (var m in new[] { "ShowRv", "ShowInt", "ShowBnr", "LoadRv", "LoadInt", "ShowMoreGame", "ShowPrivacy" })
+                methods[Activity + "." + m] = "(" + Str + ")V";
+            methods[Activity + ".IsRvReady"] = methods[Activity + ".IsIntReady"] = "()Z";
+            methods[JUTool + ".<init>"] = "()V";
+            methods[JUTool + ".SetUnityObject"] = "(" + Str + ")V";
+            methods[JUTool + ".getInstallReferrer"] = "(" + Obj + Str + ")V";
+        }
+
+        internal static void Find(string cls)
+        {
+            if (cls != Player && cls != Activity && cls != JUTool) throw new AndroidJavaException("java.lang.ClassNotFoundException: " + cls);
+        }
+
+        internal static void Check(string cls, string name, string kind, string sig)
+        {
+            if (!methods.TryGetValue(cls + "." + name, out var s) || s != sig)
+                throw new AndroidJavaException($"java.lang.NoSuchMethodError: no {kind} with name='{name}' signature='{sig}' in class L{cls.Replace('.', '/')};");
+        }
+
+        internal static string Sig(object[] args, Type ret)
+        {
+            var sb = new StringBuilder("(");
+            foreach (var a in args) sb.Append(J(a?.GetType() ?? typeof(object)));
+            return sb.Append(')').Append(ret == null ? "V" : J(ret)).ToString();
+        }
+
+        static string J(Type t) => t == typeof(bool) ? "Z" : t == typeof(int) ? "I" : t == typeof(string) ? Str : Obj;
+
+        internal static object GetStatic(string cls, string field, Type type)
+        {
+            if (cls == Player && field == "currentActivity" && type == typeof(AndroidJavaObject)) return new AndroidJavaObject(Activity, false);
+            throw new AndroidJavaException($"java.lang.NoSuchFieldError: no static field with name='{field}' in class L{cls.Replace('.', '/')};");
+        }
+
+        internal static object Call(AndroidJavaObject o, string name, object[] args, Type ret)
+        {
+            Check(o is AndroidJavaClass ? "java.lang.Class" : o.cls, name, "non-static method", Sig(args, ret));
+            switch (name)
+            {
+                case "LoadRv": Ad("rv", LoadTime, "onReady"); break;
+                case "LoadInt": Ad("int", LoadTime, "onReady"); break;
+                case "ShowRv": Ad("rv", 0, "onShow"); Ad("rv", AdTime, "onRewardReceive"); Ad("rv", AdTime + 0.1f, "onClose"); break;
+                case "ShowInt": Ad("int", 0, "onShow"); Ad("int", AdTime, "onClose"); break;
+                case "ShowBnr": Ad("bnr", 0, "onShow"); break; // a banner stays on screen
+                case "IsRvReady": case "IsIntReady": return true;
+                case "ShowMoreGame": case "ShowPrivacy": Debug.Log("Android activity: " + name + " opens its page"); break;
+                case "SetUnityObject": o.unityObject = (string)args[0]; break;
+                case "getInstallReferrer": // Google Play's install referrer service answers for an organic install
+                    string go = o.unityObject, method = (string)args[1];
+                    DeviceRunner.Later(LoadTime, () => UnitySendMessage(go, method, "utm_source=google-play&utm_medium=organic"));
+                    break;
+            }
+            return null;
+        }
+
+        static void Ad(string adType, float delay, string msg) =>
+            DeviceRunner.Later(delay, () => UnitySendMessage("OppoReceiver", "ReceiveMessage", "{\"adType\":\"" + adType + "\",\"msg\":\"" + msg + "\"}"));
+
+        // Java's UnityPlayer.UnitySendMessage: calls `method(string)` on the scripts of the active GameObject of that name.
+        static void UnitySendMessage(string goName, string method, string msg)
+        {
+            var go = GameObject.Find(goName);
+            if (go == null) { Debug.Log("UnitySendMessage: object " + goName + " not found!"); return; }
+            bool found = false;
+            foreach (var c in go.m_comps.ToArray())
+            {
+                var m = c is MonoBehaviour && !c.m_destroyed ? CoreRuntime.FindMethod(c.GetType(), method, new[] { typeof(string) }) : null;
+                if (m == null) continue;
+                found = true;
+                CoreRuntime.Call(c, m, new object[] { msg });
+            }
+            if (!found) Debug.LogError("SendMessage " + method + " has no receiver!");
+        }
+    }
+}

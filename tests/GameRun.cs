@@ -1,0 +1,37 @@
+// Test helper: starts a fresh run of the game in this process, as a new start of the program would:
+// the engine stand-in emptied, the game's managers, models, singletons and event listeners dropped,
+// PlayerPrefs read again from a data folder. Static tables and flags keep their values.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+static class GameRun
+{
+    public static string NewDataDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "farm-tests", Path.GetRandomFileName());
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    // A new run over `dir` (a new data folder when null); returns the folder.
+    public static string Restart(string dir = null)
+    {
+        dir = dir ?? NewDataDir();
+        EngineHost.Reset();
+        EngineHost.PersistentDataPath = NewDataDir();   // PlayerPrefs reads its file again below
+        EngineHost.PersistentDataPath = dir;
+        foreach (Type t in typeof(Mgr).Assembly.GetTypes())
+        {
+            if (t.ContainsGenericParameters) continue;
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsLiteral || f.IsInitOnly || f.FieldType.IsValueType || f.FieldType == typeof(string) || f.FieldType.IsArray) continue;
+                if (f.GetValue(null) is System.Collections.IDictionary runtimeState) runtimeState.Clear();
+                else if (!typeof(System.Collections.IList).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+            }
+        }
+        return dir;
+    }
+}
