@@ -34,4 +34,20 @@ static class GameRun
         }
         return dir;
     }
+
+    // Mgr.inst.Init driven by frames, as S0 starts it; true once its callback ran.
+    public static bool StartManagers(int maxFrames = 600)
+    {
+        bool done = false;
+        Mgr.inst.Init(() => done = true);
+        for (int i = 0; i < maxFrames && !done; i++) EngineHost.Step(1f / 60);
+        return done;
+    }
+
+    // The data the game reads once the managers are up (ClassThatShowPopup.OnRemoteConfigSuccess).
+    public static void LoadData()
+    {
+        DicStatic.Init();
+        DataStatic.Init();
+    }
 }
