@@ -1,0 +1,51 @@
+// What the engine's scenes hold, for the host: only the root objects that the game's own code looks
+// up when a scene opens (no level art, no machines).
+using UnityEngine;
+
+public static class Scenes
+{
+    // The boot scene: its one component, S0.
+    public static void Boot()
+    {
+        new GameObject("S0").AddComponent<S0>();
+    }
+
+    public static void Build(string name)
+    {
+        if (name == "S1")
+        {
+            new GameObject("S1").AddComponent<S1>();
+        }
+        else if (name.StartsWith("S10"))
+        {
+            BuildLevel(name);
+        }
+    }
+
+    // A level scene S101..S106: the level root with BaseIncGameController, the truck, the player
+    // steered by the joystick, and the main camera following it.
+    static void BuildLevel(string name)
+    {
+        GameObject joystick = new GameObject("Joystick");
+        joystick.AddComponent<ETCJoystick>();
+
+        GameObject player = new GameObject("Player");
+        player.tag = "Player";
+        player.AddComponent<CharacterController>();
+        player.AddComponent<BasePlayerCtrl>().joyStick = joystick.GetComponent<ETCJoystick>();
+
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CameraFollow>().follow_offset = new Vector3(0, 12, -9);
+
+        new GameObject("TruckUse");
+
+        GameObject level = new GameObject(name);
+        new GameObject("BaseBoxRoot").transform.SetParent(level.transform);
+        GameObject sceneRoot = new GameObject("SceneRoot");
+        sceneRoot.transform.SetParent(level.transform);
+        new GameObject("StartMilkBox").transform.SetParent(sceneRoot.transform);
+        level.AddComponent<BaseIncGameController>().SceneRoot = sceneRoot.transform;
+    }
+}
