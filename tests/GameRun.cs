@@ -50,4 +50,19 @@ static class GameRun
         DicStatic.Init();
         DataStatic.Init();
     }
+
+    // The game started as the host program starts it: S0 in the boot scene, frames until the main
+    // panel shows; false when it does not within maxFrames.
+    public static bool Boot(int maxFrames = 3600)
+    {
+        EngineHost.SetScreen(720, 1280);
+        EngineHost.SceneBuilder = Scenes.Build;
+        Scenes.Boot();
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (Scenes.MainPanelShown()) return true;
+            EngineHost.Step(1f / 60);
+        }
+        return false;
+    }
 }

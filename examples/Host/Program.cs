@@ -18,8 +18,8 @@ static class Program
         EngineHost.SceneBuilder = Scenes.Build;
         Scenes.Boot();
 
-        for (int i = 0; i < 60 * 60 && !MainPanelShown(); i++) EngineHost.Step(Frame);
-        if (!MainPanelShown()) { Console.Error.WriteLine("The main panel did not show."); return 1; }
+        for (int i = 0; i < 60 * 60 && !Scenes.MainPanelShown(); i++) EngineHost.Step(Frame);
+        if (!Scenes.MainPanelShown()) { Console.Error.WriteLine("The main panel did not show."); return 1; }
         Console.WriteLine(EngineHost.PrintScreen());
 
         string line;
@@ -46,7 +46,4 @@ static class Program
         EngineHost.RaiseApplicationQuit();
         return 0;
     }
-
-    static bool MainPanelShown() =>
-        Mgr.uiMgr != null && Mgr.uiMgr.IsInited() && Mgr.uiMgr.Get<MainGamePanel>() != null && Mgr.uiMgr.Get<LoadingPanel>() == null;
 }

@@ -10,6 +10,10 @@ public static class Scenes
         new GameObject("S0").AddComponent<S0>();
     }
 
+    // The start is over: the main panel is up and the loading panel gone.
+    public static bool MainPanelShown() =>
+        Mgr.uiMgr != null && Mgr.uiMgr.IsInited() && Mgr.uiMgr.Get<MainGamePanel>() != null && Mgr.uiMgr.Get<LoadingPanel>() == null;
+
     public static void Build(string name)
     {
         if (name == "S1")
