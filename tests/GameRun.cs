@@ -1,13 +1,17 @@
 // Test helper: starts a fresh run of the game in this process, as a new start of the program would:
 // the engine stand-in emptied, the game's managers, models, singletons and event listeners dropped,
-// PlayerPrefs read again from a data folder. Static tables and flags keep their values.
+// its static flags and numbers as at load, PlayerPrefs read again from a data folder. Static tables
+// (lists) keep their values.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
 
 static class GameRun
 {
+    static Dictionary<FieldInfo, object> atLoad;
+
     public static string NewDataDir()
     {
         string dir = Path.Combine(Path.GetTempPath(), "farm-tests", Path.GetRandomFileName());
@@ -22,12 +26,20 @@ static class GameRun
         EngineHost.Reset();
         EngineHost.PersistentDataPath = NewDataDir();   // PlayerPrefs reads its file again below
         EngineHost.PersistentDataPath = dir;
+        bool first = atLoad == null;
+        atLoad ??= new Dictionary<FieldInfo, object>();
         foreach (Type t in typeof(Mgr).Assembly.GetTypes())
         {
             if (t.ContainsGenericParameters) continue;
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (f.IsLiteral || f.IsInitOnly || f.FieldType.IsValueType || f.FieldType == typeof(string) || f.FieldType.IsArray) continue;
+                if (f.IsLiteral || f.IsInitOnly || f.FieldType.IsArray) continue;
+                if (f.FieldType.IsValueType || f.FieldType == typeof(string))
+                {
+                    if (first) atLoad[f] = f.GetValue(null);
+                    else f.SetValue(null, atLoad[f]);
+                    continue;
+                }
                 if (f.GetValue(null) is System.Collections.IDictionary runtimeState) runtimeState.Clear();
                 else if (!typeof(System.Collections.IList).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
             }
