@@ -22,7 +22,7 @@ public class AnalyticsManager : IMgr
 
     public AnalyticsManager()
     {
-        analyticses.AddRange(new List<BaseAnalytics>());
+        analyticses.AddRange(new List<BaseAnalytics> { new LogAnalyticsHandler() });
     }
 
     public void Init()

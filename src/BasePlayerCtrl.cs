@@ -11,7 +11,8 @@
  * one every GetInterval seconds (milk, package, cheese, cake, fish), loose eggs go four to an egg box,
  * and every GrassPerFeedBox full grass cut make a feed box. OnGetBaseBox follows a milk box,
  * OnAddFeedBox a feed box, and every change of the stack raises OnBoxCountChange with the counts
- * [Base, Package, Feed, Cheese, Egg, Cake, Fish] that MainGamePanel shows.
+ * [Base, Package, Feed, Cheese, Egg, Cake, Fish] that MainGamePanel shows. At the conveyor
+ * (TranslateMachiemCom) it puts milk boxes on the belt at the same pace, up to the nine it holds.
  *
  * Inside a zone (a UseResourse) it hands over, one every UseInterval seconds, a box of a type whose
  * need is above zero, top of the stack first: TruckUse takes it on the truck bed (UseForPase),
@@ -243,7 +244,8 @@ public class BasePlayerCtrl : MonoBehaviour
         }
         BaseBoxCom box = other.GetComponent<BaseBoxCom>();
         EggCom egg = other.GetComponent<EggCom>();
-        if ((box && GetBox(box)) || (egg && GetEgg(egg)))
+        TranslateMachiemCom translate = other.GetComponent<TranslateMachiemCom>();
+        if ((box && GetBox(box)) || (egg && GetEgg(egg)) || (translate && PutOnTranslate(translate)))
         {
             getTimer = 0;
         }
@@ -334,6 +336,25 @@ public class BasePlayerCtrl : MonoBehaviour
         }
         AddBox(box);
         return true;
+    }
+
+    //牛奶放上传送带，由它送进打包机
+    private bool PutOnTranslate(TranslateMachiemCom translate)
+    {
+        for (int i = boxs.Count - 1; i > -1 && !translate.IsFull(); i--)
+        {
+            if (boxs[i].GetBoxType() == BoxType.Base)
+            {
+                GameObject go = boxs[i].gameObject;
+                boxs.RemoveAt(i);
+                RefreshBoxPos();
+                RefreshBoxCount();
+                go.transform.DOKill(false);
+                translate.AddGoods(go);
+                return true;
+            }
+        }
+        return false;
     }
 
     //鸡蛋四个一盒

@@ -36,7 +36,7 @@ public class GameADManager : ADManager
             cb?.Invoke(true);
             return;
         }
-        ShowRewardVideoAD("YOUR_REWARD_AD_UNIT_ID", delegate (bool flag)
+        ShowRewardVideoAD(Const.RV_ID, delegate (bool flag)
         {
             AppStatic.ShowEvtName = evtName;
             // Both timers restart after any reward video, so an interstitial cannot follow it
@@ -76,7 +76,7 @@ public class GameADManager : ADManager
         // Right after the show request, the reward video is announced as not ready and the next
         // one is requested to load.
         EvtDispatcher.Trigger(Events.OnRewardVideoReady, false);
-        PreloadRewardVideo("YOUR_REWARD_AD_UNIT_ID");
+        PreloadRewardVideo(Const.RV_ID);
     }
 
     public void TryShowInterstitialAD()
@@ -85,7 +85,7 @@ public class GameADManager : ADManager
         {
             // When no ad is loaded, the request is dropped and a load starts instead; the caller
             // has to ask again later.
-            if (IsInterstitialADReady("YOUR_INTERSTITIAL_AD_UNIT_ID"))
+            if (IsInterstitialADReady(Const.INT_ID))
             {
                 // Nothing is shown here: the event announces a pending interstitial, and
                 // OnPlayInterstitial does the showing.
@@ -104,7 +104,7 @@ public class GameADManager : ADManager
         // CanShowForceInter.
         if (!isPlayingInterAds && AppStatic.Interstitial_Open && DataStatic.shop != null && !DataStatic.shop.HasNoad() && !DataStatic.shop.HasNoInterad() && DataStatic.player.GetLevel() > 2 && DataStatic.player.GetQuestInfo().CurQuestTitle > 7 && CanShowForceInter())
         {
-            if (IsInterstitialADReady("YOUR_INTERSTITIAL_AD_UNIT_ID"))
+            if (IsInterstitialADReady(Const.INT_ID))
             {
                 EvtDispatcher.Trigger(Events.OnChangeInterAd, true);
                 isPlayingInterAds = true;
@@ -117,8 +117,8 @@ public class GameADManager : ADManager
     }
     /// <summary>
     /// Shows the pending interstitial, withdraws the OnChangeInterAd announcement, schedules the
-    /// ad-removal offer count and requests the next load. It leaves isPlayingInterAds set; only
-    /// RefreshInterCDTime clears it.
+    /// ad-removal offer count, requests the next load and ends the pending state, starting the
+    /// cooldown from this show.
     /// </summary>
     public void OnPlayInterstitial()
     {
@@ -128,8 +128,9 @@ public class GameADManager : ADManager
         }
         EvtDispatcher.Trigger(Events.OnChangeInterAd, false);
         LateSetInter();
-        ShowInterstitialAD("YOUR_INTERSTITIAL_AD_UNIT_ID");
+        ShowInterstitialAD(Const.INT_ID);
         PreloadInterstitial();
+        RefreshInterCDTime();
     }
     /// <summary>
     /// Ends the pending state and starts the cooldown from now, so with a frequency of 60 the next
@@ -181,7 +182,7 @@ public class GameADManager : ADManager
     }
     public void PreloadInterstitial()
     {
-        PreloadInterstitial("YOUR_INTERSTITIAL_AD_UNIT_ID");
+        PreloadInterstitial(Const.INT_ID);
     }
 }
 /// <summary>
@@ -249,7 +250,7 @@ public class OppoADHandler : BaseADHandler
     private static OppoMessageReceiverCom receiver;
     private static OppoADHandler m_inst;
     /// <summary>
-    /// First access creates the handler and a GameObject carrying the receiver, whose messages go
+    /// First access creates a GameObject carrying the handler and the receiver, whose messages go
     /// to OnAndroidMsg; every other method relies on that receiver existing.
     /// </summary>
     public static OppoADHandler inst
@@ -258,8 +259,8 @@ public class OppoADHandler : BaseADHandler
         {
             if (m_inst == null)
             {
-                m_inst = new OppoADHandler();
                 var go = new GameObject();
+                m_inst = go.AddComponent<OppoADHandler>();
                 receiver = go.AddComponent<OppoMessageReceiverCom>();
                 receiver.SetCallback(OnAndroidMsg);
             }

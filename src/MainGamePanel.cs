@@ -16,7 +16,7 @@ public class MainGamePanel : PririTo.UIObject
     public List<QuestItemCom> questItems;
     private bool isClickQuest;
     private bool isOpenQuestItems = true;
-    private const string RewardAdUnitId = "YOUR_REWARDED_AD_UNIT_ID";
+    private const string RewardAdUnitId = Const.RV_ID;
     #region ł¨║»Źż
     public override void Init()
     {

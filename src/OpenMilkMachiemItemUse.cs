@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class OpenMilkMachiemItemUse : UseResourse
@@ -16,11 +17,11 @@ public class OpenMilkMachiemItemUse : UseResourse
         }
         if (com.MilkMachiemIndex == 1)
         {
-            need = AppStatic.MilkMachiemIndexCount[MilkMachiemIndex];
+            need = new List<int>(AppStatic.MilkMachiemIndexCount[MilkMachiemIndex]);
         }
         else if (com.MilkMachiemIndex == 2)
         {
-            need = AppStatic.SecondMilkMachiemIndexCount[MilkMachiemIndex];
+            need = new List<int>(AppStatic.SecondMilkMachiemIndexCount[MilkMachiemIndex]);
         }
         Offset = new Vector3(0, 1.3f, 0);
 

@@ -19,7 +19,7 @@ public class ShipUse : UseResourse
 
     public override void Init()
     {
-        need = AppStatic.ReachLevelCount_Ship[DataStatic.player.GetLevel() - 1];
+        need = new List<int>(AppStatic.ReachLevelCount_Ship[DataStatic.player.GetLevel() - 1]);
 
         List<int> changeList = DataStatic.player.GetCurrentWorld().GetShipUseList();
         bool zero = true;

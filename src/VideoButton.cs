@@ -36,11 +36,11 @@ public class VideoButton : Button
             if (Mgr.adMgr != null)
             {
                 EvtDispatcher.AddListener(Events.OnRewardVideoReady, OnRewardVideoReady);
-                var tempReady = Mgr.adMgr.IsRewardADReady("YOUR_REWARD_AD_UNIT_ID");
+                var tempReady = Mgr.adMgr.IsRewardADReady(Const.RV_ID);
                 SetBtnIsReady(tempReady);
                 if (!tempReady)
                 {
-                    Mgr.adMgr.PreloadRewardVideo("YOUR_REWARD_AD_UNIT_ID");
+                    Mgr.adMgr.PreloadRewardVideo(Const.RV_ID);
                 }
             }
         }

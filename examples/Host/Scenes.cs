@@ -4,10 +4,12 @@ using UnityEngine;
 
 public static class Scenes
 {
-    // The boot scene: its one component, S0.
+    // The boot scene: S0, and beside it the billing listener (GamePayListenerCom, which sets
+    // IAPListenerCom.inst for the shop panels and settings' restore).
     public static void Boot()
     {
         new GameObject("S0").AddComponent<S0>();
+        new GameObject("GamePayListener").AddComponent<GamePayListenerCom>();
     }
 
     // The start is over: the main panel is up and the loading panel gone.

@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio components (AudioSource, AudioListener): settings are stored, nothing is heard.
+// Stand-in for Unity's audio components (AudioSource, AudioListener): settings and the playing state are stored, nothing is heard.
 namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
@@ -7,8 +7,9 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public void Play() { }
-        public void Stop() { }
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
     }
 
     public sealed class AudioListener : Behaviour

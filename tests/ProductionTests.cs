@@ -1,0 +1,445 @@
+using UnityEngine;
+using Xunit;
+
+// The farm's production jobs in a level scene: the host's level (GameRun.Boot) with only the
+// objects the jobs' components look up added to it, the player walking by the joystick.
+public class ProductionTests
+{
+    // A milk box: the trigger the player walks into, the renderer and the closed-box child that
+    // MilkBoxCom.OnFix swaps.
+    static GameObject MilkBox(Vector3 pos, Transform parent = null)
+    {
+        GameObject go = new GameObject("BaseBox");
+        go.transform.SetParent(parent);
+        go.transform.position = pos;
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        new GameObject("Fix").transform.SetParent(go.transform, false);
+        go.AddComponent<MilkBoxCom>();
+        return go;
+    }
+
+    // A zone of the level: its object, named as its class, with the trigger the player walks into.
+    static T Zone<T>(Vector3 pos, Transform parent = null) where T : UseResourse
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.transform.SetParent(parent);
+        go.transform.position = pos;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        return go.AddComponent<T>();
+    }
+
+    static GameObject Child(Transform parent, string path, bool active = true)
+    {
+        GameObject go = null;
+        foreach (string name in path.Split('/'))
+        {
+            Transform t = parent.Find(name);
+            go = t ? t.gameObject : new GameObject(name);
+            go.transform.SetParent(parent, false);
+            parent = go.transform;
+        }
+        go.SetActive(active);
+        return go;
+    }
+
+    // The joystick held towards pos until the player stands on it, then let go; frames of 1/60 s.
+    static void WalkTo(Vector3 pos)
+    {
+        BasePlayerCtrl player = Object.FindObjectOfType<BasePlayerCtrl>();
+        for (int i = 0; i < 1200; i++)
+        {
+            Vector3 d = pos - player.transform.position;
+            d.y = 0;
+            if (d.magnitude < 0.1f) break;
+            d = d.magnitude > 1 ? d.normalized : d;
+            player.joyStick.axisX.axisValue = d.x;
+            player.joyStick.axisY.axisValue = d.z;
+            EngineHost.Step(1f / 60);
+        }
+        player.joyStick.axisX.axisValue = 0;
+        player.joyStick.axisY.axisValue = 0;
+    }
+
+    // The level root's box and cow templates, wired in the scene's Inspector.
+    static void LevelTemplates()
+    {
+        BaseIncGameController level = BaseIncGameController.ins;
+        level.BaseBox = MilkBox(Vector3.zero, level.transform);
+        level.BaseBox.GetComponent<BoxCollider>().enabled = false;
+        level.BaseBox.SetActive(false);
+        level.Cow = new GameObject("Cow");
+        level.Cow.SetActive(false);
+        level.Cow.AddComponent<Animator>();
+        level.Cow.AddComponent<CowCom>();
+        level.FeedBox = Box<FeedBoxCom>(Vector3.zero, level.transform);
+        level.FeedBox.SetActive(false);
+        level.PackageBox = Box<PackageBoxCom>(Vector3.zero, level.transform);
+        level.PackageBox.GetComponent<BoxCollider>().enabled = false;
+        level.PackageBox.SetActive(false);
+        level.CheeseBox = Box<CheeseBoxCom>(Vector3.zero, level.transform);
+        level.CheeseBox.GetComponent<BoxCollider>().enabled = false;
+        level.CheeseBox.SetActive(false);
+    }
+
+    // A cow stall "Milks0<n>": its table with the trough's hay and the cow's walk in.
+    static GameObject Stall(Transform units, int n, bool active)
+    {
+        GameObject stall = Child(units, "Milks0" + n, false);
+        stall.transform.localPosition = new Vector3(3 * n, 0, 0);
+        Child(stall.transform, "Taizi/caoliao");
+        Child(stall.transform, "CowMoveTrans/In").transform.localPosition = new Vector3(0, 0, -6);
+        Child(stall.transform, "CowMoveTrans/Stand");
+        stall.AddComponent<MilkMachiemItemCom>();
+        stall.SetActive(active);
+        return stall;
+    }
+
+    // The first milk machine as its scene holds it: Milks01 (stall with its cow) under MilkUnitCopy,
+    // one stall zone per further stall under OpenItemRoot, 40 storage slots under PackageRoot01, the
+    // export path, the pipe, the animator and the level-up zone.
+    static MilkMachiemCom MilkMachine(Vector3 pos, int stalls = 4)
+    {
+        GameObject go = new GameObject("MilkMachiem");
+        go.SetActive(false);
+        go.transform.position = pos;
+        Child(go.transform, "Model").AddComponent<Animator>();
+        Child(go.transform, "Pipe").AddComponent<PipeFlow>();
+        Child(go.transform, "MilkMachiemLevelUpUse", false);
+        Transform export = Child(go.transform, "Export").transform;
+        Child(export, "Out0");
+        Child(export, "Out1").transform.localPosition = new Vector3(0, 0, -2);
+        Transform slots = Child(go.transform, "PackageRoot01").transform;
+        for (int i = 0; i < 40; i++) Child(slots, "Slot" + i).transform.localPosition = new Vector3(i % 5 * 0.5f - 6, 0, -3 - i / 5 * 0.5f);
+        Transform units = Child(go.transform, "MilkMachineClass/MilkUnitCopy").transform;
+        Transform openRoot = Child(go.transform, "MilkMachineClass/OpenItemRoot").transform;
+        for (int n = 1; n <= stalls; n++)
+        {
+            GameObject stall = Stall(units, n, n == 1);
+            if (n == 1) continue;
+            OpenMilkMachiemItemUse open = Zone<OpenMilkMachiemItemUse>(Vector3.zero, openRoot);
+            open.gameObject.SetActive(false);
+            open.transform.localPosition = new Vector3(3 * n, 0, -4);
+            open.MilkMachiemIndex = n - 1;
+            open.Target = stall;
+        }
+        MilkMachiemCom machine = go.AddComponent<MilkMachiemCom>();
+        machine.ExportTrans = export;
+        go.SetActive(true);
+        return machine;
+    }
+
+    // A box of another kind lying on the ground (PackageBoxCom, CheeseBoxCom, FeedBoxCom...).
+    static GameObject Box<T>(Vector3 pos, Transform parent = null) where T : BaseBoxCom
+    {
+        GameObject go = new GameObject(typeof(T).Name.Replace("Com", ""));
+        go.transform.SetParent(parent);
+        go.transform.position = pos;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        go.AddComponent<T>();
+        return go;
+    }
+
+    // The feed field as its scene holds it: the field mesh, its level-up zone and `grass` patches
+    // in a row from pos towards +z, each with its full and growing models.
+    static FeedFieldCom FeedField(Vector3 pos, int grass = 9)
+    {
+        GameObject go = new GameObject("FeedField");
+        go.SetActive(false);
+        go.transform.position = pos;
+        Child(go.transform, "tian/pCube2996").AddComponent<MeshRenderer>();
+        Child(go.transform, "FeedFieldLvUpUse", false);
+        for (int i = 0; i < grass; i++)
+        {
+            GameObject patch = Child(go.transform, "Grass" + i);
+            patch.transform.localPosition = new Vector3(0, 0, i * 0.5f);
+            patch.AddComponent<BoxCollider>().isTrigger = true;
+            FeedGrassCom com = patch.AddComponent<FeedGrassCom>();
+            com.FullGo = Child(patch.transform, "Full");
+            com.GrowGo = Child(patch.transform, "Grow");
+        }
+        return go.AddComponent<FeedFieldCom>();
+    }
+
+    // A path of points along -x under a new child.
+    static Transform Path(Transform parent, string name, int points, Vector3 local)
+    {
+        Transform path = Child(parent, name).transform;
+        path.localPosition = local;
+        for (int i = 0; i < points; i++) Child(path, "P" + i).transform.localPosition = new Vector3(-i * 0.5f, 0, 0);
+        return path;
+    }
+
+    // The package machine as its scene holds it: its level models, pipe, level-up zone, the milk
+    // intake zone (PackageMachiemUse) with 5 milk slots, the enter and exit paths and 20 package
+    // slots under PackageRoot01 at -z of it.
+    static PackageMachiemCom PackageMachine(Vector3 pos)
+    {
+        GameObject go = new GameObject("PackageMachiem");
+        go.SetActive(false);
+        go.transform.position = pos;
+        foreach (string name in new[] { "Machiem1", "Machiem2", "Machiem3" }) Child(go.transform, name, false);
+        Child(go.transform, "PackageMachiemLvUpUse", false);
+        Child(go.transform, "Pipe").AddComponent<PipeFlow>();
+        Zone<PackageMachiemUse>(pos + new Vector3(3, 0, 0), go.transform);
+        PackageMachiemCom machine = go.AddComponent<PackageMachiemCom>();
+        machine.ContainRoot = Path(go.transform, "Contain", 5, new Vector3(3, 1, 0));
+        machine.EnterTrans = Path(go.transform, "Enter", 3, new Vector3(1, 1, 0));
+        machine.ExitTrans = Path(go.transform, "Exit", 3, new Vector3(-1, 0, 0));
+        Path(go.transform, "PackageRoot01", 20, new Vector3(0, 0, -3));
+        return machine;
+    }
+
+    // The conveyor as its scene holds it: the belt's trigger where milk is put on, its level-up
+    // zone, its animation and nine stops under MoveTrans from the start (+x) to the end (-x).
+    static TranslateMachiemCom Conveyor(Vector3 pos)
+    {
+        GameObject go = new GameObject("TranslateMachiem");
+        go.SetActive(false);
+        go.transform.position = pos;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        Child(go.transform, "TranslateMachiemLevelUpUse", false);
+        Child(go.transform, "Model").AddComponent<Animation>();
+        Path(go.transform, "MoveTrans", 9, new Vector3(-1, 1, 0));
+        return go.AddComponent<TranslateMachiemCom>();
+    }
+
+    // The cheese machine as its scene holds it, under a yard that also holds the ship worker it
+    // walks in: the press (yeti, zhuan with its DOTween animation, jiyaji), the milk intake zone,
+    // the level-up zone, the exit path and 20 cheese slots.
+    static CheeseMachiemCom CheeseMachine(Vector3 pos)
+    {
+        Transform yard = new GameObject("CheeseYard").transform;
+        GameObject worker = Child(yard, "ShipWorkerCom/ShopWom", false);
+        worker.AddComponent<Animator>();
+        worker.AddComponent<PlayerAnimCom>();
+        Path(worker.transform, "Pos", 2, new Vector3(-6, 0, 0));
+        Child(yard, "ShipWorkerCom/ShipWorkerUse", false);
+        GameObject go = Child(yard, "CheeseMachiem", false);
+        go.transform.position = pos;
+        Child(go.transform, "nailaoji/yeti");
+        Child(go.transform, "nailaoji/zhuan").AddComponent<DG.Tweening.DOTweenAnimation>();
+        Child(go.transform, "nailaoji/jiyaji");
+        Zone<CheeseMachiemUse>(pos + new Vector3(3, 0, 0), go.transform);
+        Child(go.transform, "CheeseMachiemLvUpUse", false);
+        CheeseMachiemCom machine = go.AddComponent<CheeseMachiemCom>();
+        machine.ExitTrans = Path(go.transform, "Exit", 3, new Vector3(-1, 0, 0));
+        machine.CheeseRoot = Path(go.transform, "CheeseRoot", 20, new Vector3(0, 0, -3));
+        return machine;
+    }
+
+    static BasePlayerCtrl Player => Object.FindObjectOfType<BasePlayerCtrl>();
+
+    // The world as the next run reads it from PlayerInfo after Save.
+    static BaseWorldModel SavedWorld(string dir)
+    {
+        DataStatic.player.Save();
+        GameRun.Restart(dir);
+        Assert.True(GameRun.StartManagers());
+        GameRun.LoadData();
+        return DataStatic.player.GetCurrentWorld();
+    }
+
+    [Fact]
+    public void MilkBoxesCarriedToTheStartStationOpenTheFirstMilkMachine()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        Transform pile = GameObject.Find("StartMilkBox").transform;
+        for (int i = 0; i < 8; i++) MilkBox(new Vector3(0, 0, 2), pile);
+        GameObject machine = new GameObject("MilkMachiem");
+        machine.SetActive(false);
+        StartOpenMilkUse station = Zone<StartOpenMilkUse>(new Vector3(0, 0, 6));
+        station.MilkMachiem = machine;
+        bool opened = false;
+        EvtDispatcher.AddListener(Events.OnOpenMilkMachiem, a => opened = true);
+        EngineHost.Run(10);
+
+        WalkTo(new Vector3(0, 0, 2));
+        EngineHost.Run(30);
+        Assert.Equal(8, Player.GetBoxCount(BoxType.Base));
+        WalkTo(new Vector3(0, 0, 6));
+        EngineHost.Run(120);
+
+        Assert.Equal(0, Player.GetBoxCount(BoxType.Base));
+        Assert.True(opened);
+        Assert.True(machine.activeSelf);
+        Assert.False(station.gameObject.activeSelf);
+        MachineDirection direction = Mgr.uiMgr.Get<MachineDirection>();
+        Assert.NotNull(direction);
+        Assert.True(direction.m_panel.centerImage.GetChild(1).gameObject.activeSelf);
+        Assert.True(SavedWorld(dir).GetStartBaseUnlock());
+    }
+
+    [Fact]
+    public void TheMilkMachineMilksItsCowIntoStorageAndOpensAStallForMilk()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        LevelTemplates();
+        MilkMachiemCom machine = MilkMachine(new Vector3(0, 0, 10));
+        int cows = 0;
+        EvtDispatcher.AddListener(Events.OnAddCow, a => cows++);
+
+        EngineHost.Run(60 * 16);   // the cow walks in for 10 s, then a box every 5 s
+        Assert.NotNull(machine.milkMachiemItems[0].feedUse);
+        Assert.InRange(machine.MilkGo.Count, 2, 3);
+        Assert.Equal(machine.MilkGo.Count, machine.info.CurContainBaseBoxCount);
+        EngineHost.Run(60 * 20);
+        int made = machine.MilkGo.Count;
+
+        WalkTo(new Vector3(-5, 0, 6));   // the storage
+        EngineHost.Run(30);
+        Assert.Equal(made, Player.GetBoxCount(BoxType.Base));
+        Assert.Empty(machine.MilkGo);
+        WalkTo(new Vector3(6, 0, 6));    // the zone of stall 2 (5 milk)
+        EngineHost.Run(60);
+
+        Assert.Equal(made - 5, Player.GetBoxCount(BoxType.Base));
+        Assert.Equal(1, cows);
+        Assert.True(machine.transform.Find("MilkMachineClass/MilkUnitCopy/Milks02").gameObject.activeSelf);
+        Assert.Equal(2, SavedWorld(dir).milkMachiemModel.GetInfo().CurIndex);
+    }
+
+    [Fact]
+    public void PackagesOpenTheFeedFieldWhoseGrassCutFillsACowsTrough()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        LevelTemplates();
+        DataStatic.player.GetCurrentWorld().milkMachiemModel.GetInfo().milkFeedInfos[0].Content = 0.5f;
+        MilkMachiemCom machine = MilkMachine(new Vector3(-3, 0, 20));
+        for (int i = 0; i < 5; i++) Box<PackageBoxCom>(new Vector3(0, 0, 2));
+        FeedFieldCom field = FeedField(new Vector3(0, 0, 9));
+        FeedFieldUse fieldUse = Zone<FeedFieldUse>(new Vector3(0, 0, 5));
+        fieldUse.FeedField = field.gameObject;
+        EngineHost.Run(60 * 11);   // the cow walks into its stall and gets its trough
+        FeederUse trough = machine.milkMachiemItems[0].feedUse;
+        float content = trough.content;
+
+        WalkTo(new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 5));
+        EngineHost.Run(60);
+        Assert.True(field.gameObject.activeSelf);
+        WalkTo(new Vector3(0, 0, 14));   // through the grass
+        Assert.Equal(1, Player.GetBoxCount(BoxType.Feed));
+        Assert.All(field.GetComponentsInChildren<FeedGrassCom>(), g => Assert.False(g.isFull));
+        WalkTo(trough.transform.position);
+        EngineHost.Run(30);
+
+        Assert.Equal(0, Player.GetBoxCount(BoxType.Feed));
+        Assert.Equal(content + 0.25f, trough.content, 3);
+        BaseWorldModel saved = SavedWorld(dir);
+        Assert.True(saved.GetFeedUnlock());
+        Assert.Equal(content + 0.25f, saved.milkMachiemModel.GetInfo().milkFeedInfos[0].Content, 3);
+    }
+
+    [Fact]
+    public void MilkOpensThePackageMachineWhichPacksTheMilkItIsGiven()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        LevelTemplates();
+        for (int i = 0; i < 23; i++) MilkBox(new Vector3(0, 0, 2));
+        PackageMachiemCom machine = PackageMachine(new Vector3(-3, 0, 10));
+        OpenPackageMachiemUse open = Zone<OpenPackageMachiemUse>(new Vector3(0, 0, 5));
+        open.PackageMachiem = machine.gameObject;
+        bool opened = false;
+        EvtDispatcher.AddListener(Events.OnOpenPackageMachiem, a => opened = true);
+        EngineHost.Run(10);
+
+        for (int trip = 0; trip < 2; trip++)   // 10 boxes a bag
+        {
+            WalkTo(new Vector3(0, 0, 2));
+            WalkTo(new Vector3(0, 0, 5));
+            EngineHost.Run(90);
+        }
+        WalkTo(new Vector3(0, 0, 2));
+        Assert.Equal(3, Player.GetBoxCount(BoxType.Base));
+        Assert.True(opened);
+        Assert.True(Mgr.uiMgr.Get<MachineDirection>().m_panel.centerImage.GetChild(2).gameObject.activeSelf);
+        WalkTo(new Vector3(0, 0, 10));   // the milk intake
+        EngineHost.Run(60 * 18);         // three packs of 5.7 s
+        Assert.Equal(0, Player.GetBoxCount(BoxType.Base));
+        Assert.Equal(3, machine.PackageGo.Count);
+
+        WalkTo(new Vector3(-4, 0, 7));   // the packages
+        EngineHost.Run(30);
+        Assert.Equal(3, Player.GetBoxCount(BoxType.Package));
+        Assert.Empty(machine.PackageGo);
+        BaseWorldModel saved = SavedWorld(dir);
+        Assert.True(saved.GetPackageMachiemUnlock());
+        Assert.Equal(0, saved.packageMachiemModel.GetBaseBoxCount());
+    }
+
+    [Fact]
+    public void MilkOpensTheConveyorWhichCarriesMilkPutOnItIntoThePackageMachine()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        LevelTemplates();
+        for (int i = 0; i < 13; i++) MilkBox(new Vector3(0, 0, 2));
+        PackageMachiemCom packer = PackageMachine(new Vector3(-8, 0, 10));
+        packer.gameObject.SetActive(true);
+        TranslateMachiemCom conveyor = Conveyor(new Vector3(0, 0, 10));
+        OpenTranslateMachiemUse open = Zone<OpenTranslateMachiemUse>(new Vector3(0, 0, 5));
+        open.Machiem = conveyor.gameObject;
+        EngineHost.Run(10);
+
+        WalkTo(new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 5));
+        EngineHost.Run(90);
+        Assert.True(conveyor.gameObject.activeSelf);
+        WalkTo(new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 10));   // the belt
+        EngineHost.Run(30);
+        Assert.Equal(0, Player.GetBoxCount(BoxType.Base));
+        Assert.Equal(3, conveyor.cotains.Count);
+        EngineHost.Run(60 * 25);
+
+        Assert.Empty(conveyor.cotains);
+        Assert.Equal(3, packer.PackageGo.Count);
+        BaseWorldModel saved = SavedWorld(dir);
+        Assert.True(saved.GetTranslateMachiemUnlock());
+        Assert.Equal(3, saved.packageMachiemModel.GetPackageBoxCount());
+    }
+
+    [Fact]
+    public void MilkAndPackagesOpenTheCheeseMachineWhichMakesCheeseFromMilk()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        LevelTemplates();
+        BaseWorldModel world = DataStatic.player.GetCurrentWorld();
+        world.GetCheeseMachiemUnlockUseList()[0] = 37;   // 3 milk and 2 packages still to give
+        world.GetCheeseMachiemUnlockUseList()[1] = 28;
+        for (int i = 0; i < 5; i++) MilkBox(new Vector3(0, 0, 2));
+        for (int i = 0; i < 2; i++) Box<PackageBoxCom>(new Vector3(0, 0, 2));
+        CheeseMachiemCom machine = CheeseMachine(new Vector3(-3, 0, 10));
+        OpenCheeseMachiemUse open = Zone<OpenCheeseMachiemUse>(new Vector3(0, 0, 5));
+        open.CheeseMachiem = machine.gameObject;
+        bool opened = false;
+        EvtDispatcher.AddListener(Events.OnUnlockCheeseMachiem, a => opened = true);
+        EngineHost.Run(10);
+
+        WalkTo(new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 5));
+        EngineHost.Run(60);
+        Assert.True(opened);
+        Assert.True(machine.gameObject.activeSelf);
+        Assert.True(Mgr.uiMgr.Get<MachineDirection>().m_panel.centerImage.GetChild(3).gameObject.activeSelf);
+        Assert.Equal(2, Player.GetBoxCount(BoxType.Base));
+        WalkTo(new Vector3(0, 0, 10));   // the milk intake
+        EngineHost.Run(60 * 22);         // a cheese every 10 s
+
+        Assert.Equal(0, Player.GetBoxCount(BoxType.Base));
+        Assert.Equal(2, machine.CheeseGo.Count);
+        Assert.True(machine.transform.parent.Find("ShipWorkerCom/ShipWorkerUse").gameObject.activeSelf);
+        WalkTo(new Vector3(-4, 0, 7));   // the cheese
+        EngineHost.Run(30);
+        Assert.Equal(2, Player.GetBoxCount(BoxType.Cheese));
+        BaseWorldModel saved = SavedWorld(dir);
+        Assert.True(saved.GetCheeseMachiemUnlock());
+        Assert.Equal(0, saved.cheeseMachiemModel.GetBaseBoxCount());
+    }
+}

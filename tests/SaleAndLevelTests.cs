@@ -1,0 +1,410 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Selling, statues, the garbage bin, the end of a level and land expansion in a level scene: the
+// host's level (GameRun.Boot) with only the objects the jobs' components look up added to it, the
+// player walking by the joystick.
+public class SaleAndLevelTests
+{
+    // A box lying where a machine put it out: the trigger the player walks into, the renderer and
+    // the closed-box child that MilkBoxCom.OnFix swaps.
+    static T Box<T>(Vector3 pos) where T : BaseBoxCom
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.transform.position = pos;
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        new GameObject("Fix").transform.SetParent(go.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    // A zone of the level: its object, named as its class, with the trigger the player walks into.
+    static T Zone<T>(Vector3 pos, Transform parent = null, bool active = true) where T : UseResourse
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.SetActive(active);
+        go.transform.SetParent(parent);
+        go.transform.position = pos;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        return go.AddComponent<T>();
+    }
+
+    static GameObject Child(Transform parent, string path, bool active = true)
+    {
+        GameObject go = null;
+        foreach (string name in path.Split('/'))
+        {
+            Transform t = parent.Find(name);
+            go = t ? t.gameObject : new GameObject(name);
+            go.transform.SetParent(parent, false);
+            parent = go.transform;
+        }
+        go.SetActive(active);
+        return go;
+    }
+
+    static BasePlayerCtrl Player => Object.FindObjectOfType<BasePlayerCtrl>();
+
+    // The joystick held towards pos until the player stands on it, then let go; frames of 1/60 s.
+    static void WalkTo(Vector3 pos)
+    {
+        BasePlayerCtrl player = Player;
+        for (int i = 0; i < 1200; i++)
+        {
+            Vector3 d = pos - player.transform.position;
+            d.y = 0;
+            if (d.magnitude < 0.1f) break;
+            d = d.magnitude > 1 ? d.normalized : d;
+            player.joyStick.axisX.axisValue = d.x;
+            player.joyStick.axisY.axisValue = d.z;
+            EngineHost.Step(1f / 60);
+        }
+        player.joyStick.axisX.axisValue = 0;
+        player.joyStick.axisY.axisValue = 0;
+    }
+
+    // n boxes laid at pos, picked up by walking over them.
+    static void PickUp<T>(int n, Vector3 pos) where T : BaseBoxCom
+    {
+        for (int i = 0; i < n; i++) Box<T>(pos);
+        WalkTo(pos);
+        EngineHost.Run(n * 4 + 10);
+    }
+
+    static int Coins => DataStatic.player.GetCoin();
+
+    // Frames of 1/60 s until the next level scene is loaded, at most 20 s; its name.
+    static string RunUntilNextScene()
+    {
+        BaseIncGameController level = BaseIncGameController.ins;
+        for (int i = 0; i < 1200 && BaseIncGameController.ins == level; i++) EngineHost.Step(1f / 60);
+        return BaseIncGameController.ins.gameObject.name;
+    }
+
+    [Fact]
+    public void MilkSoldAtTheShopWorkerPaysItsPrice()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
+        PickUp<MilkBoxCom>(3, new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 6));
+        EngineHost.Run(30);
+        SaleResourcesShowCom bubble = Object.FindObjectOfType<SaleResourcesShowCom>();
+        int coins = Coins;
+
+        Assert.True(EngineHost.TapUI(bubble.MilkBtn.gameObject));
+        EngineHost.Run(30);
+        Assert.Equal(coins + 2, Coins);
+        Assert.Equal(2, Player.GetBoxCount(BoxType.Base));
+    }
+
+    [Fact]
+    public void ShopPricesFollowTheGoodsLevelAndASaleWithoutTheGoodsOnlyHints()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        DataStatic.player.GetCurrentWorld().worldGoodsModel.SetGoodsLevel((int)BoxType.Package, 2);
+        Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
+        PickUp<PackageBoxCom>(1, new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 6));
+        EngineHost.Run(30);
+        SaleResourcesShowCom bubble = Object.FindObjectOfType<SaleResourcesShowCom>();
+        Assert.Equal("12", bubble.PackagePriceTxt.text);
+        Assert.Equal("2", bubble.MilkPriceTxt.text);
+        Assert.False(bubble.FeedBtn.gameObject.activeSelf);   // the feed field's plot is not open
+        int coins = Coins;
+
+        Assert.True(EngineHost.TapUI(bubble.PackageBtn.gameObject));
+        Assert.Equal(coins + 12, Coins);
+        Assert.True(EngineHost.TapUI(bubble.PackageBtn.gameObject));
+        Assert.True(EngineHost.TapUI(bubble.MilkBtn.gameObject));
+        Assert.Equal(coins + 12, Coins);
+        EngineHost.Run(30);
+        Assert.Equal(1f, bubble.canvasGroup.alpha);   // "not enough" shows, then fades
+        EngineHost.Run(120);
+        Assert.Equal(0f, bubble.canvasGroup.alpha);
+    }
+
+    [Fact]
+    public void CheeseSoldAtTheShipWorkerPaysItsPrice()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        DataStatic.player.GetCurrentWorld().SetCheeseMachiemUnlock(true);
+        Zone<ShipWorkerUse>(new Vector3(0, 0, 6));
+        PickUp<CheeseBoxCom>(2, new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 6));
+        EngineHost.Run(30);
+        SaleTwoResourcesShowCom bubble = Object.FindObjectOfType<SaleTwoResourcesShowCom>();
+        Assert.False(bubble.EggBtn.gameObject.activeSelf);    // no hens before plot 6
+        Assert.False(bubble.CakeBtn.gameObject.activeSelf);   // no cake line before plot 7
+        int coins = Coins;
+
+        Assert.True(EngineHost.TapUI(bubble.CheeseBtn.gameObject));
+        Assert.Equal(coins + 6, Coins);
+        Assert.Equal(1, Player.GetBoxCount(BoxType.Cheese));
+    }
+
+    [Fact]
+    public void TheSaleBubblesAdBonusPays150AndWithNoAdsRestsThreeMinutes()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
+        Zone<ShipWorkerUse>(new Vector3(6, 0, 6));
+        EngineHost.Run(150);
+        Button shop = Object.FindObjectOfType<SaleResourcesShowCom>().RewardBtn;
+        Button ship = Object.FindObjectOfType<SaleTwoResourcesShowCom>().RewardBtn;
+        int coins = Coins;
+
+        Assert.True(EngineHost.TapUI(shop.gameObject));
+        EngineHost.Run(180);   // the ad plays
+        Assert.Equal(coins + 150, Coins);
+        Assert.True(shop.gameObject.activeSelf);
+
+        DataStatic.shop.SetNoad(true);
+        Assert.True(EngineHost.TapUI(ship.gameObject));
+        Assert.Equal(coins + 300, Coins);
+        Assert.False(ship.gameObject.activeSelf);
+        EngineHost.Run(179, 1f);
+        Assert.False(ship.gameObject.activeSelf);
+        EngineHost.Run(2, 1f);
+        Assert.True(ship.gameObject.activeSelf);
+    }
+
+    // The host's "TruckUse" as a level scene holds it: at the truck stop beside the shop worker (who
+    // walks in along Pos once the truck is parked), the loading zone with its cone, the truck with
+    // its tailgate and the points the player walks to; the player's truck bed with its 45 box
+    // slots, the player's model and the level's box templates.
+    static TruckUse Truck(Vector3 pos)
+    {
+        GameObject use = BaseIncGameController.ins.TruckUse;
+        Transform stop = new GameObject("TruckStop").transform;
+        use.transform.SetParent(stop);
+        use.transform.position = pos;
+        use.AddComponent<BoxCollider>().isTrigger = true;
+        Child(use.transform, "yuanjiao (1)");
+        GameObject worker = Child(stop, "ShopWorkerCom/ShopWom", false);
+        worker.AddComponent<Animator>();
+        worker.AddComponent<PlayerAnimCom>();
+        Child(worker.transform, "Pos/P0").transform.position = pos + new Vector3(-3, 0, 0);
+        Zone<ShopWorkerUse>(pos + new Vector3(-3, 0, 0), stop.Find("ShopWorkerCom"), false);
+        Transform car = Child(stop, "Truck").transform;
+        car.position = pos + new Vector3(3, 0, 0);
+        Child(car, "polySurface9056");
+        Child(car, "MoveMiddlePos");
+        Child(car, "MovePos");
+        Child(car, "MoneyRoot", false);
+        Transform bed = Child(car, "Bed").transform;
+        for (int i = 0; i < 45; i++) Child(bed, "Slot" + i);
+        Player.truck = bed;
+        Player.anim = Player.gameObject.AddComponent<Animator>();
+        BaseIncGameController.ins.BaseBox = Template<MilkBoxCom>();
+        BaseIncGameController.ins.PackageBox = Template<PackageBoxCom>();
+        TruckUse truck = use.AddComponent<TruckUse>();
+        truck.truck = car;
+        return truck;
+    }
+
+    static GameObject Template<T>() where T : BaseBoxCom
+    {
+        GameObject go = Box<T>(Vector3.zero).gameObject;
+        go.SetActive(false);
+        return go;
+    }
+
+    // The tech table raising the tech level by one: the level's truck and bin show.
+    static void NextTechLevel() => DataStatic.player.SetUnlockLevel(DataStatic.player.GetUnlockLevel() + 1);
+
+    // The player's progress as the next run reads it after the game saves on losing focus.
+    static PlayerModel Saved(string dir)
+    {
+        EngineHost.RaiseApplicationFocus(false);
+        GameRun.Restart(dir);
+        Assert.True(GameRun.StartManagers());
+        GameRun.LoadData();
+        return DataStatic.player;
+    }
+
+    [Fact]
+    public void LoadingTheTrucksLastBoxesEndsTheLevelAndOpensTheNext()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        BaseWorldModel world = DataStatic.player.GetCurrentWorld();
+        world.SetPackageMachiemUnlock(true);
+        for (int i = 0; i < 15; i++) world.ChangeTruckUseList((int)BoxType.Base);   // loaded before
+        TruckUse truck = Truck(new Vector3(0, 0, 8));
+        NextTechLevel();
+        EngineHost.Run(10);
+        Assert.Equal(5, truck.need[0]);
+        Assert.Equal(15 + 45, Player.truck.childCount);
+
+        PickUp<MilkBoxCom>(5, new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 8));
+        EngineHost.Run(60);
+        Assert.Equal(2, DataStatic.player.GetLevel());
+        Assert.Equal("S102", RunUntilNextScene());
+        Assert.True(DataStatic.player.GetCurrentWorld().GetPackageMachiemUnlock());
+        Assert.Equal(new[] { 0, 0, 0 }, DataStatic.player.GetCurrentWorld().GetTruckUseList());
+
+        PlayerModel saved = Saved(dir);
+        Assert.Equal(2, saved.GetLevel());
+        Assert.True(saved.GetCurrentWorld().GetPackageMachiemUnlock());
+    }
+
+    [Fact]
+    public void FinishingLevelThreeParksTheTruckAsAShopForTheLevelsAfter()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        DataStatic.player.SetLevel(3);
+        DataStatic.player.ChangeWorld();
+        DataStatic.player.GetQuestInfo().CurQuestTitle = 8;   // level 3 shows its truck from quest title 8 on
+        BaseWorldModel world = DataStatic.player.GetCurrentWorld();
+        for (int i = 0; i < 70; i++) world.ChangeTruckUseList((int)BoxType.Base);
+        for (int i = 0; i < 39; i++) world.ChangeTruckUseList((int)BoxType.Package);
+        TruckUse truck = Truck(new Vector3(0, 0, 8));
+        NextTechLevel();
+        EngineHost.Run(10);
+        Assert.Equal(new[] { 0, 1, 0 }, truck.need);
+
+        PickUp<PackageBoxCom>(1, new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 8));
+        Assert.Equal("S104", RunUntilNextScene());
+        Assert.True(DataStatic.player.GetCurrentWorld().landExpandModel.GetIsTruckOver());
+
+        truck = Truck(new Vector3(0, 0, 8));
+        NextTechLevel();
+        EngineHost.Run(60 * 5);
+        Assert.NotNull(Mgr.uiMgr.Get<AfterTruckDirectionPanel>());
+        Assert.False(truck.GetComponent<BoxCollider>().enabled);
+        Assert.True(truck.truck.Find("MoneyRoot").gameObject.activeSelf);
+        ShopWorkerUse shop = Object.FindObjectOfType<ShopWorkerUse>();
+        Assert.NotNull(shop);
+        Assert.NotNull(Object.FindObjectOfType<SaleResourcesShowCom>());
+    }
+
+    [Fact]
+    public void PayingTheShipEndsTheLevelAndOpensTheNext()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        DataStatic.player.SetLevel(4);
+        DataStatic.player.ChangeWorld();
+        DataStatic.player.SetCoin(1000);
+        Transform ship = new GameObject("Ship").transform;
+        Zone<ShipUse>(new Vector3(0, 0, 6)).ship = ship;
+        EngineHost.Run(10);
+
+        WalkTo(new Vector3(0, 0, 6));
+        Assert.Equal("S105", RunUntilNextScene());
+        Assert.Equal(1000 - 688, Coins);
+        Assert.False(Mgr.saveMgr.Load<SettingInfo>().shadow);   // from level 5 on
+
+        PlayerModel saved = Saved(dir);
+        Assert.Equal(5, saved.GetLevel());
+        Assert.Equal(1000 - 688, saved.GetCoin());
+    }
+
+    [Fact]
+    public void TheLastLevelEndsByShipAgainAndAgain()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        DataStatic.player.SetLevel(6);
+        DataStatic.player.ChangeWorld();
+        DataStatic.player.SetCoin(20000);
+        for (int run = 1; run <= 2; run++)
+        {
+            Zone<ShipUse>(new Vector3(0, 0, 6)).ship = new GameObject("Ship").transform;
+            EngineHost.Run(10);
+            WalkTo(new Vector3(0, 0, 6));
+            Assert.Equal("S106", RunUntilNextScene());
+            Assert.Equal(20000 - run * 5888, Coins);
+            Assert.Equal(6, DataStatic.player.GetLevel());
+        }
+    }
+
+    [Fact]
+    public void TheGarbageBinTakesEveryBoxForNothing()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        Transform bin = new GameObject("Garbage").transform;
+        Transform lid = Child(bin, "Garbage/polySurface9150").transform;
+        Zone<GarbageUse>(new Vector3(0, 0, 6), bin);
+        PickUp<MilkBoxCom>(3, new Vector3(0, 0, 2));
+        PickUp<PackageBoxCom>(2, new Vector3(0, 0, 3));
+        int coins = Coins;
+
+        WalkTo(new Vector3(0, 0, 6));
+        EngineHost.Run(60);
+        Assert.Equal(0, Player.GetBoxCount(BoxType.Base) + Player.GetBoxCount(BoxType.Package));
+        Assert.Equal(coins, Coins);
+        Assert.True(Vector3.Distance(lid.localRotation * Vector3.up, Quaternion.Euler(-120, 0, 0) * Vector3.up) < 0.01f);   // the lid opens
+        Assert.NotNull(Object.FindObjectOfType<GarbageBoxShowCom>());
+
+        WalkTo(new Vector3(0, 0, 10));
+        EngineHost.Run(60);
+        Assert.True(Vector3.Distance(lid.localRotation * Vector3.up, Vector3.up) < 0.01f);
+    }
+
+    // The farm's twelve plots as a level scene holds them: under LandExpandCom each plot's art (its
+    // "Land" sign, countdown sign, fence and, on plot 4, the dock with the ship's zone), beside it
+    // the twelve plot zones (LandExpandUse, shut until offered) under LandExpandUseCom.
+    static LandExpandUseCom Lands()
+    {
+        Transform root = new GameObject("Lands").transform;
+        Transform art = Child(root, "LandExpandCom").transform;
+        art.gameObject.AddComponent<LandExpandCom>();
+        Transform zones = Child(root, "LandExpandUseCom").transform;
+        for (int i = 0; i < 12; i++)
+        {
+            Transform plot = Child(art, "Land" + (i + 1).ToString("00")).transform;
+            Child(plot, "Land");
+            Child(plot, "CountDown", false);
+            Child(plot, "zhalan_Width", false);
+            Zone<LandExpandUse>(new Vector3(0, 0, 6 + 10 * i), zones, false);
+        }
+        Child(art, "Land04/ShipUse", false);
+        return zones.gameObject.AddComponent<LandExpandUseCom>();
+    }
+
+    [Fact]
+    public void APlotGetsItsGoodsThenOpensAfterItsCountdownSkippedByAnAd()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        DataStatic.player.SetLevel(3);
+        DataStatic.player.ChangeWorld();
+        LandExpandUseCom lands = Lands();
+        EngineHost.Run(2);
+        DataStatic.player.SetUnlockLevel(5);   // the tech level that offers the first plot
+        LandExpandUse plot = lands.transform.GetChild(0).GetComponent<LandExpandUse>();
+        Assert.True(plot.gameObject.activeSelf);
+        EngineHost.Run(2);
+        Assert.Equal(new[] { 10, 5, 0, 0, 0 }, plot.need);
+
+        PickUp<MilkBoxCom>(10, new Vector3(0, 0, 2));
+        PickUp<PackageBoxCom>(5, new Vector3(0, 0, 3));
+        WalkTo(new Vector3(0, 0, 6));
+        EngineHost.Run(120);
+        LandExpandModel land = DataStatic.player.GetCurrentWorld().landExpandModel;
+        Assert.True(land.GetLandUseUnlock(0));
+        Assert.False(land.GetIsLandUnlock(1));
+        Transform art = GameObject.Find("Land01").transform;
+        Assert.True(art.Find("CountDown").gameObject.activeSelf);
+        CountDownContainerCom countdown = Object.FindObjectOfType<CountDownContainerCom>();
+
+        Assert.True(EngineHost.TapUI(countdown.RewardBtn.gameObject));
+        EngineHost.Run(60 * 4);
+        Assert.True(land.GetIsLandUnlock(1));
+        Assert.True(art.Find("zhalan_Width").gameObject.activeSelf);
+        Assert.False(art.Find("Land").gameObject.activeSelf);
+        Assert.True(lands.transform.GetChild(1).gameObject.activeSelf);   // the next plot is offered
+        Assert.True(Saved(dir).GetCurrentWorld().landExpandModel.GetIsLandUnlock(1));
+    }
+}
