@@ -15,7 +15,6 @@ public class FeedGrassCom : MonoBehaviour
 
     private void Awake()
     {
-        level = 0;
         boxCollider = GetComponent<BoxCollider>();
         isFull = true;
         FullGo.SetActive(true);

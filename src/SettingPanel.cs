@@ -195,8 +195,8 @@ public class SettingPanel : UIObject
 		if (tryCheat < 0)
 		{
 			m_panel.CheatRootGo.SetActive(true);
-			m_panel.VideoStatusTxt.text = (Mgr.adMgr.IsRewardADReady("REWARD_AD_UNIT_ID") ? "Ready" : "Not ready");
-			m_panel.IntersitialTxt.text = (Mgr.adMgr.IsInterstitialADReady("INTERSTITIAL_AD_UNIT_ID") ? "Ready" : "Not ready");
+			m_panel.VideoStatusTxt.text = (Mgr.adMgr.IsRewardADReady(Const.RV_ID) ? "Ready" : "Not ready");
+			m_panel.IntersitialTxt.text = (Mgr.adMgr.IsInterstitialADReady(Const.INT_ID) ? "Ready" : "Not ready");
 		}
 	}
 
@@ -296,7 +296,7 @@ public class SettingPanel : UIObject
 
 	private void OnClickVideo()
 	{
-		if (Mgr.adMgr.IsRewardADReady("VIP"))
+		if (Mgr.adMgr.IsRewardADReady(Const.RV_ID))
 		{
 			Mgr.adMgr.ShowRewardAD("VIP", "", delegate(bool watched)
 			{
@@ -311,9 +311,9 @@ public class SettingPanel : UIObject
 
 	private void OnClickIntersitial()
 	{
-		if (Mgr.adMgr.IsInterstitialADReady("InterstitialClose"))
+		if (Mgr.adMgr.IsInterstitialADReady(Const.INT_ID))
 		{
-			Mgr.adMgr.ShowInterstitialAD("InterstitialClose");
+			Mgr.adMgr.ShowInterstitialAD(Const.INT_ID);
 		}
 		else
 		{

@@ -1,8 +1,8 @@
 // Test helper: starts a fresh run of the game in this process, as a new start of the program would:
 // the engine stand-in emptied, the game's managers, models, singletons and event listeners dropped,
-// its static flags and numbers as at load, PlayerPrefs read again from a data folder. Static tables
-// (lists) keep their values.
+// its static flags, numbers and tables as at load, PlayerPrefs read again from a data folder.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -28,23 +28,35 @@ static class GameRun
         EngineHost.PersistentDataPath = dir;
         bool first = atLoad == null;
         atLoad ??= new Dictionary<FieldInfo, object>();
-        foreach (Type t in typeof(Mgr).Assembly.GetTypes())
+        HashSet<Type> types = new HashSet<Type>();
+        foreach (Type type in typeof(Mgr).Assembly.GetTypes())   // with singleton bases such as MonoSingleton<T>
+            for (Type b = type; b != null && b.Assembly == type.Assembly; b = b.BaseType)
+                if (!b.ContainsGenericParameters) types.Add(b);
+        foreach (Type t in types)
         {
-            if (t.ContainsGenericParameters) continue;
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (f.IsLiteral || f.IsInitOnly || f.FieldType.IsArray) continue;
-                if (f.FieldType.IsValueType || f.FieldType == typeof(string))
+                if (f.IsLiteral || f.IsInitOnly || f.FieldType.IsArray || f.FieldType == typeof(object)) continue;
+                if (f.FieldType.IsValueType || f.FieldType == typeof(string) || typeof(IList).IsAssignableFrom(f.FieldType))
                 {
-                    if (first) atLoad[f] = f.GetValue(null);
-                    else f.SetValue(null, atLoad[f]);
+                    if (first) atLoad[f] = Copy(f.GetValue(null));
+                    else f.SetValue(null, Copy(atLoad[f]));
                     continue;
                 }
-                if (f.GetValue(null) is System.Collections.IDictionary runtimeState) runtimeState.Clear();
-                else if (!typeof(System.Collections.IList).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+                if (f.GetValue(null) is IDictionary runtimeState) runtimeState.Clear();
+                else f.SetValue(null, null);
             }
         }
         return dir;
+    }
+
+    // a list copied with the lists inside it, so the game's changes to a table stay in one run
+    static object Copy(object value)
+    {
+        if (!(value is IList list)) return value;
+        IList copy = (IList)Activator.CreateInstance(list.GetType());
+        foreach (object item in list) copy.Add(Copy(item));
+        return copy;
     }
 
     // Mgr.inst.Init driven by frames, as S0 starts it; true once its callback ran.

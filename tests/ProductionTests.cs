@@ -29,12 +29,13 @@ public class ProductionTests
         return go.AddComponent<T>();
     }
 
+    // The object at `path` under parent, made where missing; the last one set active or not.
     static GameObject Child(Transform parent, string path, bool active = true)
     {
         GameObject go = null;
         foreach (string name in path.Split('/'))
         {
-            Transform t = parent.Find(name);
+            Transform t = parent ? parent.Find(name) : null;
             go = t ? t.gameObject : new GameObject(name);
             go.transform.SetParent(parent, false);
             parent = go.transform;
@@ -95,10 +96,11 @@ public class ProductionTests
         return stall;
     }
 
-    // The first milk machine as its scene holds it: Milks01 (stall with its cow) under MilkUnitCopy,
-    // one stall zone per further stall under OpenItemRoot, 40 storage slots under PackageRoot01, the
-    // export path, the pipe, the animator and the level-up zone.
-    static MilkMachiemCom MilkMachine(Vector3 pos, int stalls = 4)
+    // The first milk machine as its scene holds it at level 1: the stalls Milks01 (open, its cow
+    // walking in) to Milks04 under MilkUnitCopy, the zones that open stalls 2-4 under OpenItemRoot,
+    // 40 storage slots under PackageRoot01, the export path, the pipe, the animator and the
+    // level-up zone.
+    static MilkMachiemCom MilkMachine(Vector3 pos)
     {
         GameObject go = new GameObject("MilkMachiem");
         go.SetActive(false);
@@ -113,7 +115,7 @@ public class ProductionTests
         for (int i = 0; i < 40; i++) Child(slots, "Slot" + i).transform.localPosition = new Vector3(i % 5 * 0.5f - 6, 0, -3 - i / 5 * 0.5f);
         Transform units = Child(go.transform, "MilkMachineClass/MilkUnitCopy").transform;
         Transform openRoot = Child(go.transform, "MilkMachineClass/OpenItemRoot").transform;
-        for (int n = 1; n <= stalls; n++)
+        for (int n = 1; n <= 4; n++)
         {
             GameObject stall = Stall(units, n, n == 1);
             if (n == 1) continue;
@@ -228,6 +230,20 @@ public class ProductionTests
         return machine;
     }
 
+    // The game started over a save that `change` made to a fresh run's world.
+    static string BootOver(System.Action<BaseWorldModel> change)
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.StartManagers());
+        GameRun.LoadData();
+        change(DataStatic.player.GetCurrentWorld());
+        DataStatic.player.Save();
+        GameRun.Restart(dir);
+        Assert.True(GameRun.Boot());
+        LevelTemplates();
+        return dir;
+    }
+
     static BasePlayerCtrl Player => Object.FindObjectOfType<BasePlayerCtrl>();
 
     // The world as the next run reads it from PlayerInfo after Save.
@@ -298,6 +314,7 @@ public class ProductionTests
         Assert.Equal(made - 5, Player.GetBoxCount(BoxType.Base));
         Assert.Equal(1, cows);
         Assert.True(machine.transform.Find("MilkMachineClass/MilkUnitCopy/Milks02").gameObject.activeSelf);
+        Assert.Equal(5, AppStatic.MilkMachiemIndexCount[1][0]);   // the price stays for the next scene
         Assert.Equal(2, SavedWorld(dir).milkMachiemModel.GetInfo().CurIndex);
     }
 
@@ -441,5 +458,322 @@ public class ProductionTests
         BaseWorldModel saved = SavedWorld(dir);
         Assert.True(saved.GetCheeseMachiemUnlock());
         Assert.Equal(0, saved.cheeseMachiemModel.GetBaseBoxCount());
+    }
+
+    [Fact]
+    public void OpeningsSavedAsDoneFinishAtStartWithoutTheirExplanation()
+    {
+        BootOver(w =>
+        {
+            w.SetStartBaseUnlock(true);
+            w.SetFeedUnlock(true);
+            w.SetPackageMachiemUnlock(true);
+            w.SetTranslateMachiemUnlock(true);
+            w.SetCheeseMachiemUnlock(true);
+        });
+        Assert.False(BaseIncGameController.ins.SceneRoot.Find("StartMilkBox").gameObject.activeSelf);
+        StartOpenMilkUse start = Zone<StartOpenMilkUse>(new Vector3(0, 0, 6));
+        start.MilkMachiem = new GameObject("MilkMachiem");
+        start.MilkMachiem.SetActive(false);
+        FeedFieldUse feed = Zone<FeedFieldUse>(new Vector3(5, 0, 6));
+        feed.FeedField = FeedField(new Vector3(5, 0, 9)).gameObject;
+        OpenPackageMachiemUse package = Zone<OpenPackageMachiemUse>(new Vector3(10, 0, 6));
+        package.PackageMachiem = PackageMachine(new Vector3(10, 0, 12)).gameObject;
+        OpenTranslateMachiemUse conveyor = Zone<OpenTranslateMachiemUse>(new Vector3(15, 0, 6));
+        conveyor.Machiem = Conveyor(new Vector3(15, 0, 12)).gameObject;
+        OpenCheeseMachiemUse cheese = Zone<OpenCheeseMachiemUse>(new Vector3(20, 0, 6));
+        cheese.CheeseMachiem = CheeseMachine(new Vector3(20, 0, 12)).gameObject;
+        EngineHost.Run(10);
+
+        Assert.True(start.MilkMachiem.activeSelf);
+        Assert.True(feed.FeedField.activeSelf);
+        Assert.True(package.PackageMachiem.activeSelf);
+        Assert.True(conveyor.Machiem.activeSelf);
+        Assert.True(cheese.CheeseMachiem.activeSelf);
+        Assert.All(new UseResourse[] { start, feed, package, conveyor, cheese }, z => Assert.False(z.gameObject.activeSelf));
+        Assert.Null(Mgr.uiMgr.Get<MachineDirection>());
+    }
+
+    [Fact]
+    public void TheIntroWorkerWalksInWithTheCameraAndTheGuideGoesWithTheFirstMilk()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        LevelTemplates();
+        BasePlayerCtrl player = Player;
+        GameObject worker = new GameObject("TestWorker");
+        worker.SetActive(false);
+        worker.AddComponent<Animator>();
+        worker.AddComponent<PlayerAnimCom>();
+        TestWorkerCom walk = worker.AddComponent<TestWorkerCom>();
+        walk.EnterTrans = Path(null, "EnterTrans", 3, new Vector3(-4, 0, 8));
+        worker.SetActive(true);
+        GameObject guide = new GameObject("StartGuideArrow");
+        guide.AddComponent<StartGuideArrowCom>();
+        StartOpenMilkUse station = Zone<StartOpenMilkUse>(new Vector3(0, 0, 6));
+        station.MilkMachiem = new GameObject("MilkMachiem");
+        GameObject stationArrow = Child(station.transform, "jiantou", false);
+        MilkBox(new Vector3(0, 0, 2));
+        EngineHost.Run(60);
+        Assert.False(player.joyStick.gameObject.activeSelf);
+        Assert.Same(worker, CameraFollow.Get().follow_target);
+
+        EngineHost.Run(60 * 4);
+        Assert.Equal(new Vector3(-5, 0, 8), worker.transform.position);
+        Assert.True(player.joyStick.gameObject.activeSelf);
+        Assert.Same(player.gameObject, CameraFollow.Get().follow_target);
+        WalkTo(new Vector3(0, 0, 2));
+        Assert.False(guide.activeSelf);
+        Assert.True(stationArrow.activeSelf);
+    }
+
+    [Fact]
+    public void FiveMilkAtTheBuildSiteOpenItsBuildings()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        LevelTemplates();
+        for (int i = 0; i < 5; i++) MilkBox(new Vector3(0, 0, 2));
+        ChickHouseBoxCom site = Zone<ChickHouseBoxCom>(new Vector3(0, 0, 6));
+        GameObject[] buildings = { site.ChickenHouse = new GameObject("ChickenHouse"), site.truck = new GameObject("Truck"), site.worker = new GameObject("Worker") };
+        foreach (GameObject b in buildings) b.SetActive(false);
+        EngineHost.Run(10);
+
+        WalkTo(new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 6));
+        EngineHost.Run(60);
+        Assert.Equal(0, Player.GetBoxCount(BoxType.Base));
+        Assert.All(buildings, b => Assert.True(b.activeSelf));
+        Assert.False(site.gameObject.activeSelf);
+    }
+
+    // Boxes the milk machine made in the first `seconds` after its cows stood in their stalls.
+    static int MilkMadeIn(float seconds, int level, float secondTrough)
+    {
+        BootOver(w =>
+        {
+            w.milkMachiemModel.GetInfo().CurIndex = 2;
+            w.milkMachiemModel.GetInfo().milkFeedInfos[1].Content = secondTrough;
+        });
+        DataStatic.player.SetLevel(level);
+        MilkMachiemCom machine = MilkMachine(new Vector3(0, 0, 10));
+        EngineHost.Run(45);   // saved stalls' cows walk in for 0.5 s
+        Assert.Equal(2, machine.milkMachiemItems.Count);
+        EngineHost.Run((int)(seconds * 60));
+        return machine.MilkGo.Count;
+    }
+
+    [Fact]
+    public void MilkComesFasterWithEveryFedCowAndTwiceAsFastInLevelTwo()
+    {
+        Assert.Equal(3, MilkMadeIn(12, 1, 0));   // the second cow's trough is empty: a box every 5 s
+        Assert.Equal(5, MilkMadeIn(12, 1, 1));   // two fed cows: every 2.5 s
+        Assert.Equal(10, MilkMadeIn(12, 2, 1));   // level 2: every 1.25 s
+    }
+
+    [Fact]
+    public void AFullMilkStoreStopsTheMachineAndItsCowsEatingAndShowsTheBadgeUntilMilkIsTaken()
+    {
+        string dir = BootOver(w => w.milkMachiemModel.GetInfo().CurContainBaseBoxCount = 39);
+        MilkMachiemCom machine = MilkMachine(new Vector3(0, 0, 10));
+        EngineHost.Run(10);
+        BaseFullShowCom badge = Object.FindObjectOfType<BaseFullShowCom>();
+        Assert.Equal(39, machine.MilkGo.Count);
+        Assert.False(badge.root.activeSelf);
+
+        EngineHost.Run(60 * 31);   // the cow comes at 10 s and fills the store
+        FeederUse trough = machine.milkMachiemItems[0].feedUse;
+        Assert.Equal(40, machine.MilkGo.Count);
+        Assert.True(badge.root.activeSelf);
+        Assert.Equal(1f, trough.content);
+
+        WalkTo(new Vector3(-5, 0, 6));
+        EngineHost.Run(30);
+        Assert.Equal(10, Player.GetBoxCount(BoxType.Base));
+        Assert.Equal(31, machine.MilkGo.Count);   // and milking again
+        Assert.False(badge.root.activeSelf);
+        EngineHost.Run(60 * 11);
+        Assert.Equal(33, machine.MilkGo.Count);
+        Assert.Equal(0.95f, trough.content, 3);
+        Assert.Equal(33, SavedWorld(dir).milkMachiemModel.GetInfo().CurContainBaseBoxCount);
+    }
+
+    [Fact]
+    public void ATroughTakesFeedBelowThreeQuartersAndThenUpToFull()
+    {
+        BootOver(w =>
+        {
+            w.milkMachiemModel.GetInfo().CurIndex = 2;
+            w.milkMachiemModel.GetInfo().milkFeedInfos[0].Content = 0.7f;
+            w.milkMachiemModel.GetInfo().milkFeedInfos[1].Content = 0.8f;
+        });
+        MilkMachiemCom machine = MilkMachine(new Vector3(0, 0, 20));
+        FeedFieldCom field = FeedField(new Vector3(0, 0, 2), 27);
+        field.gameObject.SetActive(true);
+        EngineHost.Run(45);
+        FeederUse hungry = machine.milkMachiemItems.Find(i => i.name == "Milks01").feedUse;
+        FeederUse fed = machine.milkMachiemItems.Find(i => i.name == "Milks02").feedUse;
+        GameObject bubble = System.Array.Find(Object.FindObjectsOfType<FeedBoxShowCom>(), b => b.id == hungry.BubbleId).Root;
+        Assert.True(bubble.activeSelf);
+        WalkTo(new Vector3(0, 0, 16));   // through the grass: three feed boxes
+        Assert.Equal(3, Player.GetBoxCount(BoxType.Feed));
+
+        WalkTo(new Vector3(6, 0, 16));
+        WalkTo(fed.transform.position);
+        EngineHost.Run(30);
+        Assert.Equal(3, Player.GetBoxCount(BoxType.Feed));
+        Assert.Equal(0.8f, fed.content, 3);
+        WalkTo(hungry.transform.position);
+        EngineHost.Run(30);
+        Assert.Equal(1, Player.GetBoxCount(BoxType.Feed));
+        Assert.Equal(1f, hungry.content);
+        Assert.False(bubble.activeSelf);
+    }
+
+    // Seconds until a cut grass patch of a field of the saved level is full again.
+    static float GrassRegrowsIn(int fieldLevel)
+    {
+        BootOver(w => w.feedFieldModel.SetLevel(fieldLevel));
+        FeedFieldCom field = FeedField(new Vector3(0, 0, 2), 1);
+        field.gameObject.SetActive(true);
+        FeedGrassCom grass = field.GetComponentInChildren<FeedGrassCom>();
+        WalkTo(new Vector3(0, 0, 4));   // across it
+        Assert.False(grass.isFull);
+        float seconds = 0;
+        for (; !grass.isFull && seconds < 60; seconds += 0.5f) EngineHost.Run(30);
+        return seconds;
+    }
+
+    [Fact]
+    public void CutGrassGrowsBackFasterOnAFieldOfAHigherSavedLevel()
+    {
+        Assert.InRange(GrassRegrowsIn(1), 39, 40);   // 16 steps of 2.5 s, counted from after the cut
+        Assert.InRange(GrassRegrowsIn(2), 29, 30);   // of 1.875 s
+    }
+
+    [Fact]
+    public void AFullPackageMachineTakesNoMoreMilkAndStopsPackingUntilPackagesAreTaken()
+    {
+        string dir = BootOver(w => w.packageMachiemModel.SetPackageBoxCount(19));
+        for (int i = 0; i < 8; i++) MilkBox(new Vector3(0, 0, 2));
+        PackageMachiemCom machine = PackageMachine(new Vector3(-3, 0, 10));
+        machine.gameObject.SetActive(true);
+        EngineHost.Run(30);
+        PackageFullShowCom badge = Object.FindObjectOfType<PackageFullShowCom>();
+        Assert.Equal(19, machine.PackageGo.Count);
+        Assert.False(badge.root.activeSelf);
+
+        WalkTo(new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 10));   // the milk intake: 5 places
+        EngineHost.Run(60);
+        Assert.Equal(3, Player.GetBoxCount(BoxType.Base));
+        WalkTo(new Vector3(0, 0, 3));
+        EngineHost.Run(60 * 12);
+        Assert.Equal(20, machine.PackageGo.Count);
+        Assert.Equal(4, machine.ContainGo.Count);
+        Assert.True(badge.root.activeSelf);
+
+        WalkTo(new Vector3(-4, 0, 7));   // along the packages, with room for 7 in the bag
+        WalkTo(new Vector3(-10, 0, 7));
+        EngineHost.Run(60 * 7);
+        Assert.Equal(7, Player.GetBoxCount(BoxType.Package));
+        Assert.False(badge.root.activeSelf);
+        Assert.Equal(3, machine.ContainGo.Count);   // packing again
+        BaseWorldModel saved = SavedWorld(dir);
+        Assert.Equal(3, saved.packageMachiemModel.GetBaseBoxCount());
+        Assert.Equal(14, saved.packageMachiemModel.GetPackageBoxCount());
+    }
+
+    [Fact]
+    public void TheConveyorHoldsNineAndItsButtonStopsAndRestartsIt()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        LevelTemplates();
+        for (int i = 0; i < 10; i++) MilkBox(new Vector3(0, 0, 2));
+        PackageMachiemCom packer = PackageMachine(new Vector3(-8, 0, 10));
+        packer.gameObject.SetActive(true);
+        TranslateMachiemCom conveyor = Conveyor(new Vector3(0, 0, 10));
+        conveyor.gameObject.SetActive(true);
+        GameObject button = new GameObject("TranslateButton");
+        button.transform.position = new Vector3(4, 0, 4);
+        button.AddComponent<BoxCollider>().isTrigger = true;
+        button.AddComponent<TranslateButtonCom>().trans = Child(button.transform, "Btn").AddComponent<MeshRenderer>().transform;
+        EngineHost.Run(10);
+
+        WalkTo(new Vector3(0, 0, 2));
+        WalkTo(new Vector3(4, 0, 4));    // on the button and off it: stopped
+        WalkTo(new Vector3(4, 0, 6));
+        Assert.False(conveyor.isOpen);
+        WalkTo(new Vector3(0, 0, 10));
+        EngineHost.Run(60 * 6);
+        Assert.Equal(1, Player.GetBoxCount(BoxType.Base));
+        Assert.Equal(9, conveyor.cotains.Count);
+        Assert.Empty(packer.ContainGo);
+
+        WalkTo(new Vector3(4, 0, 4));    // on and off again: running
+        WalkTo(new Vector3(4, 0, 6));
+        EngineHost.Run(60 * 8);
+        Assert.True(conveyor.isOpen);
+        Assert.Equal(5, packer.ContainGo.Count);   // full, the rest waits on the belt
+        Assert.NotEmpty(conveyor.cotains);
+    }
+
+    // Packages and cheese made in `seconds` from saved milk, with the player in role `role`.
+    static (int, int) MadeByRoleIn(int role, float seconds)
+    {
+        BootOver(w =>
+        {
+            w.packageMachiemModel.SetBaseBoxCount(5);
+            w.cheeseMachiemModel.SetBaseBoxCount(5);
+        });
+        DataStatic.player.SetCurRoleIndex(role);
+        PackageMachiemCom packer = PackageMachine(new Vector3(-3, 0, 10));
+        packer.gameObject.SetActive(true);
+        CheeseMachiemCom cheese = CheeseMachine(new Vector3(10, 0, 10));
+        cheese.gameObject.SetActive(true);
+        EngineHost.Run((int)(seconds * 60));
+        return (packer.PackageGo.Count, cheese.CheeseGo.Count);
+    }
+
+    [Fact]
+    public void TheRoleSpeedsUpPackingAndCheeseMaking()
+    {
+        Assert.Equal((2, 1), MadeByRoleIn(0, 12));    // 5.7 s a package, 10.5 s a cheese
+        Assert.Equal((3, 2), MadeByRoleIn(2, 12));    // role 2 takes half the time
+        Assert.Equal((3, 2), MadeByRoleIn(17, 20));   // role 17 nine tenths: 9.5 s a cheese
+    }
+
+    [Fact]
+    public void AFullCheeseMachineTakesNoMoreMilkAndStopsMakingCheeseUntilCheeseIsTaken()
+    {
+        BootOver(w =>
+        {
+            w.cheeseMachiemModel.SetBaseBoxCount(20);
+            w.cheeseMachiemModel.SetCheeseBoxCount(19);
+        });
+        for (int i = 0; i < 2; i++) MilkBox(new Vector3(0, 0, 2));
+        CheeseMachiemCom machine = CheeseMachine(new Vector3(-3, 0, 10));
+        machine.gameObject.SetActive(true);
+        EngineHost.Run(10);
+        CheeseFullShowCom badge = Object.FindObjectOfType<CheeseFullShowCom>();
+        Assert.False(badge.root.activeSelf);
+
+        WalkTo(new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 10));   // the milk intake, full with 20
+        EngineHost.Run(60);
+        Assert.Equal(2, Player.GetBoxCount(BoxType.Base));
+        WalkTo(new Vector3(0, 0, 3));
+        EngineHost.Run(60 * 20);
+        Assert.Equal(20, machine.CheeseGo.Count);
+        Assert.Equal(19, machine.ContainGo.Count);
+        Assert.True(badge.root.activeSelf);
+
+        WalkTo(new Vector3(-4, 0, 7));   // along the cheese, with room for 8 in the bag
+        WalkTo(new Vector3(-10, 0, 7));
+        Assert.Equal(8, Player.GetBoxCount(BoxType.Cheese));
+        Assert.False(badge.root.activeSelf);
+        EngineHost.Run(60 * 11);
+        Assert.Equal(18, machine.ContainGo.Count);   // making cheese again
     }
 }

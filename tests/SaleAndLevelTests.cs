@@ -88,14 +88,15 @@ public class SaleAndLevelTests
         GameRun.Restart();
         Assert.True(GameRun.Boot());
         Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
+        EngineHost.Run(130);   // its bubble shows 2 s after the worker is there
         PickUp<MilkBoxCom>(3, new Vector3(0, 0, 2));
         WalkTo(new Vector3(0, 0, 6));
         EngineHost.Run(30);
         SaleResourcesShowCom bubble = Object.FindObjectOfType<SaleResourcesShowCom>();
+        Assert.Equal(Vector3.one, bubble.MilkBtn.transform.localScale);   // grown as the player came in
         int coins = Coins;
 
         Assert.True(EngineHost.TapUI(bubble.MilkBtn.gameObject));
-        EngineHost.Run(30);
         Assert.Equal(coins + 2, Coins);
         Assert.Equal(2, Player.GetBoxCount(BoxType.Base));
     }
@@ -107,6 +108,7 @@ public class SaleAndLevelTests
         Assert.True(GameRun.Boot());
         DataStatic.player.GetCurrentWorld().worldGoodsModel.SetGoodsLevel((int)BoxType.Package, 2);
         Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
+        EngineHost.Run(130);   // its bubble shows 2 s after the worker is there
         PickUp<PackageBoxCom>(1, new Vector3(0, 0, 2));
         WalkTo(new Vector3(0, 0, 6));
         EngineHost.Run(30);
@@ -119,7 +121,6 @@ public class SaleAndLevelTests
         Assert.True(EngineHost.TapUI(bubble.PackageBtn.gameObject));
         Assert.Equal(coins + 12, Coins);
         Assert.True(EngineHost.TapUI(bubble.PackageBtn.gameObject));
-        Assert.True(EngineHost.TapUI(bubble.MilkBtn.gameObject));
         Assert.Equal(coins + 12, Coins);
         EngineHost.Run(30);
         Assert.Equal(1f, bubble.canvasGroup.alpha);   // "not enough" shows, then fades
@@ -134,6 +135,7 @@ public class SaleAndLevelTests
         Assert.True(GameRun.Boot());
         DataStatic.player.GetCurrentWorld().SetCheeseMachiemUnlock(true);
         Zone<ShipWorkerUse>(new Vector3(0, 0, 6));
+        EngineHost.Run(130);   // its bubble shows 2 s after the worker is there
         PickUp<CheeseBoxCom>(2, new Vector3(0, 0, 2));
         WalkTo(new Vector3(0, 0, 6));
         EngineHost.Run(30);
@@ -406,5 +408,257 @@ public class SaleAndLevelTests
         Assert.False(art.Find("Land").gameObject.activeSelf);
         Assert.True(lands.transform.GetChild(1).gameObject.activeSelf);   // the next plot is offered
         Assert.True(Saved(dir).GetCurrentWorld().landExpandModel.GetIsLandUnlock(1));
+    }
+
+    // The train as a level scene holds it: its start and station points, the station sign, and
+    // beside the train the two limited-sale workers, Eve with her ad pad and the statue worker,
+    // each with the paths they walk in and out along and their zone (shut until they arrive).
+    static TrainCom Train()
+    {
+        Transform root = new GameObject("TrainRoot").transform;
+        Child(root, "TrainStartPos").transform.localPosition = new Vector3(40, 0, 30);
+        Child(root, "TrainMiddlePos").transform.localPosition = new Vector3(0, 0, 30);
+        Transform sign = Child(root, "TrainStationSign", false).transform;
+        foreach (string word in new[] { "LOCKED", "CHECK_IN", "DEPARTED", "ON_TIME" }) Child(sign, "Word/" + word, false);
+        sign.gameObject.AddComponent<TrainStationSignCom>().timer = Child(sign, "Timer").AddComponent<Text>();
+        sign.gameObject.SetActive(true);
+        string[] coms = { "LimitShopWorkerCom", "LimitShopWorker2Com", "LimitStatueWorkerCom", "LimitUnlockRoleCom" };
+        for (int i = 0; i < coms.Length; i++)
+        {
+            GameObject worker = Child(root, coms[i] + (i < 3 ? "/ShopWom" : "/Eve"), false);
+            worker.AddComponent<Animator>();
+            worker.AddComponent<PlayerAnimCom>();
+            Child(worker.transform, "Pos_in/P0").transform.position = new Vector3(-4 - 6 * i, 0, 0);
+            Child(worker.transform, "Pos_out/P0").transform.position = new Vector3(-4 - 6 * i, 0, 30);
+        }
+        Zone<LimitShopWorkerUse>(new Vector3(-4, 0, 0), root.Find("LimitShopWorkerCom"), false);
+        Zone<LimitShopWorkerUse>(new Vector3(-10, 0, 0), root.Find("LimitShopWorker2Com"), false);
+        Zone<LimitStatueWorkerUse>(new Vector3(-16, 0, 0), root.Find("LimitStatueWorkerCom"), false);
+        GameObject pad = Child(root, "LimitUnlockRoleCom/Unlockrole", false);
+        foreach (string part in new[] { "Button_Blue/pCubeBlue", "Button_Blue/pCubeBlueImg", "Button_Gray/pCubeGray" }) Child(pad.transform, part);
+        UnlockRoleOnSceneCom eve = pad.AddComponent<UnlockRoleOnSceneCom>();
+        eve.CD = Child(pad.transform, "CD").AddComponent<Image>();
+        eve.unlockText = Child(pad.transform, "Text").AddComponent<Text>();
+        GameObject train = Child(root, "Train");
+        train.transform.localPosition = new Vector3(40, 0, 30);
+        return train.AddComponent<TrainCom>();
+    }
+
+    [Fact]
+    public void TheThirdPlotBringsTheTrainWithItsSellersWhoLeaveWithItFiveMinutesLater()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        DataStatic.player.SetLevel(3);
+        DataStatic.player.ChangeWorld();
+        TrainCom train = Train();
+        Lands();
+        EngineHost.Run(2);
+        Transform words = GameObject.Find("TrainStationSign").transform.Find("Word");
+        Assert.True(words.Find("LOCKED").gameObject.activeSelf);
+
+        DataStatic.player.GetCurrentWorld().landExpandModel.SetLandExpandLevel(3);
+        TrainModel model = DataStatic.player.GetCurrentWorld().trainModel;
+        Assert.True(DataStatic.player.GetCurrentWorld().landExpandModel.GetIsTrainUnlock());
+        EngineHost.Run(60 * 8);
+        Assert.Equal(0, train.transform.localPosition.x, 2);
+        Assert.True(words.Find("CHECK_IN").gameObject.activeSelf);
+        Assert.True(model.GetMiddleState());
+        Assert.Equal(2, Object.FindObjectsOfType<LimitShopWorkerUse>().Length);
+        Assert.Equal(2, Object.FindObjectsOfType<LimitSaleResourcesShowCom>().Length);
+
+        EngineHost.Run(300, 1f);
+        EngineHost.Run(60 * 12);
+        Assert.True(model.GetStartState());
+        Assert.True(words.Find("DEPARTED").gameObject.activeSelf);
+        Assert.Empty(Object.FindObjectsOfType<LimitShopWorkerUse>());
+        Assert.Empty(Object.FindObjectsOfType<LimitSaleResourcesShowCom>());
+        Assert.Equal(40, train.transform.localPosition.x, 2);
+    }
+
+    [Fact]
+    public void ATrainSellerBuysFiveAtATimeForTenTimesThePrice()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        LimitShopWorkerUse seller = Zone<LimitShopWorkerUse>(new Vector3(0, 0, 6));
+        seller.SetType((int)BoxType.Base);   // as the train's first seller arrives
+        seller.Init();
+        PickUp<MilkBoxCom>(7, new Vector3(0, 0, 2));
+        WalkTo(new Vector3(0, 0, 6));
+        EngineHost.Run(30);
+        LimitSaleResourcesShowCom bubble = Object.FindObjectOfType<LimitSaleResourcesShowCom>();
+        Assert.True(bubble.MilkBtn.gameObject.activeSelf);
+        Assert.False(bubble.CheeseBtn.gameObject.activeSelf);
+        Assert.Equal("20", bubble.MilkPriceTxt.text);
+        int coins = Coins;
+
+        Assert.True(EngineHost.TapUI(bubble.MilkBtn.gameObject));
+        Assert.Equal(coins + 20, Coins);
+        Assert.Equal(2, Player.GetBoxCount(BoxType.Base));
+        Assert.True(EngineHost.TapUI(bubble.MilkBtn.gameObject));
+        Assert.Equal(coins + 20, Coins);
+        Assert.Equal(2, Player.GetBoxCount(BoxType.Base));
+    }
+
+    // The statue plinths with their five statues and the x/5 progress sign.
+    static StatueCom Statues()
+    {
+        GameObject go = new GameObject("Statue");
+        go.SetActive(false);
+        StatueCom statues = go.AddComponent<StatueCom>();
+        statues.StatueRoot = Child(go.transform, "StatueRoot").transform;
+        for (int i = 0; i < 5; i++) Child(statues.StatueRoot, "Statue" + i);
+        statues.ProgressSign = Child(go.transform, "ProgressSign");
+        statues.ProgressTxt = Child(go.transform, "ProgressTxt").AddComponent<Text>();
+        go.SetActive(true);
+        return statues;
+    }
+
+    // Level 6 with the train at the station (plot 3 open) and statue number `statue` under way:
+    // `left` of its 50 milk and 50 coins still to give.
+    static void AtTheStationWithAStatueToFinish(int statue, int left)
+    {
+        DataStatic.player.SetLevel(6);
+        DataStatic.player.ChangeWorld();
+        BaseWorldModel world = DataStatic.player.GetCurrentWorld();
+        world.landExpandModel.SetLandExpandLevel(3);
+        world.landExpandModel.SetIsTrainUnlock(true);
+        world.trainModel.SetState(false, true);
+        DataStatic.player.SetUnlockStatueIndex(statue);
+        DataStatic.player.SetStatueUnlockNeed(new System.Collections.Generic.List<int> { 50, 0, 0, 0, 50 });
+        for (int i = 0; i < 50 - left; i++) DataStatic.player.ChangeUnlockStatueLastUse((int)BoxType.Base);
+        DataStatic.player.ChangeUnlockStatueLastMoneyUse(50 - left);
+        DataStatic.player.SetCoin(100);
+        Mgr.uiMgr.Close<UnlockStatuePanel>(true, false);
+    }
+
+    [Fact]
+    public void GoodsGivenToTheTrainsStatueWorkerUnlockAStatue()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        AtTheStationWithAStatueToFinish(0, 5);
+        StatueCom statues = Statues();
+        Train();
+        EngineHost.Run(60 * 3);   // the statue worker walks in
+        LimitStatueWorkerUse worker = Object.FindObjectOfType<LimitStatueWorkerUse>();
+        Assert.Equal(new[] { 5, 0, 0, 0, 5 }, worker.need);
+        Assert.NotNull(Object.FindObjectOfType<StatueResourcesShowCom>());
+
+        PickUp<MilkBoxCom>(5, new Vector3(0, 0, 2));
+        WalkTo(worker.transform.position);
+        EngineHost.Run(120);
+        Assert.Equal(1, DataStatic.player.GetUnlockStatueIndex());
+        Assert.Equal(95, Coins);
+        Assert.NotNull(Mgr.uiMgr.Get<UnlockStatuePanel>());
+        Assert.True(statues.StatueRoot.GetChild(0).gameObject.activeSelf);
+        Assert.False(statues.StatueRoot.GetChild(1).gameObject.activeSelf);
+        Assert.Equal("1/5", statues.ProgressTxt.text);
+        EngineHost.Run(60 * 3);
+        Assert.False(worker.gameObject.activeSelf);   // he leaves with his statue done
+        Assert.Equal(1, Saved(dir).GetUnlockStatueIndex());
+    }
+
+    [Fact]
+    public void TheFifthStatueCompletesTheSetAndTheNextNeedsAreTwoRandomGoods()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        AtTheStationWithAStatueToFinish(4, 1);
+        StatueCom statues = Statues();
+        Train();
+        EngineHost.Run(60 * 3);
+        PickUp<MilkBoxCom>(1, new Vector3(0, 0, 2));
+        WalkTo(Object.FindObjectOfType<LimitStatueWorkerUse>().transform.position);
+        EngineHost.Run(60);
+
+        Assert.True(DataStatic.player.GetUnlockStatue());
+        Assert.False(statues.ProgressSign.activeSelf);
+        foreach (Transform statue in statues.StatueRoot) Assert.True(statue.gameObject.activeSelf);
+        System.Collections.Generic.List<int> next = DataStatic.player.GetStatueUnlockNeed();
+        Assert.True(next.Count >= 4 && next.Count <= 6);   // plots 7 and 9 are shut: the first six goods only
+        Assert.Equal(new[] { 300, 300 }, next.FindAll(n => n != 0));
+    }
+
+    // The game saved on losing focus and started again over the same data folder.
+    static void StartAgain(string dir)
+    {
+        EngineHost.RaiseApplicationFocus(false);
+        GameRun.Restart(dir);
+        Assert.True(GameRun.Boot());
+    }
+
+    [Fact]
+    public void PlotProgressOutlastsARestart()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        DataStatic.player.SetLevel(3);
+        DataStatic.player.ChangeWorld();
+        LandExpandModel land = DataStatic.player.GetCurrentWorld().landExpandModel;
+        land.SetLandExpandUseLevel(0);
+        for (int i = 0; i < 15; i++) land.ChangeUnlockLevelLastUse(0, i < 10 ? (int)BoxType.Base : (int)BoxType.Package);
+        land.SetLandUnlock(0, true);
+        land.SetLandCountDownTime(0, TimeUtils.GetDateTimeStr(System.DateTime.Now.AddSeconds(-1)));   // ran out while away
+
+        StartAgain(dir);
+        LandExpandUseCom lands = Lands();
+        EngineHost.Run(5);
+        Assert.True(DataStatic.player.GetCurrentWorld().landExpandModel.GetIsLandUnlock(1));
+        LandExpandUse next = lands.transform.GetChild(1).GetComponent<LandExpandUse>();
+        Assert.Equal(new[] { 65, 50, 0, 0, 0 }, next.need);
+        PickUp<MilkBoxCom>(3, new Vector3(0, 0, 2));
+        WalkTo(next.transform.position);
+        EngineHost.Run(30);
+
+        StartAgain(dir);
+        lands = Lands();
+        EngineHost.Run(5);
+        Assert.False(lands.transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal(new[] { 62, 50, 0, 0, 0 }, lands.transform.GetChild(1).GetComponent<LandExpandUse>().need);
+    }
+
+    [Fact]
+    public void PlotsOpenTheDockTheCakeLineAndTheFactory()
+    {
+        GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        DataStatic.player.SetLevel(5);
+        DataStatic.player.ChangeWorld();
+        BaseWorldModel world = DataStatic.player.GetCurrentWorld();
+        Lands();
+        EngineHost.Run(2);
+
+        world.landExpandModel.SetLandExpandLevel(4);   // as the plot's countdown ends
+        Assert.True(GameObject.Find("Land04").transform.Find("ShipUse").gameObject.activeSelf);
+        world.landExpandModel.SetLandExpandLevel(6);
+        world.landExpandModel.SetLandExpandLevel(7);
+        Assert.True(world.GetCakeUnlock());
+        Assert.True(Mgr.uiMgr.Get<MachineDirection>().m_panel.centerImage.GetChild(4).gameObject.activeSelf);
+        world.landExpandModel.SetLandExpandLevel(10);
+        Assert.True(world.GetFactoryUnlock());
+        Assert.True(Mgr.uiMgr.Get<MachineDirection>().m_panel.centerImage.GetChild(5).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void CoinsPaidToTheShipAreKeptForTheNextStart()
+    {
+        string dir = GameRun.Restart();
+        Assert.True(GameRun.Boot());
+        DataStatic.player.SetLevel(4);
+        DataStatic.player.ChangeWorld();
+        DataStatic.player.SetCoin(100);
+        Zone<ShipUse>(new Vector3(0, 0, 6)).ship = new GameObject("Ship").transform;
+        EngineHost.Run(10);
+        WalkTo(new Vector3(0, 0, 6));
+        EngineHost.Run(60);
+        Assert.Equal(0, Coins);
+        Assert.Equal(4, DataStatic.player.GetLevel());
+
+        StartAgain(dir);
+        ShipUse ship = Zone<ShipUse>(new Vector3(0, 0, 6));
+        EngineHost.Run(2);
+        Assert.Equal(688 - 100, ship.need[4]);
     }
 }

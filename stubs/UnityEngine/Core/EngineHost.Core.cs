@@ -13,6 +13,8 @@ namespace UnityEngine
 
         public static void Step(float dt)
         {
+            if (System.Threading.SynchronizationContext.Current != FrameSyncContext.inst)
+                System.Threading.SynchronizationContext.SetSynchronizationContext(FrameSyncContext.inst);   // the thread running frames is the main thread
             Time.frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.unscaledTime += dt;
@@ -33,6 +35,7 @@ namespace UnityEngine
             CoreRuntime.RunStarts();
             CoreRuntime.RunUpdate("Update");
             CoreRuntime.ResumeCoroutines(0);
+            FrameSyncContext.inst.RunPosted();
             CoreRuntime.RunInvokes();
             CoreRuntime.RunUpdate("LateUpdate");
             CoreRuntime.ResumeCoroutines(2);
@@ -59,6 +62,7 @@ namespace UnityEngine
             CoreRuntime.invokes.Clear();
             CoreRuntime.pendingDestroy.Clear();
             CoreRuntime.building = false;
+            FrameSyncContext.inst = new FrameSyncContext();
             CreatingAsset = false;
             SceneManagement.SceneManager.Reset();
             Time.deltaTime = Time.time = Time.unscaledDeltaTime = Time.unscaledTime = Time.fixedTime = 0;

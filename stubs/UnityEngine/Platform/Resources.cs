@@ -121,7 +121,7 @@ namespace UnityEngine
                         else if (f[0] == '@') go.layer = int.TryParse(f.Substring(1), out int l) ? l : LayerMask.NameToLayer(f.Substring(1));
                         else throw new FormatException(where + "unknown flag " + f);
                     }
-                    foreach (var t in comps) addComponent.MakeGenericMethod(t).Invoke(go, null);
+                    foreach (var t in comps) Serialized(addComponent.MakeGenericMethod(t).Invoke(go, null));
                     if (assign) Assign(go, tail, where, objs);
                 }
                 return objs.Count == 0 ? null : objs["."];
@@ -130,6 +130,16 @@ namespace UnityEngine
         }
 
         static readonly MethodInfo addComponent = typeof(GameObject).GetMethods().First(m => m.Name == "AddComponent" && m.IsGenericMethodDefinition);
+
+        // As Unity's serializer loads a prefab: a script's serialized list and array fields come empty, never null.
+        static void Serialized(object comp)
+        {
+            for (var t = comp.GetType(); comp is MonoBehaviour && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && f.GetValue(comp) == null
+                        && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                        f.SetValue(comp, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+        }
 
         static bool IsUI(Type t)
         {
