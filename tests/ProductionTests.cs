@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 // The farm's production jobs in a level scene: the host's level (GameRun.Boot) with only the
 // objects the jobs' components look up added to it, the player walking by the joystick.
@@ -29,38 +30,7 @@ public class ProductionTests
         return go.AddComponent<T>();
     }
 
-    // The object at `path` under parent, made where missing; the last one set active or not.
-    static GameObject Child(Transform parent, string path, bool active = true)
-    {
-        GameObject go = null;
-        foreach (string name in path.Split('/'))
-        {
-            Transform t = parent ? parent.Find(name) : null;
-            go = t ? t.gameObject : new GameObject(name);
-            go.transform.SetParent(parent, false);
-            parent = go.transform;
-        }
-        go.SetActive(active);
-        return go;
-    }
 
-    // The joystick held towards pos until the player stands on it, then let go; frames of 1/60 s.
-    static void WalkTo(Vector3 pos)
-    {
-        BasePlayerCtrl player = Object.FindObjectOfType<BasePlayerCtrl>();
-        for (int i = 0; i < 1200; i++)
-        {
-            Vector3 d = pos - player.transform.position;
-            d.y = 0;
-            if (d.magnitude < 0.1f) break;
-            d = d.magnitude > 1 ? d.normalized : d;
-            player.joyStick.axisX.axisValue = d.x;
-            player.joyStick.axisY.axisValue = d.z;
-            EngineHost.Step(1f / 60);
-        }
-        player.joyStick.axisX.axisValue = 0;
-        player.joyStick.axisY.axisValue = 0;
-    }
 
     // The level root's box and cow templates, wired in the scene's Inspector.
     static void LevelTemplates()
@@ -244,7 +214,6 @@ public class ProductionTests
         return dir;
     }
 
-    static BasePlayerCtrl Player => Object.FindObjectOfType<BasePlayerCtrl>();
 
     // The world as the next run reads it from PlayerInfo after Save.
     static BaseWorldModel SavedWorld(string dir)

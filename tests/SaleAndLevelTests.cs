@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static LevelScene;
 
 // Selling, statues, the garbage bin, the end of a level and land expansion in a level scene: the
 // host's level (GameRun.Boot) with only the objects the jobs' components look up added to it, the
@@ -30,39 +31,8 @@ public class SaleAndLevelTests
         return go.AddComponent<T>();
     }
 
-    static GameObject Child(Transform parent, string path, bool active = true)
-    {
-        GameObject go = null;
-        foreach (string name in path.Split('/'))
-        {
-            Transform t = parent.Find(name);
-            go = t ? t.gameObject : new GameObject(name);
-            go.transform.SetParent(parent, false);
-            parent = go.transform;
-        }
-        go.SetActive(active);
-        return go;
-    }
 
-    static BasePlayerCtrl Player => Object.FindObjectOfType<BasePlayerCtrl>();
 
-    // The joystick held towards pos until the player stands on it, then let go; frames of 1/60 s.
-    static void WalkTo(Vector3 pos)
-    {
-        BasePlayerCtrl player = Player;
-        for (int i = 0; i < 1200; i++)
-        {
-            Vector3 d = pos - player.transform.position;
-            d.y = 0;
-            if (d.magnitude < 0.1f) break;
-            d = d.magnitude > 1 ? d.normalized : d;
-            player.joyStick.axisX.axisValue = d.x;
-            player.joyStick.axisY.axisValue = d.z;
-            EngineHost.Step(1f / 60);
-        }
-        player.joyStick.axisX.axisValue = 0;
-        player.joyStick.axisY.axisValue = 0;
-    }
 
     // n boxes laid at pos, picked up by walking over them.
     static void PickUp<T>(int n, Vector3 pos) where T : BaseBoxCom

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 // The farm's upgrade jobs in a level scene (the tech table, machine level-ups, the goods table, the
 // coin gate) and the chicken, cake, fishing and factory lines: the host's level (GameRun.Boot) with
@@ -41,19 +42,6 @@ public class UpgradeTests
         return DataStatic.player;
     }
 
-    static GameObject Child(Transform parent, string path, bool active = true)
-    {
-        GameObject go = null;
-        foreach (string name in path.Split('/'))
-        {
-            Transform t = parent ? parent.Find(name) : null;
-            go = t ? t.gameObject : new GameObject(name);
-            go.transform.SetParent(parent, false);
-            parent = go.transform;
-        }
-        go.SetActive(active);
-        return go;
-    }
 
     // A zone of the level: its object with the trigger the player walks into, and the children its code finds.
     static T Zone<T>(Vector3 pos, params string[] children) where T : UseResourse
@@ -82,27 +70,8 @@ public class UpgradeTests
 
     static void MilkBoxes(int count, Vector3 pos) => Boxes<MilkBoxCom>(count, pos);
 
-    static BasePlayerCtrl Player => Object.FindObjectOfType<BasePlayerCtrl>();
 
-    // The joystick held towards pos until the player stands on it, then let go; frames of 1/60 s.
-    static void WalkTo(Vector3 pos)
-    {
-        BasePlayerCtrl player = Player;
-        for (int i = 0; i < 3000; i++)
-        {
-            Vector3 d = pos - player.transform.position;
-            d.y = 0;
-            if (d.magnitude < 0.1f) break;
-            d = d.magnitude > 1 ? d.normalized : d;
-            player.joyStick.axisX.axisValue = d.x;
-            player.joyStick.axisY.axisValue = d.z;
-            EngineHost.Step(1f / 60);
-        }
-        player.joyStick.axisX.axisValue = 0;
-        player.joyStick.axisY.axisValue = 0;
-    }
 
-    static void Wait(float seconds) => EngineHost.Run((int)(seconds * 60), 1f / 60);
 
     static Transform Level => BaseIncGameController.ins.transform;
 
