@@ -1,8 +1,9 @@
 /*
  * The game's sounds and background music on top of the base audio manager, switched and set by the
  * saved settings. The base's switch (SetEnable) is the sound switch; music has its own, and the
- * base's switch is lifted while a track starts, so music still plays with sounds off. Clips load
- * from Resources/Audio by name.
+ * base's switch is lifted while a track starts, so music still plays with sounds off. One track
+ * plays at a time: a new one stops the last, also when a new level's scene starts its own. Clips
+ * load from Resources/Audio by name.
  */
 public class GameAudioManager : PririTo.AudioManager
 {
@@ -87,6 +88,10 @@ public class GameAudioManager : PririTo.AudioManager
 
     private void PlayBGM(string name)
     {
+        if (curMusic != null && curMusic != name)
+        {
+            StopMusic(curMusic);
+        }
         curMusic = name;
         if (!musicOn)
         {

@@ -101,23 +101,24 @@ public class ScreenTests
     // ---- 2 entering a level ----
 
     [Fact]
-    public void TheSavedLevelsSceneStartsWithItsMusicTheTruckHiddenAndShadowsBySetting()
+    public void TheNextLevelsSceneStartsWithItsMusicTheTruckHiddenAndShadowsBySetting()
     {
-        string dir = GameRun.Restart();
+        GameRun.Restart();
         Assert.True(GameRun.Boot());
+        // a level's end, as ShipUse ends level 4: the next level, shadows off from level 5, the world carried on
         DataStatic.player.GetCurrentWorld().SetStartBaseUnlock(true);
-        DataStatic.player.SetLevel(3);
-        DataStatic.player.ChangeWorld();   // as the truck does at a level's end
-        DataStatic.player.Save();
-        Tap(Main + "Top/Left/SettingBtn");
-        Tap(Grid + "Shadow/OnBtn");
+        DataStatic.player.SetLevel(5);
+        SettingInfo setting = Saved;
+        setting.shadow = false;
+        Mgr.saveMgr.Save(setting);
+        DataStatic.player.ChangeWorld();
+        SceneStatic.ChangeToDefaultScene();
+        for (int i = 0; i < 600 && !(Scenes.MainPanelShown() && BaseIncGameController.ins.name == "S105"); i++) EngineHost.Step(1f / 60);
 
-        GameRun.Restart(dir);
-        Assert.True(GameRun.Boot());
         Transform level = BaseIncGameController.ins.transform;
-        Assert.Equal("S103", level.name);
-        Assert.Equal("bgm_level3_1", Playing("bgm_level3_1").clip.name);
-        Assert.Null(Playing("bgm_level1_1"));
+        Assert.Equal("S105", level.name);
+        Assert.NotNull(Playing("bgm_level3_1"));
+        Assert.Null(Playing("bgm_level1_1"));   // the last level's track ends
         Assert.False(BaseIncGameController.ins.TruckUse.activeSelf);
         Assert.False(level.Find("SceneRoot/StartMilkBox").gameObject.activeSelf);
         Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
