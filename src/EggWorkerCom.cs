@@ -227,6 +227,7 @@ public class EggWorkerCom : BaseFSMCom
                     IsFindEgg = false;
                     return;
                 }
+                canFind = true;
             }
         }
         else
@@ -296,7 +297,6 @@ public class EggWorkerCom : BaseFSMCom
             SetLookAt(0.01f).OnComplete(() =>
             {
                 anim.SetFloat(eAnimType.run.ToString(), 0);
-                canFind = true;
                 if (Item)
                 {
                     AddItem(Item);

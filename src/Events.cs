@@ -248,5 +248,7 @@ public enum Events : int
     OnFinishIslandOnQuest,
     OnBuyNoAdSuccess,
     OnNoAdStateChange,
-    OnRestoreSuccess
+    OnRestoreSuccess,
+    OnGasTankGetOil,
+    OnGasTankGetOilEnd
 }

@@ -637,6 +637,7 @@ public class FeedWorkerCom : MonoBehaviour
         {
             Destroy(item.gameObject);
         }
+        boxs.Clear();
         once = false;
         if (Coroutine_Find != null)
         {

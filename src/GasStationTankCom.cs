@@ -1,6 +1,7 @@
 /*
- * Each OnGasTankGetOil call starts a coroutine that scales the pipe up, runs PipeFlow for three
- * seconds, stops it, then collapses the pipe's x scale.
+ * Each OnGasTankGetOil (the oil car at the station) starts a coroutine that scales the pipe up,
+ * runs PipeFlow for three seconds, stops it, collapses the pipe's x scale and raises
+ * OnGasTankGetOilEnd to send the car off.
  */
 using DG.Tweening;
 using System.Collections;
@@ -11,6 +12,16 @@ public class GasStationTankCom : MonoBehaviour
 {
     public PipeFlow PipeFlow;
     public GameObject gasPipe;
+    void Awake()
+    {
+        EvtDispatcher.AddListener(Events.OnGasTankGetOil, OnGasTankGetOil);
+    }
+
+    void OnDestroy()
+    {
+        EvtDispatcher.RemoveListener(Events.OnGasTankGetOil, OnGasTankGetOil);
+    }
+
     private void OnGasTankGetOil(object[] args)
     {
        StartCoroutine(OpenOil());
@@ -27,5 +38,6 @@ public class GasStationTankCom : MonoBehaviour
         yield return new WaitForSeconds(1);
         gasPipe.transform.DOScale(new Vector3(0,2,2),2);
         yield return new WaitForSeconds(2);
+        EvtDispatcher.Trigger(Events.OnGasTankGetOilEnd);
     }
 }

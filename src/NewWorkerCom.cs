@@ -76,7 +76,8 @@ public class NewWorkerCom : BaseFSMCom
 
         if (items == null || items.Count == 0) return;
 
-        if (carriedItems.Count == 0) carriedItems.AddRange(new List<NewBaseItemCom>(items));
+        // A list left with nothing to work (the carry path never empties it) makes way for this stage's items.
+        if (!carriedItems.Exists(c => c != null && c.CanWork())) { carriedItems.Clear(); carriedItems.AddRange(new List<NewBaseItemCom>(items)); }
 
 
         if (!isChangeFloorList && carriedItems.Count > 0 && carriedItems[0].GetType() == typeof(FloorItemCom))
@@ -399,11 +400,12 @@ public class WorkerCleanWork : BaseState
             {
                 if (worker.carriedItems[i] != null && worker.carriedItems[i].CanWork())
                 {
+                    NewBaseItemCom next = worker.carriedItems[i];   // read before the removal below shifts the list
                     if (worker.currentItem)
                     {
                         worker.carriedItems.Remove(worker.currentItem);
                     }
-                    worker.currentItem = worker.carriedItems[i];
+                    worker.currentItem = next;
                     worker.GotoCleanItems();
                     return;
                 }

@@ -15,6 +15,7 @@ public class OilTransCarCom : MonoBehaviour
     {
         originPos = transform.position;
         originRot = transform.rotation;
+        EvtDispatcher.AddListener(Events.OnGasTankGetOilEnd, OnGasTankGetOilEnd);
     }
 
     void Start()
@@ -24,6 +25,7 @@ public class OilTransCarCom : MonoBehaviour
     
     void OnDestroy()
     {
+        EvtDispatcher.RemoveListener(Events.OnGasTankGetOilEnd, OnGasTankGetOilEnd);
     }
 
     private void OnGasTankGetOilEnd(object[] args)
@@ -58,7 +60,7 @@ public class OilTransCarCom : MonoBehaviour
         startDotweenPath = transform.DOPath(startWayPoints, startPathDuration,PathType.CatmullRom, PathMode.Full3D).SetLookAt(0).SetLoops(1).SetDelay(0).SetEase(Ease.Linear).OnComplete(
              () =>
              {
-                
+                EvtDispatcher.Trigger(Events.OnGasTankGetOil);
              }
          );
         startDotweenPath.timeScale = 1;

@@ -11,7 +11,7 @@ namespace HedgehogTeam.EasyTouch
         public float deltaPinch, twistAngle;
     }
 
-    // gestures come from the host: EngineHost.TapGesture raises a one-finger touch start and touch up
+    // gestures come from the host: EngineHost.TapGesture, SwipeGesture and TwoFingerGesture
     public static class EasyTouch
     {
         public static event Action<Gesture> On_TouchStart, On_TouchUp, On_SwipeStart, On_Swipe, On_SwipeEnd,
@@ -23,6 +23,13 @@ namespace HedgehogTeam.EasyTouch
             On_TouchStart?.Invoke(g);
             On_TouchUp?.Invoke(g);
         }
+
+        internal static void Raise(string e, Gesture g) => (e switch
+        {
+            "TouchStart" => On_TouchStart, "TouchUp" => On_TouchUp, "SwipeStart" => On_SwipeStart, "Swipe" => On_Swipe,
+            "SwipeEnd" => On_SwipeEnd, "PinchIn" => On_PinchIn, "PinchOut" => On_PinchOut, "PinchEnd" => On_PinchEnd,
+            "Twist" => On_Twist, _ => On_TwistEnd
+        })?.Invoke(g);
     }
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics step (UnityEngine.EngineHost, physics part): trigger and collision messages each fixed step, and finger taps for EasyTouch.
+// Stand-in for Unity's physics step (UnityEngine.EngineHost, physics part): trigger and collision messages each fixed step, and finger gestures for EasyTouch.
 using System;
 using System.Collections.Generic;
 using HedgehogTeam.EasyTouch;
@@ -71,6 +71,41 @@ namespace UnityEngine
         {
             TapWorld(screenPos);
             EasyTouch.Tap(screenPos);
+        }
+
+        // A finger drawn from a to b over `frames` frames of 1/60 s, then lifted: EasyTouch's touch and swipe
+        // events, and Input's mouse held down and following it.
+        public static void SwipeGesture(Vector2 a, Vector2 b, int frames = 10)
+        {
+            TapWorld(a);
+            Input.upFrame = int.MaxValue;
+            EasyTouch.Raise("TouchStart", new Gesture { touchCount = 1, position = a });
+            EasyTouch.Raise("SwipeStart", new Gesture { touchCount = 1, position = a });
+            for (int i = 1; i <= frames; i++)
+            {
+                Step(1f / 60);
+                Input.mouse = Vector3.Lerp(a, b, (float)i / frames);
+                EasyTouch.Raise("Swipe", new Gesture { touchCount = 1, position = Input.mouse });
+            }
+            Input.upFrame = Time.frameCount + 1;
+            EasyTouch.Raise("SwipeEnd", new Gesture { touchCount = 1, position = b });
+            EasyTouch.Raise("TouchUp", new Gesture { touchCount = 1, position = b });
+            Step(1f / 60);
+        }
+
+        // Two fingers for `frames` frames of 1/60 s, each frame moving apart by pinch pixels (together when < 0)
+        // and turning by twist degrees; then the pinch and twist end.
+        public static void TwoFingerGesture(float pinch, float twist, int frames = 10)
+        {
+            var g = new Gesture { touchCount = 2, position = new Vector2(Screen.width / 2, Screen.height / 2), deltaPinch = MathF.Abs(pinch), twistAngle = twist };
+            for (int i = 0; i < frames; i++)
+            {
+                Step(1f / 60);
+                if (pinch != 0) EasyTouch.Raise(pinch < 0 ? "PinchIn" : "PinchOut", g);
+                if (twist != 0) EasyTouch.Raise("Twist", g);
+            }
+            if (pinch != 0) EasyTouch.Raise("PinchEnd", g);
+            if (twist != 0) EasyTouch.Raise("TwistEnd", g);
         }
     }
 }

@@ -13,6 +13,13 @@ namespace UnityEngine
         {
             Input.mouse = new Vector3(screenPos.x, screenPos.y, 0);
             Input.tapFrame = Time.frameCount + 1;
+            Input.upFrame = Input.tapFrame + 1;
+        }
+
+        // a key goes down on the next frame and stays held until let go
+        public static void HoldKey(KeyCode key, bool down)
+        {
+            if (down) Input.keys[key] = Time.frameCount + 1; else Input.keys.Remove(key);
         }
 
         // set by Application.Quit
@@ -20,7 +27,8 @@ namespace UnityEngine
 
         static partial void ResetPlatform()
         {
-            Input.tapFrame = int.MinValue;
+            Input.tapFrame = Input.upFrame = int.MinValue;
+            Input.keys.Clear();
             Resources.cache.Clear();
             Shader.globals.Clear();
             QualitySettings.shadows = ShadowQuality.All;

@@ -1,17 +1,19 @@
-// Stand-in for Unity's input (UnityEngine.Input): a mouse the host taps through EngineHost.TapWorld; no keyboard, as on the phone.
+// Stand-in for Unity's input (UnityEngine.Input): a mouse the host taps through EngineHost.TapWorld, keys it holds through EngineHost.HoldKey.
 namespace UnityEngine
 {
     public static class Input
     {
-        // frame in which the tapped button goes down; it comes up on the frame after
-        internal static int tapFrame = int.MinValue;
+        // frames in which the button goes down and comes up (the frame after, for a tap)
+        internal static int tapFrame = int.MinValue, upFrame = int.MinValue;
         internal static Vector3 mouse;
+        // held keys and the frame each went down
+        internal static System.Collections.Generic.Dictionary<KeyCode, int> keys = new System.Collections.Generic.Dictionary<KeyCode, int>();
 
         public static Vector3 mousePosition => mouse;
         public static bool GetMouseButtonDown(int button) => button == 0 && Time.frameCount == tapFrame;
-        public static bool GetMouseButton(int button) => button == 0 && Time.frameCount == tapFrame;
-        public static bool GetMouseButtonUp(int button) => button == 0 && Time.frameCount == tapFrame + 1;
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetMouseButton(int button) => button == 0 && Time.frameCount >= tapFrame && Time.frameCount < upFrame;
+        public static bool GetMouseButtonUp(int button) => button == 0 && Time.frameCount == upFrame;
+        public static bool GetKey(KeyCode key) => keys.TryGetValue(key, out int f) && Time.frameCount >= f;
+        public static bool GetKeyDown(KeyCode key) => keys.TryGetValue(key, out int f) && Time.frameCount == f;
     }
 }
