@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 using Xunit;
+using static GameRun;
 using static LevelScene;
 
 // Jobs 35-38, workers and characters: worker posts assigned from the main panel, the player's
@@ -14,24 +15,10 @@ public class CharacterTests
     const string Bottom = "UIRoot/MainGamePanel/Root/Bottom/Left/";
     const string Replace = "UIRoot/PlayerChangeConfirmPanel/Root/Tip/Btn/ReplaceBtn";
 
-    static void Tap(object target)
-    {
-        Assert.True(target is string path ? EngineHost.TapUI(path) : EngineHost.TapUI((GameObject)target), "tap " + target);
-        EngineHost.Step(1f / 60);
-    }
-
-    static bool Shown<T>() where T : PririTo.UIObject, new() => Mgr.uiMgr.Get<T>() != null;
-
     // A game started over progress an earlier run saved; the ad service is up 1 s after the managers.
     static string BootWith(Action<PlayerModel> progress)
     {
-        string dir = GameRun.Restart();
-        Assert.True(GameRun.StartManagers());
-        GameRun.LoadData();
-        progress(DataStatic.player);
-        DataStatic.player.Save();
-        GameRun.Restart(dir);
-        Assert.True(GameRun.Boot());
+        string dir = BootSaved(progress);
         EngineHost.Run(90);
         return dir;
     }
@@ -41,16 +28,6 @@ public class CharacterTests
     {
         p.SetUnlockLevel(tech);
         p.GetCurrentWorld().landExpandModel.SetLandExpandLevel(1);
-    }
-
-    // The player's progress as the next run reads it after the game saves on losing focus.
-    static PlayerModel Saved(string dir)
-    {
-        EngineHost.RaiseApplicationFocus(false);
-        GameRun.Restart(dir);
-        Assert.True(GameRun.StartManagers());
-        GameRun.LoadData();
-        return DataStatic.player;
     }
 
     // a post's card on the worker panel, and a character's card on the post's choice panel

@@ -1,12 +1,14 @@
 // Test helper: starts a fresh run of the game in this process, as a new start of the program would:
 // the engine stand-in emptied, the game's managers, models, singletons and event listeners dropped,
 // its static flags, numbers and tables as at load, PlayerPrefs read again from a data folder.
+// Also shared by the tests: the progress the next run reads, a UI tap, whether a panel is up.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 static class GameRun
 {
@@ -89,4 +91,37 @@ static class GameRun
         }
         return false;
     }
+
+    // A fresh run whose player `progress` sets up, saved and started again over its data folder up to
+    // the main panel in its level scene; returns the folder.
+    public static string BootSaved(Action<PlayerModel> progress)
+    {
+        string dir = Restart();
+        Assert.True(StartManagers());
+        LoadData();
+        progress(DataStatic.player);
+        DataStatic.player.Save();
+        Restart(dir);
+        Assert.True(Boot());
+        return dir;
+    }
+
+    // The player's progress as the next run reads it after the game saves on losing focus.
+    public static PlayerModel Saved(string dir)
+    {
+        EngineHost.RaiseApplicationFocus(false);
+        Restart(dir);
+        Assert.True(StartManagers());
+        LoadData();
+        return DataStatic.player;
+    }
+
+    // A tap on a UI object (its path under the scene, or the object), then one frame.
+    public static void Tap(object target)
+    {
+        Assert.True(target is string path ? EngineHost.TapUI(path) : EngineHost.TapUI((GameObject)target), "tap " + target);
+        EngineHost.Step(1f / 60);
+    }
+
+    public static bool Shown<T>() where T : PririTo.UIObject, new() => Mgr.uiMgr.Get<T>() != null;
 }

@@ -6,19 +6,6 @@ using static LevelScene;
 // objects the jobs' components look up added to it, the player walking by the joystick.
 public class ProductionTests
 {
-    // A milk box: the trigger the player walks into, the renderer and the closed-box child that
-    // MilkBoxCom.OnFix swaps.
-    static GameObject MilkBox(Vector3 pos, Transform parent = null)
-    {
-        GameObject go = new GameObject("BaseBox");
-        go.transform.SetParent(parent);
-        go.transform.position = pos;
-        go.AddComponent<MeshRenderer>();
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        new GameObject("Fix").transform.SetParent(go.transform, false);
-        go.AddComponent<MilkBoxCom>();
-        return go;
-    }
 
     // A zone of the level: its object, named as its class, with the trigger the player walks into.
     static T Zone<T>(Vector3 pos, Transform parent = null) where T : UseResourse
@@ -131,15 +118,6 @@ public class ProductionTests
             com.GrowGo = Child(patch.transform, "Grow");
         }
         return go.AddComponent<FeedFieldCom>();
-    }
-
-    // A path of points along -x under a new child.
-    static Transform Path(Transform parent, string name, int points, Vector3 local)
-    {
-        Transform path = Child(parent, name).transform;
-        path.localPosition = local;
-        for (int i = 0; i < points; i++) Child(path, "P" + i).transform.localPosition = new Vector3(-i * 0.5f, 0, 0);
-        return path;
     }
 
     // The package machine as its scene holds it: its level models, pipe, level-up zone, the milk

@@ -1,18 +1,13 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 using static LevelScene;
 
 // Jobs 39-40: the quest list on the main panel, its titles and the quest gift, from the start.
 public class QuestTests
 {
     const string Left = "UIRoot/MainGamePanel/Root/Top/Left/";
-
-    static void Tap(string path)
-    {
-        Assert.True(EngineHost.TapUI(path), "tap " + path);
-        EngineHost.Step(1f / 60);
-    }
 
     static GameObject Ui(string path) => GameObject.Find("UIRoot").transform.Find(path.Substring(7)).gameObject;
 
@@ -34,29 +29,13 @@ public class QuestTests
     // The game started over a save at this level, quest title and gift count.
     static string BootWith(int level, int title, int gifts = 0)
     {
-        string dir = GameRun.Restart();
-        Assert.True(GameRun.StartManagers());
-        GameRun.LoadData();
-        DataStatic.player.SetLevel(level);
-        DataStatic.player.ChangeWorld();
-        DataStatic.player.GetQuestInfo().CurQuestTitle = title;
-        DataStatic.player.SetUnlockQuestPlayerIndex(gifts);
-        DataStatic.player.Save();
-        GameRun.Restart(dir);
-        Assert.True(GameRun.Boot());
-        return dir;
-    }
-
-    // A start milk box as the level holds them (see ProductionTests).
-    static void MilkBox(Vector3 pos, Transform parent)
-    {
-        GameObject go = new GameObject("BaseBox");
-        go.transform.SetParent(parent);
-        go.transform.position = pos;
-        go.AddComponent<MeshRenderer>();
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        new GameObject("Fix").transform.SetParent(go.transform, false);
-        go.AddComponent<MilkBoxCom>();
+        return BootSaved(p =>
+        {
+            p.SetLevel(level);
+            p.ChangeWorld();
+            p.GetQuestInfo().CurQuestTitle = title;
+            p.SetUnlockQuestPlayerIndex(gifts);
+        });
     }
 
     // ---- 39 quests ----

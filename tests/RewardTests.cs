@@ -16,14 +16,7 @@ public class RewardTests
     // A fresh run saved at this level, booted into its level scene with the ad service up; returns the data folder.
     static string BootAt(int level)
     {
-        string dir = GameRun.Restart();
-        Assert.True(GameRun.StartManagers());
-        GameRun.LoadData();
-        DataStatic.player.SetLevel(level);
-        DataStatic.player.ChangeWorld();
-        DataStatic.player.Save();
-        GameRun.Restart(dir);
-        Assert.True(GameRun.Boot());
+        string dir = GameRun.BootSaved(p => { p.SetLevel(level); p.ChangeWorld(); });
         EngineHost.Run(90);   // the ad service comes up 1 s after the managers
         return dir;
     }

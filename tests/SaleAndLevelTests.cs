@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 using static LevelScene;
 
 // Selling, statues, the garbage bin, the end of a level and land expansion in a level scene: the
@@ -189,16 +190,6 @@ public class SaleAndLevelTests
 
     // The tech table raising the tech level by one: the level's truck and bin show.
     static void NextTechLevel() => DataStatic.player.SetUnlockLevel(DataStatic.player.GetUnlockLevel() + 1);
-
-    // The player's progress as the next run reads it after the game saves on losing focus.
-    static PlayerModel Saved(string dir)
-    {
-        EngineHost.RaiseApplicationFocus(false);
-        GameRun.Restart(dir);
-        Assert.True(GameRun.StartManagers());
-        GameRun.LoadData();
-        return DataStatic.player;
-    }
 
     [Fact]
     public void LoadingTheTrucksLastBoxesEndsTheLevelAndOpensTheNext()

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // Jobs 1-7, 9-11: the start's screens, the level bootstrap, saves, data, texts, sounds, settings,
 // the cheat page, the HUD and the camera, driven from the start by taps as a player does.
@@ -13,12 +14,6 @@ public class ScreenTests
     const string Cheat = "UIRoot/SettingPanel/CheatRoot/";
 
     static PririTo.UIManager UI => (PririTo.UIManager)Mgr.uiMgr;
-
-    static void Tap(string path)
-    {
-        Assert.True(EngineHost.TapUI(path), "tap " + path);
-        EngineHost.Step(1f / 60);
-    }
 
     static void Seconds(float s) => EngineHost.Run((int)(s * 60));
 

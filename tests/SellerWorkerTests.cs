@@ -10,20 +10,8 @@ public class SellerWorkerTests
     // A fresh run saved at this level and tech level (and what setup changes), booted into its level.
     static string BootAt(int level, int tech, System.Action<PlayerModel> setup = null)
     {
-        string dir = GameRun.Restart();
-        Assert.True(GameRun.StartManagers());
-        GameRun.LoadData();
-        DataStatic.player.SetLevel(level);
-        DataStatic.player.ChangeWorld();
-        DataStatic.player.SetUnlockLevel(tech);
-        setup?.Invoke(DataStatic.player);
-        DataStatic.player.Save();
-        GameRun.Restart(dir);
-        Assert.True(GameRun.Boot());
-        return dir;
+        return GameRun.BootSaved(p => { p.SetLevel(level); p.ChangeWorld(); p.SetUnlockLevel(tech); setup?.Invoke(p); });
     }
-
-    static Transform Level => BaseIncGameController.ins.transform;
 
     static GameObject At(Transform parent, string path, Vector3 pos, bool active = true)
     {
@@ -41,14 +29,6 @@ public class SellerWorkerTests
         Child(go.transform, "Fix");
         go.AddComponent<T>();
         return go;
-    }
-
-    static Transform Slots(Transform machine, string name, int n, Vector3 local)
-    {
-        Transform root = Child(machine, name).transform;
-        root.localPosition = local;
-        for (int i = 0; i < n; i++) Child(root, name + i);
-        return root;
     }
 
     // The cake machine of plot 7 (LandExpandCom/Land07/chickMachiem) at (30,0,20): egg intake 4 m

@@ -5,6 +5,7 @@ using Sanukin39;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static GameRun;
 
 // The outside services on their stand-ins: the phone's ad service answers through "OppoReceiver",
 // the billing service declines every payment, vibration, analytics and the activity's pages log.
@@ -46,8 +47,6 @@ public class ServicesTests
         finally { Console.SetOut(console); }
         return log.ToString();
     }
-
-    static bool Shown<T>() where T : PririTo.UIObject, new() => Mgr.uiMgr.Get<T>() != null;
 
     [Fact]
     public void ARewardedAdPlaysOnThePhoneAndPaysItsRewardAtOnceForNoAdsOwners()

@@ -12,16 +12,7 @@ public class UpgradeTests
     // level scene; returns the data folder.
     static string BootAt(int level, int tech, int coins = 0, System.Action<PlayerModel> setup = null)
     {
-        string dir = GameRun.Restart();
-        Assert.True(GameRun.StartManagers());
-        GameRun.LoadData();
-        DataStatic.player.SetLevel(level);
-        DataStatic.player.ChangeWorld();
-        DataStatic.player.SetUnlockLevel(tech);
-        DataStatic.player.SetCoin(coins);
-        setup?.Invoke(DataStatic.player);
-        Reboot(dir);
-        return dir;
+        return GameRun.BootSaved(p => { p.SetLevel(level); p.ChangeWorld(); p.SetUnlockLevel(tech); p.SetCoin(coins); setup?.Invoke(p); });
     }
 
     // The game saved, then started again over the same data folder into its level scene.
@@ -72,17 +63,6 @@ public class UpgradeTests
 
 
 
-
-    static Transform Level => BaseIncGameController.ins.transform;
-
-    // A box the level root's inspector wires for a machine to copy: a hidden template with its trigger.
-    static GameObject Template<T>(string name) where T : BaseBoxCom
-    {
-        GameObject go = Child(Level, name, false);
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        go.AddComponent<T>();
-        return go;
-    }
 
     // ---------------------------------------------------------------- 18 chickens and eggs
 
@@ -239,15 +219,6 @@ public class UpgradeTests
     }
 
     // ---------------------------------------------------------------- 19 the cake line
-
-    // Places for n boxes under a machine, as its model holds them.
-    static Transform Slots(Transform machine, string name, int n, Vector3 local)
-    {
-        Transform root = Child(machine, name).transform;
-        root.localPosition = local;
-        for (int i = 0; i < n; i++) Child(root, name + i);
-        return root;
-    }
 
     // The cake machine at pos: its egg intake 4 m left, its milk intake 4 m right, its cakes 4 m in
     // front; the level root's cake box template (cream and fruit) wired.

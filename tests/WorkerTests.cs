@@ -6,20 +6,12 @@ using static LevelScene;
 // the workers as the level root holds them, enabled by BaseIncGameController at their tech level.
 public class WorkerTests
 {
-    static Transform Level => BaseIncGameController.ins.transform;
 
     // A fresh run saved at level 1 with this tech level (and what setup changes), booted into its
     // level scene with the level root's box and cow templates.
     static void BootAt(int tech, System.Action<PlayerModel> setup = null)
     {
-        string dir = GameRun.Restart();
-        Assert.True(GameRun.StartManagers());
-        GameRun.LoadData();
-        DataStatic.player.SetUnlockLevel(tech);
-        setup?.Invoke(DataStatic.player);
-        DataStatic.player.Save();
-        GameRun.Restart(dir);
-        Assert.True(GameRun.Boot());
+        GameRun.BootSaved(p => { p.SetUnlockLevel(tech); setup?.Invoke(p); });
         BaseIncGameController level = BaseIncGameController.ins;
         level.BaseBox = Template<MilkBoxCom>("BaseBox");
         Child(level.BaseBox.transform, "Fix");
@@ -30,24 +22,6 @@ public class WorkerTests
         level.Cow = Child(Level, "Cow", false);
         level.Cow.AddComponent<Animator>();
         level.Cow.AddComponent<CowCom>();
-    }
-
-    // A hidden box template of the level root, with its trigger.
-    static GameObject Template<T>(string name) where T : BaseBoxCom
-    {
-        GameObject go = Child(Level, name, false);
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        go.AddComponent<T>();
-        return go;
-    }
-
-    // `points` points along -x from local under a new child.
-    static Transform Path(Transform parent, string name, int points, Vector3 local)
-    {
-        Transform path = Child(parent, name).transform;
-        path.localPosition = local;
-        for (int i = 0; i < points; i++) Child(path, "P" + i).transform.localPosition = new Vector3(-i * 0.5f, 0, 0);
-        return path;
     }
 
     // The milk machine "MilkMachime" under the level root: its stall Milks01 (its cow walking in when
