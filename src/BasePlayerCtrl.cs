@@ -9,7 +9,7 @@
  * It carries a stack of boxes under BoxRoot, at most GetMaxBoxCount() of them, a size that grows
  * with the unlock levels of the bag techs. Walking into the boxes that machines put out picks them up
  * one every GetInterval seconds (milk, package, cheese, cake, fish), loose eggs go four to an egg box,
- * and every GrassPerFeedBox full grass cut make a feed box. OnGetBaseBox follows a milk box,
+ * and every Const.GrassAddCount full grass cut make a feed box. OnGetBaseBox follows a milk box,
  * OnAddFeedBox a feed box, and every change of the stack raises OnBoxCountChange with the counts
  * [Base, Package, Feed, Cheese, Egg, Cake, Fish] that MainGamePanel shows. At the conveyor
  * (TranslateMachiemCom) it puts milk boxes on the belt at the same pace, up to the nine it holds.
@@ -43,7 +43,6 @@ public class BasePlayerCtrl : MonoBehaviour
     public float StillStandTime = 3f;
     public float UseInterval = 0.1f;
     public float GetInterval = 0.05f;
-    public int GrassPerFeedBox = 9;
 
     public List<BaseBoxCom> boxs = new List<BaseBoxCom>();
 
@@ -67,21 +66,6 @@ public class BasePlayerCtrl : MonoBehaviour
     private void Awake()
     {
         controller = GetComponent<CharacterController>();
-        if (joyStick == null)
-        {
-            joyStick = FindObjectOfType<ETCJoystick>();
-        }
-        if (BoxRoot == null)
-        {
-            BoxRoot = transform.Find("BoxRoot");
-        }
-        if (BoxRoot == null)
-        {
-            BoxRoot = new GameObject("BoxRoot").transform;
-            BoxRoot.SetParent(transform);
-            BoxRoot.localPosition = new Vector3(0, 1.2f, -0.45f);
-            BoxRoot.localRotation = Quaternion.identity;
-        }
         Transform character = transform.Find("Character");
         if (character)
         {
@@ -393,7 +377,7 @@ public class BasePlayerCtrl : MonoBehaviour
         }
         grass.OnWork();
         grassCount++;
-        if (grassCount >= GrassPerFeedBox)
+        if (grassCount >= Const.GrassAddCount)
         {
             grassCount = 0;
             AddBox(CreatBox(BaseIncGameController.ins.FeedBox, grass.transform.position).GetComponent<BaseBoxCom>());
@@ -443,6 +427,7 @@ public class BasePlayerCtrl : MonoBehaviour
         RefreshBoxCount();
         if (box.GetBoxType() == BoxType.Base)
         {
+            DataStatic.player.GetIsFirstGetMilk();
             EvtDispatcher.Trigger(Events.OnGetBaseBox);
         }
         else if (box.GetBoxType() == BoxType.Feed)

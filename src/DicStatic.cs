@@ -13,9 +13,9 @@ public class DicStatic
     public static void Init()
     {
         DataSources data = Mgr.protoMgr.GetData();
-        characters = data.m_CharacterData ?? new List<CharacterData>();
-        techs = data.m_TechTreeData ?? new List<TechTreeData>();
-        questGroups = data.m_QuestTitleData ?? new List<QuestTitleData>();
+        characters = data.m_CharacterData;
+        techs = data.m_TechTreeData;
+        questGroups = data.m_QuestTitleData;
     }
 
     public static List<CharacterData> GetAllCharacter()

@@ -5,7 +5,7 @@ public enum Events : int
 {
     /// <summary>
     /// Members after None get implicit consecutive values, so each entry's number is its place in
-    /// the list: RecordEvent is 1, OnSceneInit is 2 and the final OnRestoreSuccess is 208.
+    /// the list: RecordEvent is 1, OnSceneInit is 2 and the final OnGasTankGetOilEnd is 210.
     /// Inserting or removing an entry shifts every value below it, so anything holding these as
     /// plain ints would then name a different event; new entries added at the end keep the existing
     /// numbers.

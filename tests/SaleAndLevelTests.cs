@@ -147,46 +147,8 @@ public class SaleAndLevelTests
         Assert.True(ship.gameObject.activeSelf);
     }
 
-    // The host's "TruckUse" as a level scene holds it: at the truck stop beside the shop worker (who
-    // walks in along Pos once the truck is parked), the loading zone with its cone, the truck with
-    // its tailgate and the points the player walks to; the player's truck bed with its 45 box
-    // slots, the player's model and the level's box templates.
-    static TruckUse Truck(Vector3 pos)
-    {
-        GameObject use = BaseIncGameController.ins.TruckUse;
-        Transform stop = new GameObject("TruckStop").transform;
-        use.transform.SetParent(stop);
-        use.transform.position = pos;
-        use.AddComponent<BoxCollider>().isTrigger = true;
-        Child(use.transform, "yuanjiao (1)");
-        GameObject worker = Child(stop, "ShopWorkerCom/ShopWom", false);
-        worker.AddComponent<Animator>();
-        worker.AddComponent<PlayerAnimCom>();
-        Child(worker.transform, "Pos/P0").transform.position = pos + new Vector3(-3, 0, 0);
-        Zone<ShopWorkerUse>(pos + new Vector3(-3, 0, 0), stop.Find("ShopWorkerCom"), false);
-        Transform car = Child(stop, "Truck").transform;
-        car.position = pos + new Vector3(3, 0, 0);
-        Child(car, "polySurface9056");
-        Child(car, "MoveMiddlePos");
-        Child(car, "MovePos");
-        Child(car, "MoneyRoot", false);
-        Transform bed = Child(car, "Bed").transform;
-        for (int i = 0; i < 45; i++) Child(bed, "Slot" + i);
-        Player.truck = bed;
-        Player.anim = Player.gameObject.AddComponent<Animator>();
-        BaseIncGameController.ins.BaseBox = Template<MilkBoxCom>();
-        BaseIncGameController.ins.PackageBox = Template<PackageBoxCom>();
-        TruckUse truck = use.AddComponent<TruckUse>();
-        truck.truck = car;
-        return truck;
-    }
-
-    static GameObject Template<T>() where T : BaseBoxCom
-    {
-        GameObject go = Box<T>(Vector3.zero).gameObject;
-        go.SetActive(false);
-        return go;
-    }
+    // The level's truck, as the host's level scene holds it.
+    static TruckUse Truck => BaseIncGameController.ins.TruckUse.GetComponent<TruckUse>();
 
     // The tech table raising the tech level by one: the level's truck and bin show.
     static void NextTechLevel() => DataStatic.player.SetUnlockLevel(DataStatic.player.GetUnlockLevel() + 1);
@@ -199,14 +161,14 @@ public class SaleAndLevelTests
         BaseWorldModel world = DataStatic.player.GetCurrentWorld();
         world.SetPackageMachiemUnlock(true);
         for (int i = 0; i < 15; i++) world.ChangeTruckUseList((int)BoxType.Base);   // loaded before
-        TruckUse truck = Truck(new Vector3(0, 0, 8));
+        TruckUse truck = Truck;
         NextTechLevel();
         EngineHost.Run(10);
         Assert.Equal(5, truck.need[0]);
         Assert.Equal(15 + 45, Player.truck.childCount);
 
         PickUp<MilkBoxCom>(5, new Vector3(0, 0, 2));
-        WalkTo(new Vector3(0, 0, 8));
+        WalkTo(truck.transform.position);
         EngineHost.Run(60);
         Assert.Equal(2, DataStatic.player.GetLevel());
         Assert.Equal("S102", RunUntilNextScene());
@@ -229,17 +191,17 @@ public class SaleAndLevelTests
         BaseWorldModel world = DataStatic.player.GetCurrentWorld();
         for (int i = 0; i < 70; i++) world.ChangeTruckUseList((int)BoxType.Base);
         for (int i = 0; i < 39; i++) world.ChangeTruckUseList((int)BoxType.Package);
-        TruckUse truck = Truck(new Vector3(0, 0, 8));
+        TruckUse truck = Truck;
         NextTechLevel();
         EngineHost.Run(10);
         Assert.Equal(new[] { 0, 1, 0 }, truck.need);
 
         PickUp<PackageBoxCom>(1, new Vector3(0, 0, 2));
-        WalkTo(new Vector3(0, 0, 8));
+        WalkTo(truck.transform.position);
         Assert.Equal("S104", RunUntilNextScene());
         Assert.True(DataStatic.player.GetCurrentWorld().landExpandModel.GetIsTruckOver());
 
-        truck = Truck(new Vector3(0, 0, 8));
+        truck = Truck;
         NextTechLevel();
         EngineHost.Run(60 * 5);
         Assert.NotNull(Mgr.uiMgr.Get<AfterTruckDirectionPanel>());

@@ -87,10 +87,7 @@ public class SystemsTests
     public void TheTruckAtLevel4ShowsItsThreePagesOnce()
     {
         BootAtLevel(4);
-        GameObject truckGo = BaseIncGameController.ins.TruckUse;   // the level's truck, hidden until the first unlock
-        new GameObject("yuanjiao (1)").transform.SetParent(truckGo.transform);
-        truckGo.AddComponent<BoxCollider>().isTrigger = true;
-        TruckUse truck = truckGo.AddComponent<TruckUse>();
+        TruckUse truck = BaseIncGameController.ins.TruckUse.GetComponent<TruckUse>();   // the level's truck, hidden until the first unlock
         EvtDispatcher.Trigger(Events.OnUnlockLevelUp);
         EngineHost.Run(2);
 

@@ -1,10 +1,12 @@
 // The host program: Unity's part for the game on the engine stand-in. It creates the boot scene's
-// objects, supplies the root objects each scene holds that the game's code looks up, runs frames and
-// taps the screen. Commands, one a line on standard input:
-//   frames N | seconds S | tap PATH | screen | quit
+// objects, supplies the root objects each scene holds that the game's code looks up, runs frames at
+// the engine's pace (60 a second, on the clock) and taps the screen. Commands, one a line on standard input:
+//   frames N | seconds S | tap PATH | tapat X Y | screen | quit
 // With no input it runs until the main panel shows, prints the screen and ends.
 using System;
+using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 using UnityEngine;
 
 static class Program
@@ -18,7 +20,7 @@ static class Program
         EngineHost.SceneBuilder = Scenes.Build;
         Scenes.Boot();
 
-        for (int i = 0; i < 60 * 60 && !Scenes.MainPanelShown(); i++) EngineHost.Step(Frame);
+        for (int i = 0; i < 60 * 60 && !Scenes.MainPanelShown(); i++) Run(1);
         if (!Scenes.MainPanelShown()) { Console.Error.WriteLine("The main panel did not show."); return 1; }
         Console.WriteLine(EngineHost.PrintScreen());
 
@@ -32,12 +34,18 @@ static class Program
                 switch (words[0])
                 {
                     case "": break;
-                    case "frames": EngineHost.Run(int.Parse(arg), Frame); break;
-                    case "seconds": EngineHost.Run((int)(float.Parse(arg, CultureInfo.InvariantCulture) / Frame), Frame); break;
-                    case "tap": Console.WriteLine(EngineHost.TapUI(arg) ? "tapped " + arg : "nothing took the tap on " + arg); EngineHost.Step(Frame); break;
+                    case "frames": Run(int.Parse(arg)); break;
+                    case "seconds": Run((int)(float.Parse(arg, CultureInfo.InvariantCulture) / Frame)); break;
+                    case "tap": Console.WriteLine(EngineHost.TapUI(arg) ? "tapped " + arg : "nothing took the tap on " + arg); Run(1); break;
+                    case "tapat":
+                        string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        EngineHost.TapGesture(new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
+                        Console.WriteLine("tapped the screen at " + arg);
+                        Run(2);
+                        break;
                     case "screen": Console.WriteLine(EngineHost.PrintScreen()); break;
                     case "quit": EngineHost.RaiseApplicationQuit(); return 0;
-                    default: Console.WriteLine("commands: frames N | seconds S | tap PATH | screen | quit"); break;
+                    default: Console.WriteLine("commands: frames N | seconds S | tap PATH | tapat X Y | screen | quit"); break;
                 }
             }
             catch (Exception e) { Console.WriteLine(e.Message); }
@@ -45,5 +53,17 @@ static class Program
         }
         EngineHost.RaiseApplicationQuit();
         return 0;
+    }
+
+    // frames of 1/60 s, each let go no sooner than the clock reaches it, so the game's awaits on the clock keep pace
+    static void Run(int frames)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        for (int i = 1; i <= frames; i++)
+        {
+            EngineHost.Step(Frame);
+            int wait = (int)(i * Frame * 1000 - clock.ElapsedMilliseconds);
+            if (wait > 0) Thread.Sleep(wait);
+        }
     }
 }

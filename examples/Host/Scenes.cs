@@ -28,8 +28,9 @@ public static class Scenes
         }
     }
 
-    // A level scene S101..S106: the level root with BaseIncGameController, the truck, the player
-    // steered by the joystick, and the main camera following it.
+    // A level scene S101..S106: the level root with BaseIncGameController and the box templates it is
+    // wired to, the truck, the player steered by the joystick with its animator and box stack, and the
+    // main camera following it.
     static void BuildLevel(string name)
     {
         GameObject joystick = new GameObject("Joystick");
@@ -38,20 +39,74 @@ public static class Scenes
         GameObject player = new GameObject("Player");
         player.tag = "Player";
         player.AddComponent<CharacterController>();
-        player.AddComponent<BasePlayerCtrl>().joyStick = joystick.GetComponent<ETCJoystick>();
+        player.AddComponent<Animator>();
+        GameObject boxRoot = new GameObject("BoxRoot");
+        boxRoot.transform.SetParent(player.transform);
+        boxRoot.transform.localPosition = new Vector3(0, 1.2f, -0.45f);
+        BasePlayerCtrl ctrl = player.AddComponent<BasePlayerCtrl>();
+        ctrl.joyStick = joystick.GetComponent<ETCJoystick>();
+        ctrl.BoxRoot = boxRoot.transform;
 
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraFollow>().follow_offset = new Vector3(0, 12, -9);
 
-        new GameObject("TruckUse");
-
         GameObject level = new GameObject(name);
+        BuildTruck(level.transform, ctrl);
         new GameObject("BaseBoxRoot").transform.SetParent(level.transform);
         GameObject sceneRoot = new GameObject("SceneRoot");
         sceneRoot.transform.SetParent(level.transform);
         new GameObject("StartMilkBox").transform.SetParent(sceneRoot.transform);
-        level.AddComponent<BaseIncGameController>().SceneRoot = sceneRoot.transform;
+        BaseIncGameController controller = level.AddComponent<BaseIncGameController>();
+        controller.SceneRoot = sceneRoot.transform;
+        controller.BaseBox = Resources.Load<GameObject>("Prefab/BaseBox");
+        controller.PackageBox = Resources.Load<GameObject>("Prefab/PackageBox");
+        controller.CheeseBox = Resources.Load<GameObject>("Prefab/CheeseBox");
+    }
+
+    // The truck the level's goods go on (TruckUse, found by name, shown by BaseIncGameController), away from
+    // the player's start: its zone, the truck with the bed the player stacks on, and the shop worker who comes
+    // once the truck is over, with the zone he buys in.
+    static void BuildTruck(Transform level, BasePlayerCtrl player)
+    {
+        GameObject use = Child(level, "TruckUse").gameObject;
+        use.transform.position = new Vector3(-20, 0, -20);
+        use.AddComponent<BoxCollider>().isTrigger = true;
+        Child(use.transform, "yuanjiao (1)");
+        Transform truck = Child(level, "Truck");
+        truck.position = new Vector3(-23, 0, -20);
+        foreach (string part in new[] { "polySurface9056", "MoveMiddlePos", "MovePos", "MoneyRoot" }) Child(truck, part);
+        truck.Find("MoneyRoot").gameObject.SetActive(false);
+        player.truck = Child(truck, "Bed");
+        for (int i = 0; i < 45; i++) Child(player.truck, "Slot" + i);
+        use.AddComponent<TruckUse>().truck = truck;
+
+        Transform worker = Child(level, "ShopWorkerCom/ShopWom");
+        worker.gameObject.SetActive(false);
+        worker.gameObject.AddComponent<Animator>();
+        worker.gameObject.AddComponent<PlayerAnimCom>();
+        Child(worker, "Pos/P0").position = new Vector3(-20, 0, -17);
+        GameObject sale = Child(level, "ShopWorkerCom/ShopWorkerUse").gameObject;
+        sale.SetActive(false);
+        sale.transform.position = new Vector3(-20, 0, -17);
+        sale.AddComponent<BoxCollider>().isTrigger = true;
+        sale.AddComponent<ShopWorkerUse>();
+    }
+
+    // the object at path under parent, made where missing
+    static Transform Child(Transform parent, string path)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform t = parent.Find(name);
+            if (t == null)
+            {
+                t = new GameObject(name).transform;
+                t.SetParent(parent, false);
+            }
+            parent = t;
+        }
+        return parent;
     }
 }

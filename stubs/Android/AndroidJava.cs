@@ -34,8 +34,9 @@ namespace UnityEngine
         public AndroidJavaClass(string className) : base(className, true) { }
     }
 
-    // The Java side of the phone. Ads always fill: a load is ready, a show plays to its end (a reward video rewards), then
-    // closes. The activity answers as the game's Java plugin does, by UnitySendMessage("OppoReceiver", "ReceiveMessage", json).
+    // The Java side of the phone. Ads always fill: a load answers onReady and its type is ready from then until its next
+    // show; a show plays to its end (a reward video rewards), then closes. The activity answers as the game's Java plugin
+    // does, by UnitySendMessage("OppoReceiver", "ReceiveMessage", json).
     internal static class JavaSide
     {
         const string Player = "com.unity3d.player.UnityPlayer", Activity = "com.unity3d.player.UnityPlayerActivity",
@@ -86,10 +87,11 @@ namespace UnityEngine
             {
                 case "LoadRv": Ad("rv", LoadTime, "onReady"); break;
                 case "LoadInt": Ad("int", LoadTime, "onReady"); break;
-                case "ShowRv": Ad("rv", 0, "onShow"); Ad("rv", AdTime, "onRewardReceive"); Ad("rv", AdTime + 0.1f, "onClose"); break;
-                case "ShowInt": Ad("int", 0, "onShow"); Ad("int", AdTime, "onClose"); break;
+                case "ShowRv": DeviceRunner.Get().readyAds.Remove("rv"); Ad("rv", 0, "onShow"); Ad("rv", AdTime, "onRewardReceive"); Ad("rv", AdTime + 0.1f, "onClose"); break;
+                case "ShowInt": DeviceRunner.Get().readyAds.Remove("int"); Ad("int", 0, "onShow"); Ad("int", AdTime, "onClose"); break;
                 case "ShowBnr": Ad("bnr", 0, "onShow"); break; // a banner stays on screen
-                case "IsRvReady": case "IsIntReady": return true;
+                case "IsRvReady": return DeviceRunner.Get().readyAds.Contains("rv");
+                case "IsIntReady": return DeviceRunner.Get().readyAds.Contains("int");
                 case "ShowMoreGame": case "ShowPrivacy": Debug.Log("Android activity: " + name + " opens its page"); break;
                 case "SetUnityObject": o.unityObject = (string)args[0]; break;
                 case "getInstallReferrer": // Google Play's install referrer service answers for an organic install
@@ -101,7 +103,11 @@ namespace UnityEngine
         }
 
         static void Ad(string adType, float delay, string msg) =>
-            DeviceRunner.Later(delay, () => UnitySendMessage("OppoReceiver", "ReceiveMessage", "{\"adType\":\"" + adType + "\",\"msg\":\"" + msg + "\"}"));
+            DeviceRunner.Later(delay, () =>
+            {
+                if (msg == "onReady") DeviceRunner.Get().readyAds.Add(adType);
+                UnitySendMessage("OppoReceiver", "ReceiveMessage", "{\"adType\":\"" + adType + "\",\"msg\":\"" + msg + "\"}");
+            });
 
         // Java's UnityPlayer.UnitySendMessage: calls `method(string)` on the scripts of the active GameObject of that name.
         static void UnitySendMessage(string goName, string method, string msg)

@@ -9,8 +9,10 @@ namespace UnityEngine
     {
         static DeviceRunner inst;
         readonly List<(float at, int frame, Action act)> due = new List<(float, int, Action)>();
+        internal readonly HashSet<string> readyAds = new HashSet<string>(); // ad types loaded and not shown since
 
-        internal static void Later(float seconds, Action act)
+        // the phone of this game: a fresh game (EngineHost.Reset) gets a new one
+        internal static DeviceRunner Get()
         {
             if (inst == null)
             {
@@ -18,8 +20,10 @@ namespace UnityEngine
                 DontDestroyOnLoad(go);
                 inst = go.AddComponent<DeviceRunner>();
             }
-            inst.due.Add((Time.unscaledTime + seconds, Time.frameCount, act));
+            return inst;
         }
+
+        internal static void Later(float seconds, Action act) => Get().due.Add((Time.unscaledTime + seconds, Time.frameCount, act));
 
         void Update()
         {

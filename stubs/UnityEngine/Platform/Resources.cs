@@ -13,7 +13,7 @@
      An object gets a RectTransform when its line lists RectTransform, a listed component is a UnityEngine.UI or
      TMPro type (or Canvas), or its parent has one.
    - Comp.member = value sets a field or property (any access) of the object's first Comp; value is the rest of
-     the line, read as string, bool, number or enum member name, or as &path: an object of this prefab (its
+     the line, read as string, bool, number, enum member name or Vector2 ("x, y"), or as &path: an object of this prefab (its
      GameObject, or its component of the member's type), as the Inspector wires references.
    - Blank lines and lines starting with // are ignored. */
 using System;
@@ -172,7 +172,9 @@ namespace UnityEngine
         static object Convert(string v, Type t, Dictionary<string, GameObject> objs) =>
             v.StartsWith("&") ? (objs.TryGetValue(v.Substring(1), out var o) ? (t == typeof(GameObject) ? o : o.GetComponent(t))
                 : throw new FormatException("no object " + v)) :
-            t == typeof(string) ? v : t.IsEnum ? Enum.Parse(t, v, true) : System.Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
+            t == typeof(string) ? v : t.IsEnum ? Enum.Parse(t, v, true) :
+            t == typeof(Vector2) ? new Vector2(float.Parse(v.Split(',')[0], CultureInfo.InvariantCulture), float.Parse(v.Split(',')[1], CultureInfo.InvariantCulture)) :
+            System.Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
 
         // component types by simple name, or by full name when the name has a namespace
         static Type FindType(string name)

@@ -13,8 +13,9 @@ namespace UnityEngine
         static partial void ResetUI() => EventSystem.s_Systems.Clear();
 
         // A finger tap on go, delivered as Unity's input module does: enter, down (to the nearest
-        // down handler up the hierarchy), up, click (when the click handler is the pressed object), exit.
-        // False, with a logged reason, when Unity would not hit go or nothing handled the tap.
+        // down handler up the hierarchy), up, click (when the click handler is the pressed object), exit;
+        // Input's mouse is pressed there as for TapWorld. False, with a logged reason, when Unity would
+        // not hit go or nothing handled the tap.
         public static bool TapUI(GameObject go)
         {
             string why = go == null ? "no object" : !go.activeInHierarchy ? "inactive" : null;
@@ -32,6 +33,9 @@ namespace UnityEngine
             if (why != null) { Debug.LogWarning("TapUI " + (go != null ? go.name : "") + ": " + why); return false; }
 
             var data = new PointerEventData(EventSystem.current) { position = ScreenCenter(go) };
+            TapWorld(data.position);
+            var target = ExecuteEvents.GetEventHandler<IPointerDownHandler>(go) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
+            bool refused = Refuses(go) || target != null && Refuses(target);   // as the tap finds it, before its handlers run
             var hovered = new List<GameObject>();
             for (var t = go.transform; t != null; t = t.parent) hovered.Add(t.gameObject);
             foreach (var h in hovered) ExecuteEvents.Execute(h, data, ExecuteEvents.pointerEnterHandler);
@@ -43,12 +47,13 @@ namespace UnityEngine
             }
             foreach (var h in hovered) ExecuteEvents.Execute(h, data, ExecuteEvents.pointerExitHandler);
 
-            why = press == null ? "nothing handles a tap there" : Refuses(go) || Refuses(press) ? "its control is disabled or not interactable" : null;
+            why = press == null ? "nothing handles a tap there" : refused ? "its control is disabled or not interactable" : null;
             if (why != null) Debug.LogWarning("TapUI " + go.name + ": " + why);
             return why == null;
         }
 
         // Taps the object at path: under UIRoot ("UIRoot/A/B" or "A/B"), or under any active object named by the first part.
+        // "Name[n]" is the n-th (from 1) of the children so named, as the screen print numbers them.
         public static bool TapUI(string path)
         {
             var go = FindUI(path);
@@ -56,7 +61,8 @@ namespace UnityEngine
             return TapUI(go);
         }
 
-        // The active UI as indented lines: names, Text contents in quotes, [btn] / [btn off] for buttons.
+        // The active UI as indented lines: names (with [n] where siblings share it), Text contents in quotes,
+        // [btn] / [btn off] for buttons.
         public static string PrintScreen()
         {
             var sb = new StringBuilder();
@@ -94,21 +100,46 @@ namespace UnityEngine
             if (root != null)
             {
                 if (path == "UIRoot") return root;
-                var t = root.transform.Find(path.StartsWith("UIRoot/") ? path.Substring(7) : path);
+                var t = Walk(root.transform, path.StartsWith("UIRoot/") ? path.Substring(7) : path);
                 if (t != null) return t.gameObject;
             }
             int i = path.IndexOf('/');
             var first = GameObject.Find(i < 0 ? path : path.Substring(0, i));
             if (first == null || i < 0) return first;
-            var c = first.transform.Find(path.Substring(i + 1));
+            var c = Walk(first.transform, path.Substring(i + 1));
             return c != null ? c.gameObject : null;
+        }
+
+        static Transform Walk(Transform t, string path)
+        {
+            foreach (var part in path.Split('/'))
+            {
+                int b = part.EndsWith("]") ? part.LastIndexOf('[') : -1, n = 1;
+                string name = part;
+                if (b > 0 && int.TryParse(part.Substring(b + 1, part.Length - b - 2), out int k)) { name = part.Substring(0, b); n = k; }
+                Transform found = null;
+                for (int i = 0; t != null && i < t.childCount && found == null; i++)
+                    if (t.GetChild(i).name == name && --n == 0) found = t.GetChild(i);
+                t = found;
+            }
+            return t;
+        }
+
+        // "[n]" when t's parent has other children of its name
+        static string Index(Transform t)
+        {
+            if (t.parent == null) return "";
+            int n = 0, count = 0;
+            for (int i = 0; i < t.parent.childCount; i++)
+                if (t.parent.GetChild(i).name == t.name) { count++; if (t.parent.GetChild(i) == t) n = count; }
+            return count > 1 ? "[" + n + "]" : "";
         }
 
         static void Print(Transform t, int depth, StringBuilder sb)
         {
             var go = t.gameObject;
             if (!go.activeSelf) return;
-            sb.Append(' ', depth * 2).Append(go.name);
+            sb.Append(' ', depth * 2).Append(go.name).Append(Index(t));
             var b = go.GetComponent<Button>();
             if (b != null && b.enabled) sb.Append(b.IsInteractable() ? " [btn]" : " [btn off]");
             var s = go.GetComponent<Slider>();
