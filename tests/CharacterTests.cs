@@ -15,14 +15,6 @@ public class CharacterTests
     const string Bottom = "UIRoot/MainGamePanel/Root/Bottom/Left/";
     const string Replace = "UIRoot/PlayerChangeConfirmPanel/Root/Tip/Btn/ReplaceBtn";
 
-    // A game started over progress an earlier run saved; the ad service is up 1 s after the managers.
-    static string BootWith(Action<PlayerModel> progress)
-    {
-        string dir = BootSaved(progress);
-        EngineHost.Run(90);
-        return dir;
-    }
-
     // Tech level `tech` with the first plot open: the worker and role buttons show.
     static void Tech(PlayerModel p, int tech)
     {
@@ -222,6 +214,7 @@ public class CharacterTests
         PlayerChangePanelCom view = Object.FindObjectOfType<PlayerChangePanelCom>();
         Assert.Equal("Free", view.watchText.text);
         Tap(UnlockBtn);
+        Assert.Equal(2, DataStatic.shop.GetPlayerTimes());   // the ad plays first
         EngineHost.Run(180);
         Assert.Equal(3, DataStatic.shop.GetPlayerTimes());
         Assert.Contains(3, DataStatic.player.GetUnlockRoleList());

@@ -106,6 +106,14 @@ static class GameRun
         return dir;
     }
 
+    // BootSaved, then 1.5 s for the ad service, which comes up 1 s after the managers; returns the folder.
+    public static string BootWith(Action<PlayerModel> progress)
+    {
+        string dir = BootSaved(progress);
+        EngineHost.Run(90);
+        return dir;
+    }
+
     // The player's progress as the next run reads it after the game saves on losing focus.
     public static PlayerModel Saved(string dir)
     {

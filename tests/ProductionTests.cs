@@ -6,19 +6,6 @@ using static LevelScene;
 // objects the jobs' components look up added to it, the player walking by the joystick.
 public class ProductionTests
 {
-
-    // A zone of the level: its object, named as its class, with the trigger the player walks into.
-    static T Zone<T>(Vector3 pos, Transform parent = null) where T : UseResourse
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(parent);
-        go.transform.position = pos;
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        return go.AddComponent<T>();
-    }
-
-
-
     // The level root's box and cow templates, wired in the scene's Inspector.
     static void LevelTemplates()
     {
@@ -191,7 +178,6 @@ public class ProductionTests
         LevelTemplates();
         return dir;
     }
-
 
     // The world as the next run reads it from PlayerInfo after Save.
     static BaseWorldModel SavedWorld(string dir)

@@ -21,20 +21,6 @@ public class SaleAndLevelTests
         return go.AddComponent<T>();
     }
 
-    // A zone of the level: its object, named as its class, with the trigger the player walks into.
-    static T Zone<T>(Vector3 pos, Transform parent = null, bool active = true) where T : UseResourse
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.SetActive(active);
-        go.transform.SetParent(parent);
-        go.transform.position = pos;
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        return go.AddComponent<T>();
-    }
-
-
-
-
     // n boxes laid at pos, picked up by walking over them.
     static void PickUp<T>(int n, Vector3 pos) where T : BaseBoxCom
     {

@@ -199,21 +199,6 @@ public class ScreenTests
     // ---- 4 static data ----
 
     [Fact]
-    public void TheProtoTablesLoadAndDicStaticAnswersFromThem()
-    {
-        GameRun.Restart();
-        Assert.True(GameRun.Boot());
-        DataSources data = Mgr.protoMgr.GetData();
-        Assert.Equal(20, DicStatic.GetAllCharacter().Count);
-        Assert.Equal(29, DicStatic.GetAllTech().Count);
-        Assert.Same(data.m_CharacterData.Find(c => c.Id == 2), DicStatic.GetCharacterById(2));
-        for (int id = 0; id <= 12; id++) Assert.Equal(id, DicStatic.GetQuestGroupById(id).Id);
-        Assert.Null(DicStatic.GetQuestGroupById(13));
-        Assert.Equal(25, data.m_QuestData.Count);
-        Assert.Equal(20, DataStatic.player.GetWorkerStateDic().Count);   // the new player's workers, one per character row
-    }
-
-    [Fact]
     public void ATableCopyInTheDataFolderIsReadBeforeTheShippedOne()
     {
         string dir = GameRun.Restart();

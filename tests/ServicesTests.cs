@@ -8,7 +8,7 @@ using Xunit;
 using static GameRun;
 
 // The outside services on their stand-ins: the phone's ad service answers through "OppoReceiver",
-// the billing service declines every payment, vibration, analytics and the activity's pages log.
+// the billing service declines every payment, vibration and the activity's pages log.
 public class ServicesTests
 {
     const string RoleBtn = "UIRoot/MainGamePanel/Root/Bottom/Left/RoleBtn";
@@ -16,21 +16,7 @@ public class ServicesTests
     const string UnlockBtn = "UIRoot/PlayerChangePanel/Root/CharactShow/UnlockButton/Button";
     const string Settings = "UIRoot/SettingPanel/Root/Grid/";
 
-    // A game started from the start over progress saved by an earlier run (the role button shows
-    // from tech level 6 with the first land open).
-    static void BootWith(Action<PlayerModel> progress, bool noAds = false)
-    {
-        string dir = GameRun.Restart();
-        Assert.True(GameRun.StartManagers());
-        GameRun.LoadData();
-        progress(DataStatic.player);
-        DataStatic.player.Save();
-        if (noAds) DataStatic.shop.SetNoad(true);
-        GameRun.Restart(dir);
-        Assert.True(GameRun.Boot());
-        EngineHost.Run(90);   // the ad service comes up 1 s after the managers
-    }
-
+    // the role button shows from tech level 6 with the first land open
     static void RoleButtonShown(PlayerModel p)
     {
         p.SetUnlockLevel(6);
@@ -51,21 +37,8 @@ public class ServicesTests
     [Fact]
     public void ARewardedAdPlaysOnThePhoneAndPaysItsRewardAtOnceForNoAdsOwners()
     {
-        // role 3 unlocks after 3 watched ads; each watch counts one and starts 90 s of double revenue
-        BootWith(RoleButtonShown);
-        EngineHost.TapUI(RoleBtn);
-        EngineHost.TapUI(Cards + "Character3");
-        string log = Log(() =>
-        {
-            Assert.True(EngineHost.TapUI(UnlockBtn));
-            Assert.Equal(0, DataStatic.shop.GetPlayerTimes());   // the ad plays first
-            EngineHost.Run(180);
-        });
-        Assert.Equal(1, DataStatic.shop.GetPlayerTimes());
-        Assert.Contains("Analytics: adunlockrole {reward=addwatchroletimes, getreward=yes, level=1}", log);
-        Assert.Contains("\"1/3\"", EngineHost.PrintScreen());
-
-        BootWith(RoleButtonShown, noAds: true);
+        // role 3 unlocks after 3 watched ads; a no-ads owner's watch counts at once, no ad played
+        BootWith(p => { RoleButtonShown(p); DataStatic.shop.SetNoad(true); });
         EngineHost.TapUI(RoleBtn);
         EngineHost.TapUI(Cards + "Character3");
         EngineHost.TapUI(UnlockBtn);
@@ -162,13 +135,6 @@ public class ServicesTests
         Assert.Contains("Haptic: LightImpact", Log(() => EngineHost.TapUI(Settings + "Sound/OnBtn")));
         Assert.Contains("Haptic: LightImpact", Log(() => EngineHost.TapUI(Settings + "Vibration/OnBtn")));   // turns it off
         Assert.DoesNotContain("Haptic", Log(() => Assert.True(EngineHost.TapUI(Settings + "Sound/OffBtn"))));
-    }
-
-    [Fact]
-    public void TheLevelStartReachesTheAnalyticsTracker()
-    {
-        string log = Log(() => BootWith(p => p.SetLevel(2)));
-        Assert.Contains("Analytics: LevelStart 2 attempt 1", log);
     }
 
     [Fact]

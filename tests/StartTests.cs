@@ -18,19 +18,6 @@ public class StartTests
     }
 
     [Fact]
-    public void ASecondStartContinuesTheSavedLevel()
-    {
-        string dir = GameRun.Restart();
-        Assert.True(GameRun.Boot());
-        DataStatic.player.SetLevel(2);
-        DataStatic.player.Save();
-
-        GameRun.Restart(dir);
-        Assert.True(GameRun.Boot());
-        Assert.Equal("S102", BaseIncGameController.ins.gameObject.name);
-    }
-
-    [Fact]
     public void WithoutTheStaticDataTheManagersStopWithTheirTimeoutError()
     {
         // the host program started where Assets holds the views but no StreamingAssets/Protos

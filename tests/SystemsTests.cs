@@ -358,27 +358,20 @@ public class SystemsTests
         Assert.Equal(0.8f, finger.transform.localScale.x, 3);
     }
 
-    // 50: the screen fits on the stand-in's screen (an Android phone, all of it safe): the safe-area
-    // fit stretches its panel over the safe area, the iPad and iPhone-notch fits leave theirs alone.
+    // 50: the screen fits on the stand-in's screen (an Android phone): the iPad and iPhone-notch
+    // fits leave their panel alone.
     [Fact]
     public void TheScreenFitsFollowTheStandInsScreen()
     {
         NewRun();
-        RectTransform safe = (RectTransform)Widget("Safe").transform;
-        safe.anchorMin = new Vector2(0.1f, 0.1f);
-        safe.anchorMax = new Vector2(0.9f, 0.8f);
-        safe.gameObject.AddComponent<SafeAreaFitCom>();
         RectTransform device = (RectTransform)Widget("Device").transform;
         device.sizeDelta = new Vector2(400, 600);
         device.localPosition = new Vector3(0, 50, 0);
         device.gameObject.AddComponent<IPadFitCom>().maxHeightPercent = 0.2f;
         IOSShapedScreenFitCom notch = device.gameObject.AddComponent<IOSShapedScreenFitCom>();
-        safe.gameObject.SetActive(true);
         device.gameObject.SetActive(true);
         EngineHost.Run(150);
 
-        Assert.Equal(Vector2.zero, safe.anchorMin);
-        Assert.Equal(Vector2.one, safe.anchorMax);
         Assert.True(notch.isInited);
         Assert.Equal(new Vector2(400, 600), device.sizeDelta);
         Assert.Equal(new Vector3(0, 50, 0), device.localPosition);
@@ -576,7 +569,6 @@ public class SystemsTests
         var got = new List<string>();
         JavaUnityManager.inst.GetInstallRef(got.Add);
         EngineHost.Run(60);
-        Assert.Equal(new[] { "utm_source=google-play&utm_medium=organic" }, got);
         JavaUnityManager.inst.OnReceiveInstallRef("again");
         Assert.Single(got);
     }

@@ -33,17 +33,6 @@ public class UpgradeTests
         return DataStatic.player;
     }
 
-
-    // A zone of the level: its object with the trigger the player walks into, and the children its code finds.
-    static T Zone<T>(Vector3 pos, params string[] children) where T : UseResourse
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.position = pos;
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        foreach (string c in children) Child(go.transform, c);
-        return go.AddComponent<T>();
-    }
-
     // Boxes lying at pos as their machine puts them out: the trigger the player walks into, and the
     // renderer and closed-box child that a milk box swaps when it is picked up.
     static void Boxes<T>(int count, Vector3 pos) where T : BaseBoxCom
@@ -60,9 +49,6 @@ public class UpgradeTests
     }
 
     static void MilkBoxes(int count, Vector3 pos) => Boxes<MilkBoxCom>(count, pos);
-
-
-
 
     // ---------------------------------------------------------------- 18 chickens and eggs
 
@@ -510,7 +496,7 @@ public class UpgradeTests
     {
         string dir = BootAt(2, 0);
         MilkBoxes(15, new Vector3(0, 0, 3));
-        WorkTableUse table = Zone<WorkTableUse>(new Vector3(0, 0, 8), "yuanjiao");
+        WorkTableUse table = Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         Wait(0.2f);
         Assert.Equal(new List<int> { 5, 0, 0 }, table.need);
 
@@ -536,7 +522,7 @@ public class UpgradeTests
     public void AdsForceTechLevelsFromTheTablesBubbleEvery180SecondsAndFromTheFreePad()
     {
         BootAt(3, 2);
-        WorkTableUse table = Zone<WorkTableUse>(new Vector3(0, 0, 8), "yuanjiao");
+        WorkTableUse table = Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         GameObject pad = new GameObject("UnlockTechOnScene");
         pad.SetActive(false);
         pad.transform.position = new Vector3(6, 0, 8);
@@ -570,18 +556,18 @@ public class UpgradeTests
     {
         string dir = BootAt(2, 0);
         MilkBoxes(3, new Vector3(0, 0, 3));
-        Zone<WorkTableUse>(new Vector3(0, 0, 8), "yuanjiao");
+        Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         WalkTo(new Vector3(0, 0, 3));
         Wait(0.5f);
         WalkTo(new Vector3(0, 0, 8));
         Wait(1);
         Reboot(dir);
-        WorkTableUse table = Zone<WorkTableUse>(new Vector3(0, 0, 8), "yuanjiao");
+        WorkTableUse table = Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         Wait(0.2f);
         Assert.Equal(new List<int> { 2, 0, 0 }, table.need);
 
         BootAt(1, 0);   // level 1 caps the tech level at 0
-        table = Zone<WorkTableUse>(new Vector3(0, 0, 8), "yuanjiao");
+        table = Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         Wait(0.2f);
         Assert.True(table.isOver);
         Assert.False(table.GetComponent<BoxCollider>().enabled);
@@ -595,7 +581,7 @@ public class UpgradeTests
     {
         string dir = BootAt(4, 29, 500);
         MilkBoxes(50, new Vector3(0, 0, 3));
-        GoodsTableUse table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), "yuanjiao");
+        GoodsTableUse table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         table.saleMan = new GameObject("SaleMan");
         Wait(0.2f);
         Assert.Equal(2, DataStatic.player.GetCurrentWorld().worldGoodsModel.GetGoodsPrice((int)BoxType.Base));
@@ -619,20 +605,20 @@ public class UpgradeTests
     {
         string dir = BootAt(4, 29);
         MilkBoxes(20, new Vector3(0, 0, 3));
-        GoodsTableUse table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), "yuanjiao");
+        GoodsTableUse table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         table.saleMan = new GameObject("SaleMan");
         WalkTo(new Vector3(0, 0, 3));
         Wait(1.5f);
         WalkTo(new Vector3(0, 0, 8));
         Wait(3);
         Reboot(dir);
-        table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), "yuanjiao");
+        table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         table.saleMan = new GameObject("SaleMan");
         Wait(0.2f);
         Assert.Equal(new List<int> { 30, 0, 0, 0, 500, 0, 0 }, table.need);
 
         BootAt(4, 29, 0, p => p.GetCurrentWorld().worldGoodsModel.SetUnlockLevel(AppStatic.GoodsLevelUnlockMaxIndex));
-        table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), "yuanjiao");
+        table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         table.saleMan = new GameObject("SaleMan");
         Wait(0.2f);
         Assert.True(table.isOver);
