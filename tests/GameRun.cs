@@ -1,7 +1,7 @@
 // Test helper: starts a fresh run of the game in this process, as a new start of the program would:
 // the engine stand-in emptied, the game's managers, models, singletons and event listeners dropped,
 // its static flags, numbers and tables as at load, PlayerPrefs read again from a data folder.
-// Also shared by the tests: the progress the next run reads, a UI tap, whether a panel is up.
+// Also shared by the tests: the progress the next run reads, a UI tap, what is logged, whether a panel is up.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -129,6 +129,17 @@ static class GameRun
     {
         Assert.True(target is string path ? EngineHost.TapUI(path) : EngineHost.TapUI((GameObject)target), "tap " + target);
         EngineHost.Step(1f / 60);
+    }
+
+    // What the stand-ins and the game log (Debug.Log) while act runs.
+    public static string Log(Action act)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
     }
 
     public static bool Shown<T>() where T : PririTo.UIObject, new() => Mgr.uiMgr.Get<T>() != null;

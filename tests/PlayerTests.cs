@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using static LevelScene;
@@ -16,10 +17,11 @@ public class PlayerTests
         for (int i = 0; i < 3; i++) MilkBox(new Vector3(0, 0, 2));
         OpenPackageMachiemUse zone = Zone<OpenPackageMachiemUse>(new Vector3(0, 0, 6));
 
-        WalkTo(new Vector3(0, 0, 2));
-        EngineHost.Run(30);
+        string log = GameRun.Log(() => { WalkTo(new Vector3(0, 0, 2)); EngineHost.Run(30); });
         Assert.Equal(3, player.GetBoxCount(BoxType.Base));
         Assert.Equal("3", HudBaseBoxes());
+        Assert.Single(Regex.Matches(log, "Analytics: firstgetmilk"));   // the first milk, once
+        Assert.True(Mgr.saveMgr.Load<PlayerInfo>().isFirstGetMilk);
 
         WalkTo(new Vector3(0, 0, 6));
         EngineHost.Run(60);

@@ -6,25 +6,16 @@ using static LevelScene;
 // objects the jobs' components look up added to it, the player walking by the joystick.
 public class ProductionTests
 {
-    // The level root's box and cow templates, wired in the scene's Inspector.
+    // The level root's feed box and cow templates, wired in the scene's Inspector.
     static void LevelTemplates()
     {
         BaseIncGameController level = BaseIncGameController.ins;
-        level.BaseBox = MilkBox(Vector3.zero, level.transform);
-        level.BaseBox.GetComponent<BoxCollider>().enabled = false;
-        level.BaseBox.SetActive(false);
         level.Cow = new GameObject("Cow");
         level.Cow.SetActive(false);
         level.Cow.AddComponent<Animator>();
         level.Cow.AddComponent<CowCom>();
         level.FeedBox = Box<FeedBoxCom>(Vector3.zero, level.transform);
         level.FeedBox.SetActive(false);
-        level.PackageBox = Box<PackageBoxCom>(Vector3.zero, level.transform);
-        level.PackageBox.GetComponent<BoxCollider>().enabled = false;
-        level.PackageBox.SetActive(false);
-        level.CheeseBox = Box<CheeseBoxCom>(Vector3.zero, level.transform);
-        level.CheeseBox.GetComponent<BoxCollider>().enabled = false;
-        level.CheeseBox.SetActive(false);
     }
 
     // A cow stall "Milks0<n>": its table with the trough's hay and the cow's walk in.

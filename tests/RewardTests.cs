@@ -21,20 +21,6 @@ public class RewardTests
         return dir;
     }
 
-    // The level root's milk and package box templates (its Inspector fields) that the player's bag copies.
-    static void BoxTemplates()
-    {
-        BaseIncGameController level = BaseIncGameController.ins;
-        level.BaseBox = Child(level.transform, "BaseBox", false);
-        level.BaseBox.AddComponent<MeshRenderer>();
-        level.BaseBox.AddComponent<BoxCollider>();
-        Child(level.BaseBox.transform, "Fix", false);
-        level.BaseBox.AddComponent<MilkBoxCom>();
-        level.PackageBox = Child(level.transform, "PackageBox", false);
-        level.PackageBox.AddComponent<BoxCollider>();
-        level.PackageBox.AddComponent<PackageBoxCom>();
-    }
-
     // The ad corner as a level holds it: the 3D ad button (blue and gray caps, the cooldown ring, the
     // ad worker with its walk-in points, the bubble's ShowVideoCom), the car "car01" (wheels, door,
     // its stops and the load's path), the pile "reward" with its pick-up zone (AddReward), and
@@ -103,7 +89,6 @@ public class RewardTests
     public void AfterTheAdTheCarBringsAPileAndThePlayerCarriesBoxesAway()
     {
         BootAt(1);
-        BoxTemplates();
         advertisement ad = AdSite();
         Wait(1);
         Assert.False(Blue(ad));
@@ -141,7 +126,6 @@ public class RewardTests
     public void TheButtonWaitsOutItsCooldownAndTheCarsStateComesBackAfterARestart()
     {
         string dir = BootAt(1);
-        BoxTemplates();
         advertisement ad = AdSite();
         Wait(11);
         WalkTo(Button);
@@ -157,7 +141,6 @@ public class RewardTests
         GameRun.Restart(dir);
         Assert.True(GameRun.Boot());
         EngineHost.Run(90);
-        BoxTemplates();
         ad = AdSite();
         Wait(0.1f);
         Assert.Equal(new[] { 60, 40, 1 }, new[] { Ads.GetBaseBoxCount(), Ads.GetPackageBoxCount(), Ads.GetWatchTimes() });

@@ -384,18 +384,6 @@ public class ScreenTests
         Assert.False(Shown(Cheat));
     }
 
-    // a box template of the level scene (BaseIncGameController's inspector fields), as the player's bag copies it
-    static GameObject Template<T>() where T : BaseBoxCom
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.AddComponent<BoxCollider>();
-        go.AddComponent<MeshRenderer>();
-        new GameObject("Fix").transform.SetParent(go.transform, false);
-        go.AddComponent<T>();
-        go.SetActive(false);
-        return go;
-    }
-
     [Fact]
     public void WithoutTheCheatFlagTheTitleTakesNoTapsAndTheBoxButtonsFollowTheLevel()
     {
@@ -406,8 +394,6 @@ public class ScreenTests
         Assert.False(Shown(Cheat));
 
         // the page's box buttons, as they would go on it
-        BaseIncGameController.ins.BaseBox = Template<MilkBoxCom>();
-        BaseIncGameController.ins.CheeseBox = Template<CheeseBoxCom>();
         SettingPanelCom page = Object.FindObjectOfType<SettingPanelCom>();
         BasePlayerCtrl player = Object.FindObjectOfType<BasePlayerCtrl>();
         page.AddCheeseBtn.onClick.Invoke();
@@ -424,8 +410,6 @@ public class ScreenTests
         GameRun.Restart();
         Assert.True(GameRun.Boot());
         BasePlayerCtrl player = Object.FindObjectOfType<BasePlayerCtrl>();
-        BaseIncGameController.ins.BaseBox = Template<MilkBoxCom>();
-        BaseIncGameController.ins.PackageBox = Template<PackageBoxCom>();
         Assert.False(Hud.PackageBox.activeSelf);
         player.AddPackageBox();
         player.AddPackageBox();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Sanukin39;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -21,17 +20,6 @@ public class ServicesTests
     {
         p.SetUnlockLevel(6);
         p.GetCurrentWorld().landExpandModel.SetLandExpandLevel(1);
-    }
-
-    // What the stand-ins and the game log (Debug.Log) while act runs.
-    static string Log(Action act)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { act(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
     }
 
     [Fact]
@@ -63,7 +51,7 @@ public class ServicesTests
         DataStatic.player.SetLevel(3);
         Assert.True(offered());
 
-        EngineHost.TapWorld(new Vector2(360, 640));   // a tap anywhere
+        Assert.True(EngineHost.TapUI("UIRoot/PlayInterAdPanel/Root/Button"));   // a tap on it, which the panel reads from Input
         EngineHost.Run(180);
         Assert.False(Shown<PlayInterAdPanel>());
         Assert.Equal(new[] { "INT" }, shown);

@@ -8,17 +8,12 @@ public class WorkerTests
 {
 
     // A fresh run saved at level 1 with this tech level (and what setup changes), booted into its
-    // level scene with the level root's box and cow templates.
+    // level scene with the level root's feed box and cow templates.
     static void BootAt(int tech, System.Action<PlayerModel> setup = null)
     {
         GameRun.BootSaved(p => { p.SetUnlockLevel(tech); setup?.Invoke(p); });
         BaseIncGameController level = BaseIncGameController.ins;
-        level.BaseBox = Template<MilkBoxCom>("BaseBox");
-        Child(level.BaseBox.transform, "Fix");
-        level.BaseBox.AddComponent<MeshRenderer>();
         level.FeedBox = Template<FeedBoxCom>("FeedBox");
-        level.PackageBox = Template<PackageBoxCom>("PackageBox");
-        level.CheeseBox = Template<CheeseBoxCom>("CheeseBox");
         level.Cow = Child(Level, "Cow", false);
         level.Cow.AddComponent<Animator>();
         level.Cow.AddComponent<CowCom>();
