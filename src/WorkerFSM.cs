@@ -190,11 +190,11 @@ public class WorkerGotoFurnitureRecycleRoot : BaseState
         SupportBehavior.inst.AddCbAfter(worker.anim.GetClipLength(eAnimType.PutDown.ToString()) * downIndex, () =>
         {
             worker.currentItem.OnPosition();
-            worker.currentItem = null;
         });
 
         SupportBehavior.inst.AddCbAfter(worker.anim.GetClipLength(eAnimType.PutDown.ToString()), () =>
         {
+            worker.currentItem = null;
             worker.WaitToClean();
         });
     }

@@ -20,7 +20,7 @@ public class RenovationTests
         GameObject house = new GameObject("House");
         furnish?.Invoke(house.transform);
         furnish = null;   // the first scene only
-        new GameObject(name).AddComponent<BaseGameController>().WorkerCount = 1;
+        new GameObject(name).AddComponent<BaseGameController>();
     }
 
     static T Item<T>(Transform house, string name, float x, float z, params string[] parts) where T : Component
@@ -52,35 +52,41 @@ public class RenovationTests
     [Fact]
     public void TheDismantleFlowMovesFromStageToStageAsTheItemsFinish()
     {
-        FloorItemCom[] floors = null;
-        CeramicTileItemCom tile = null;
-        BaseGameController game = Open("S12", h =>
+        for (int round = 0; round < 8; round++)   // WorkerCount's two workers, eight fresh runs
         {
-            Item<FurnitureRecycleItemCom>(h, "Sofa", 2, 2);
-            floors = new[] { Item<FloorItemCom>(h, "Floor1", 0, -2), Item<FloorItemCom>(h, "Floor2", 1, -2) };
-            tile = Item<CeramicTileItemCom>(h, "Tile", 1, 3, "a", "b");
-        });
-        Assert.Equal("S13", AppStatic.SceneName);
-        Assert.NotNull(Mgr.uiMgr.Get<TestMainGamePanel>());
-        Wait(1.2f);   // stages without items are over at the first check
-        Assert.True(game.isFurnitureSmashItemFinish && game.isWallpaperItemFinish && game.isFurnitureInstallItemFinish);
-        Assert.False(game.isFurnitureRecycleItemFinish);
-        Assert.Equal("Sofa", Worker.currentItem.name);
+            FloorItemCom[] floors = null;
+            CeramicTileItemCom tile = null;
+            BaseGameController game = Open("S12", h =>
+            {
+                Item<FurnitureRecycleItemCom>(h, "Sofa", 2, 2);
+                Item<FurnitureRecycleItemCom>(h, "Chair", 1, 2);   // nearer: its worker asks for work while the sofa's is putting it down
+                Item<FurnitureRecycleItemCom>(h, "Table", 3, 0);
+                Item<FurnitureRecycleItemCom>(h, "Lamp", 0, 3);
+                floors = new[] { Item<FloorItemCom>(h, "Floor1", 0, -2), Item<FloorItemCom>(h, "Floor2", 1, -2) };
+                tile = Item<CeramicTileItemCom>(h, "Tile", 1, 3, "a", "b");
+            });
+            Assert.Equal("S13", AppStatic.SceneName);
+            Assert.NotNull(Mgr.uiMgr.Get<TestMainGamePanel>());
+            Wait(1.2f);   // stages without items are over at the first check
+            Assert.True(game.isFurnitureSmashItemFinish && game.isWallpaperItemFinish && game.isFurnitureInstallItemFinish);
+            Assert.False(game.isFurnitureRecycleItemFinish);
+            Assert.Equal("Sofa", Worker.currentItem.name);
 
-        for (int i = 0; i < 20 && !game.isFurnitureRecycleItemFinish; i++) Wait(0.5f);
-        Assert.False(GameObject.Find("RecycleFurnitureRoot"));   // hidden at the end of the carrying stage
-        Assert.True((GameObject.Find("Sofa").transform.position - new Vector3(-4, 0, 0)).magnitude < 1.5f);
-        Assert.False(game.isFloorItemFinish);
+            for (int i = 0; i < 30 && !game.isFurnitureRecycleItemFinish; i++) Wait(0.5f);
+            Assert.False(GameObject.Find("RecycleFurnitureRoot"));   // hidden at the end of the carrying stage
+            Assert.True((GameObject.Find("Sofa").transform.position - new Vector3(-4, 0, 0)).magnitude < 1.5f);
+            Assert.False(game.isFloorItemFinish);
 
-        for (int i = 0; i < 20 && !game.isFloorItemFinish; i++) Wait(0.5f);
-        Assert.All(floors, f => Assert.Equal(LayerMask.NameToLayer("Wall"), f.gameObject.layer));
-        Assert.True(Worker.Spade.activeSelf);
-        Assert.False(game.isCeramicTileItemFinish);
+            for (int i = 0; i < 20 && !game.isFloorItemFinish; i++) Wait(0.5f);
+            Assert.All(floors, f => Assert.Equal(LayerMask.NameToLayer("Wall"), f.gameObject.layer));
+            Assert.True(Worker.Spade.activeSelf);
+            Assert.False(game.isCeramicTileItemFinish);
 
-        for (int i = 0; i < 20 && !game.isCeramicTileItemFinish; i++) Wait(0.5f);
-        Assert.True(game.isCeramicTileItemFinish);
-        Assert.All(tile.childs, c => Assert.NotNull(c.GetComponent<Rigidbody>()));
-        Assert.NotNull(GameObject.Find("MoneyCoin"));
+            for (int i = 0; i < 20 && !game.isCeramicTileItemFinish; i++) Wait(0.5f);
+            Assert.True(game.isCeramicTileItemFinish);
+            Assert.All(tile.childs, c => Assert.NotNull(c.GetComponent<Rigidbody>()));
+            Assert.NotNull(GameObject.Find("MoneyCoin"));
+        }
     }
 
     [Fact]
