@@ -34,8 +34,8 @@ namespace UnityEngine
         public AndroidJavaClass(string className) : base(className, true) { }
     }
 
-    // The Java side of the phone. Ads always fill: a load answers onReady and its type is ready from then until its next
-    // show; a show plays to its end (a reward video rewards), then closes. The activity answers as the game's Java plugin
+    // The Java side of the phone. Ads always fill: a load answers onReady (once the playing ad of its type has closed)
+    // and its type is ready from then until its next show; a show plays to its end (a reward video rewards), then closes. The activity answers as the game's Java plugin
     // does, by UnitySendMessage("OppoReceiver", "ReceiveMessage", json).
     internal static class JavaSide
     {
@@ -85,10 +85,10 @@ namespace UnityEngine
             Check(o is AndroidJavaClass ? "java.lang.Class" : o.cls, name, "non-static method", Sig(args, ret));
             switch (name)
             {
-                case "LoadRv": Ad("rv", LoadTime, "onReady"); break;
-                case "LoadInt": Ad("int", LoadTime, "onReady"); break;
-                case "ShowRv": DeviceRunner.Get().readyAds.Remove("rv"); Ad("rv", 0, "onShow"); Ad("rv", AdTime, "onRewardReceive"); Ad("rv", AdTime + 0.1f, "onClose"); break;
-                case "ShowInt": DeviceRunner.Get().readyAds.Remove("int"); Ad("int", 0, "onShow"); Ad("int", AdTime, "onClose"); break;
+                case "LoadRv": Load("rv"); break;
+                case "LoadInt": Load("int"); break;
+                case "ShowRv": Show("rv", AdTime + 0.1f); Ad("rv", AdTime, "onRewardReceive"); Ad("rv", AdTime + 0.1f, "onClose"); break;
+                case "ShowInt": Show("int", AdTime); Ad("int", AdTime, "onClose"); break;
                 case "ShowBnr": Ad("bnr", 0, "onShow"); break; // a banner stays on screen
                 case "IsRvReady": return DeviceRunner.Get().readyAds.Contains("rv");
                 case "IsIntReady": return DeviceRunner.Get().readyAds.Contains("int");
@@ -100,6 +100,21 @@ namespace UnityEngine
                     break;
             }
             return null;
+        }
+
+        // a load answers LoadTime after it is asked, or after the playing ad of its type closes
+        static void Load(string adType)
+        {
+            DeviceRunner.Get().showEnds.TryGetValue(adType, out float end);
+            Ad(adType, LoadTime + Math.Max(0, end - Time.unscaledTime), "onReady");
+        }
+
+        // from its show the type is not ready until a load answers again
+        static void Show(string adType, float length)
+        {
+            DeviceRunner.Get().readyAds.Remove(adType);
+            DeviceRunner.Get().showEnds[adType] = Time.unscaledTime + length;
+            Ad(adType, 0, "onShow");
         }
 
         static void Ad(string adType, float delay, string msg) =>

@@ -10,6 +10,7 @@ namespace UnityEngine
         static DeviceRunner inst;
         readonly List<(float at, int frame, Action act)> due = new List<(float, int, Action)>();
         internal readonly HashSet<string> readyAds = new HashSet<string>(); // ad types loaded and not shown since
+        internal readonly Dictionary<string, float> showEnds = new Dictionary<string, float>(); // when each type's last ad closes
 
         // the phone of this game: a fresh game (EngineHost.Reset) gets a new one
         internal static DeviceRunner Get()
