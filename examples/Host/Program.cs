@@ -20,7 +20,7 @@ static class Program
         EngineHost.SceneBuilder = Scenes.Build;
         Scenes.Boot();
 
-        for (int i = 0; i < 60 * 60 && !Scenes.MainPanelShown(); i++) Run(1);
+        for (int i = 0; i < 60 * 10 && !Scenes.MainPanelShown(); i++) Run(1);   // up to 10 s; it shows in about 3
         if (!Scenes.MainPanelShown()) { Console.Error.WriteLine("The main panel did not show."); return 1; }
         Console.WriteLine(EngineHost.PrintScreen());
 
