@@ -35,8 +35,8 @@ namespace UnityEngine
     }
 
     // The Java side of the phone. Ads always fill: a load answers onReady (once the playing ad of its type has closed)
-    // and its type is ready from then until its next show; a show plays to its end (a reward video rewards), then closes. The activity answers as the game's Java plugin
-    // does, by UnitySendMessage("OppoReceiver", "ReceiveMessage", json).
+    // and its type is ready from then until its next show; a show plays to its end (a reward video rewards), then
+    // closes. The activity answers as the game's Java plugin does, by UnitySendMessage("OppoReceiver", "ReceiveMessage", json).
     internal static class JavaSide
     {
         const string Player = "com.unity3d.player.UnityPlayer", Activity = "com.unity3d.player.UnityPlayerActivity",

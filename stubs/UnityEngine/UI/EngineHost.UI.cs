@@ -110,6 +110,7 @@ namespace UnityEngine
             return c != null ? c.gameObject : null;
         }
 
+        // the object at path under t; a part "Name[n]" is the n-th child so named
         static Transform Walk(Transform t, string path)
         {
             foreach (var part in path.Split('/'))
