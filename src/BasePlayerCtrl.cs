@@ -110,7 +110,7 @@ public class BasePlayerCtrl : MonoBehaviour
     private void Move()
     {
         Vector3 dir = Vector3.zero;
-        if (joyStick && joyStick.gameObject.activeInHierarchy)
+        if (joyStick.gameObject.activeInHierarchy)
         {
             dir = new Vector3(joyStick.axisX.axisValue, 0, joyStick.axisY.axisValue);
         }
@@ -120,12 +120,9 @@ public class BasePlayerCtrl : MonoBehaviour
             dir /= power;
             power = 1;
         }
-        if (power > 0.01f && controller && controller.enabled)
+        if (power > 0.01f && controller.enabled)
         {
-            if (Camera.main)
-            {
-                dir = Quaternion.Euler(0, Camera.main.transform.eulerAngles.y, 0) * dir;
-            }
+            dir = Quaternion.Euler(0, Camera.main.transform.eulerAngles.y, 0) * dir;
             controller.Move(dir * GetMoveSpeed() * Time.deltaTime);
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(dir), 15 * Time.deltaTime);
             stillTimer = 0;
@@ -146,10 +143,7 @@ public class BasePlayerCtrl : MonoBehaviour
                 EvtDispatcher.Trigger(Events.OnPlayerStillStand);
             }
         }
-        if (anim)
-        {
-            anim.SetFloat(eAnimType.run.ToString(), power);
-        }
+        anim.SetFloat(eAnimType.run.ToString(), power);
     }
 
     private float GetMoveSpeed()
@@ -161,27 +155,16 @@ public class BasePlayerCtrl : MonoBehaviour
     {
         if (CharacterList.Count == 0)
         {
-            if (anim == null)
-            {
-                anim = GetComponentInChildren<Animator>();
-            }
             return;
         }
         int role = DataStatic.player.GetCurRoleIndex();
-        if (role < 0 || role >= CharacterList.Count)
-        {
-            role = 0;
-        }
         float run = anim ? anim.GetFloat(eAnimType.run.ToString()) : 0;
         for (int i = 0; i < CharacterList.Count; i++)
         {
             CharacterList[i].SetActive(i == role);
         }
         anim = CharacterList[role].GetComponent<Animator>();
-        if (anim)
-        {
-            anim.SetFloat(eAnimType.run.ToString(), run);
-        }
+        anim.SetFloat(eAnimType.run.ToString(), run);
     }
 
     private void OnTriggerEnter(Collider other)
@@ -604,14 +587,8 @@ public class BasePlayerCtrl : MonoBehaviour
         go.transform.DOKill(false);
         if (use is TruckUse)
         {
-            if (truck)
-            {
-                PutBoxToTruck(box);
-            }
-            else
-            {
-                ThrowBox(go, use.transform);
-            }
+            go.transform.DOScale(box.GetBoxType() == BoxType.Base ? new Vector3(-1, 1, 1) : Vector3.one, 0.2f);
+            (use as TruckUse).CreatLastSaveBoxToTruck(this, box, truck);
             use.UseForPase(type);
         }
         else if (use is PackageMachiemUse)
@@ -648,31 +625,6 @@ public class BasePlayerCtrl : MonoBehaviour
         {
             ThrowBox(go, use.transform);
             use.UseForWork(type);
-        }
-    }
-
-    //与TruckUse恢复存档时的摆放一致
-    private void PutBoxToTruck(BaseBoxCom box)
-    {
-        index++;
-        Destroy(box.GetComponent<BoxCollider>());
-        box.transform.SetParent(truck);
-        if (box.GetBoxType() == BoxType.Base)
-        {
-            box.transform.DOLocalRotate(new Vector3(180, 0, 0), 0.2f);
-            box.transform.DOScale(new Vector3(-1, 1, 1), 0.2f);
-        }
-        else
-        {
-            box.transform.DOLocalRotate(new Vector3(0, 90, 0), 0.2f);
-            box.transform.DOScale(Vector3.one, 0.2f);
-        }
-        Transform slot = truck.GetChild(index);
-        box.transform.DOMove(new Vector3(slot.position.x, slot.position.y + curLayer * 0.6f, slot.position.z), 0.2f);
-        if (index >= 44)
-        {
-            curLayer++;
-            index = -1;
         }
     }
 
@@ -717,13 +669,7 @@ public class BasePlayerCtrl : MonoBehaviour
         isSceneOver = true;
         isMove = false;
         uses.Clear();
-        if (joyStick)
-        {
-            joyStick.gameObject.SetActive(false);
-        }
-        if (anim)
-        {
-            anim.SetFloat(eAnimType.run.ToString(), 0);
-        }
+        joyStick.gameObject.SetActive(false);
+        anim.SetFloat(eAnimType.run.ToString(), 0);
     }
 }

@@ -76,8 +76,7 @@ public class NewWorkerCom : BaseFSMCom
 
         if (items == null || items.Count == 0) return;
 
-        // A list left with nothing to work (the carry path never empties it) makes way for this stage's items.
-        if (!carriedItems.Exists(c => c != null && c.CanWork())) { carriedItems.Clear(); carriedItems.AddRange(new List<NewBaseItemCom>(items)); }
+        if (carriedItems.Count == 0) carriedItems.AddRange(new List<NewBaseItemCom>(items));
 
 
         if (!isChangeFloorList && carriedItems.Count > 0 && carriedItems[0].GetType() == typeof(FloorItemCom))

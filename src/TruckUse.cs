@@ -133,7 +133,7 @@ public class TruckUse : UseResourse
         CreatLastSaveBoxToTruck(player, obj.GetComponent<BaseBoxCom>(), player.truck);
     }
 
-    private void CreatLastSaveBoxToTruck(BasePlayerCtrl player, BaseBoxCom box, Transform truck)
+    public void CreatLastSaveBoxToTruck(BasePlayerCtrl player, BaseBoxCom box, Transform truck)
     {
         player.index++;
         Destroy(box.GetComponent<BoxCollider>());

@@ -195,6 +195,7 @@ public class WorkerGotoFurnitureRecycleRoot : BaseState
         SupportBehavior.inst.AddCbAfter(worker.anim.GetClipLength(eAnimType.PutDown.ToString()), () =>
         {
             worker.currentItem = null;
+            worker.carriedItems.Clear();
             worker.WaitToClean();
         });
     }

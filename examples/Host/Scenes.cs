@@ -39,12 +39,12 @@ public static class Scenes
         GameObject player = new GameObject("Player");
         player.tag = "Player";
         player.AddComponent<CharacterController>();
-        player.AddComponent<Animator>();
         GameObject boxRoot = new GameObject("BoxRoot");
         boxRoot.transform.SetParent(player.transform);
         boxRoot.transform.localPosition = new Vector3(0, 1.2f, -0.45f);
         BasePlayerCtrl ctrl = player.AddComponent<BasePlayerCtrl>();
         ctrl.joyStick = joystick.GetComponent<ETCJoystick>();
+        ctrl.anim = player.AddComponent<Animator>();
         ctrl.BoxRoot = boxRoot.transform;
 
         GameObject camera = new GameObject("Main Camera");

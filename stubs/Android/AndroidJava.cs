@@ -129,15 +129,7 @@ namespace UnityEngine
         {
             var go = GameObject.Find(goName);
             if (go == null) { Debug.Log("UnitySendMessage: object " + goName + " not found!"); return; }
-            bool found = false;
-            foreach (var c in go.m_comps.ToArray())
-            {
-                var m = c is MonoBehaviour && !c.m_destroyed ? CoreRuntime.FindMethod(c.GetType(), method, new[] { typeof(string) }) : null;
-                if (m == null) continue;
-                found = true;
-                CoreRuntime.Call(c, m, new object[] { msg });
-            }
-            if (!found) Debug.LogError("SendMessage " + method + " has no receiver!");
+            go.Send(method, SendMessageOptions.RequireReceiver, new[] { typeof(string) }, new object[] { msg });
         }
     }
 }

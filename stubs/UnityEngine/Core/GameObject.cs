@@ -54,7 +54,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type componentType)
+        internal Component AddComponent(Type componentType)
         {
             if (componentType == typeof(RectTransform)) return MakeRect();
             if (typeof(Transform).IsAssignableFrom(componentType)) return m_tr;
@@ -129,16 +129,19 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
+        public void SendMessage(string methodName, SendMessageOptions options) => Send(methodName, options, Type.EmptyTypes, null);
+
+        // calls methodName(args) on the live scripts of this object; also the stand-in's UnitySendMessage
+        internal void Send(string methodName, SendMessageOptions options, Type[] types, object[] args)
         {
             bool found = false;
             foreach (var c in m_comps.ToArray())
             {
                 if (!(c is MonoBehaviour) || c.m_destroyed) continue;
-                MethodInfo m = CoreRuntime.FindMethod(c.GetType(), methodName, Type.EmptyTypes);
+                MethodInfo m = CoreRuntime.FindMethod(c.GetType(), methodName, types);
                 if (m == null) continue;
                 found = true;
-                CoreRuntime.Call(c, m, null);
+                CoreRuntime.Call(c, m, args);
             }
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");

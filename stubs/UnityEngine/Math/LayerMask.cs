@@ -10,7 +10,6 @@ namespace UnityEngine
 
         public int value { get; set; }
 
-        public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);

@@ -6,7 +6,7 @@ namespace UnityEngine
     public struct Mathf
     {
         public const float NegativeInfinity = float.NegativeInfinity;
-        internal const float PI = MathF.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Epsilon = float.Epsilon;
+        internal const float PI = MathF.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
@@ -23,7 +23,5 @@ namespace UnityEngine
         public static int FloorToInt(float f) => (int)MathF.Floor(f);
         public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
         // Unity: equal within a small tolerance scaled by the operands' size
-        public static bool Approximately(float a, float b) =>
-            Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);
     }
 }

@@ -14,19 +14,14 @@ namespace UnityEngine
         public Color backgroundColor { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
 
-        // first enabled camera tagged MainCamera, else the first enabled camera
+        // first enabled camera tagged MainCamera, else none
         public static Camera main
         {
             get
             {
-                Camera first = null;
                 foreach (var c in FindObjectsOfType<Camera>())
-                {
-                    if (!c.enabled) continue;
-                    if (c.gameObject.CompareTag("MainCamera")) return c;
-                    if (first == null) first = c;
-                }
-                return first;
+                    if (c.enabled && c.gameObject.CompareTag("MainCamera")) return c;
+                return null;
             }
         }
 

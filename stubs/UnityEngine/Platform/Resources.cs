@@ -121,15 +121,13 @@ namespace UnityEngine
                         else if (f[0] == '@') go.layer = int.TryParse(f.Substring(1), out int l) ? l : LayerMask.NameToLayer(f.Substring(1));
                         else throw new FormatException(where + "unknown flag " + f);
                     }
-                    foreach (var t in comps) Serialized(addComponent.MakeGenericMethod(t).Invoke(go, null));
+                    foreach (var t in comps) Serialized(go.AddComponent(t));
                     if (assign) Assign(go, tail, where, objs);
                 }
                 return objs.Count == 0 ? null : objs["."];
             }
             finally { EngineHost.CreatingAsset = was; }
         }
-
-        static readonly MethodInfo addComponent = typeof(GameObject).GetMethods().First(m => m.Name == "AddComponent" && m.IsGenericMethodDefinition);
 
         // As Unity's serializer loads a prefab: a script's serialized list and array fields come empty, never null.
         static void Serialized(object comp)

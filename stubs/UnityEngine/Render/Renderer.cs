@@ -38,12 +38,6 @@ namespace UnityEngine
             return m_mats[i] = c;
         }
 
-        // prefab text: "MeshRenderer.materialNames = Material/Floor, Other" (Resources paths; missing ones give blank materials)
-        string materialNames
-        {
-            set => m_mats = Array.ConvertAll(value.Split(',', StringSplitOptions.TrimEntries), n => Resources.Load<Material>(n) ?? new Material(n));
-        }
-
         // world-space box around the vertices of the MeshFilter's mesh; an empty box at the position without one
         public Bounds bounds
         {

@@ -40,17 +40,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-
-        // Whether an enabled group on t or above has the flag off.
-        internal static bool Denies(Transform t, bool raycasts)
-        {
-            for (; t != null; t = t.parent)
-                foreach (var g in t.gameObject.GetComponents<CanvasGroup>())
-                    if (g.enabled && !(raycasts ? g.blocksRaycasts : g.interactable)) return true;
-            return false;
-        }
     }
 
     public static class RectTransformUtility

@@ -28,7 +28,6 @@ namespace UnityEngine
                 else if (canvas == null || !canvas.enabled) why = "not under an enabled Canvas";
                 else if (ray == null || !ray.IsActive()) why = "its Canvas has no GraphicRaycaster";
                 else if (g != null && (!g.enabled || !g.raycastTarget)) why = "its Graphic is no raycast target";
-                else if (CanvasGroup.Denies(go.transform, true)) why = "a CanvasGroup blocks raycasts";
             }
             if (why != null) { Debug.LogWarning("TapUI " + (go != null ? go.name : "") + ": " + why); return false; }
 

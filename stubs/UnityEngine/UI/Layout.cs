@@ -47,8 +47,7 @@ namespace UnityEngine.UI
             for (int i = 0; i < graphics.Length; i++)
             {
                 var g = graphics[i];
-                if (!g.raycastTarget || !g.IsActive() || g.canvas != canvas || !g.ContainsScreenPoint(eventData.position)
-                    || CanvasGroup.Denies(g.transform, true)) continue;
+                if (!g.raycastTarget || !g.IsActive() || g.canvas != canvas || !g.ContainsScreenPoint(eventData.position)) continue;
                 results.Add(new RaycastResult { gameObject = g.gameObject, sortingOrder = canvas.effectiveOrder, depth = i });
             }
         }

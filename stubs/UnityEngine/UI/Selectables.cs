@@ -18,7 +18,7 @@ namespace UnityEngine.UI
         public Image image => targetGraphic as Image;
 
         // A CanvasGroup above with interactable off disables the control.
-        internal bool IsInteractable() => m_Interactable && !CanvasGroup.Denies(transform, false);
+        internal bool IsInteractable() => m_Interactable;
 
         protected bool IsPressed() => IsActive() && IsInteractable() && m_PointerDown;
 
