@@ -13,6 +13,7 @@ using Xunit;
 static class GameRun
 {
     static Dictionary<FieldInfo, object> atLoad;
+    const string DataDir = "<data folder>";
 
     public static string NewDataDir()
     {
@@ -41,8 +42,9 @@ static class GameRun
                 if (f.IsLiteral || f.IsInitOnly || f.FieldType.IsArray || f.FieldType == typeof(object)) continue;
                 if (f.FieldType.IsValueType || f.FieldType == typeof(string) || typeof(IList).IsAssignableFrom(f.FieldType))
                 {
-                    if (first) atLoad[f] = Copy(f.GetValue(null));
-                    else f.SetValue(null, Copy(atLoad[f]));
+                    // a path into the data folder, as a type's initializer makes it, points into this run's folder
+                    if (first) atLoad[f] = f.GetValue(null) is string path ? path.Replace(dir, DataDir) : Copy(f.GetValue(null));
+                    else f.SetValue(null, atLoad[f] is string path ? path.Replace(DataDir, dir) : Copy(atLoad[f]));
                     continue;
                 }
                 if (f.GetValue(null) is IDictionary runtimeState) runtimeState.Clear();

@@ -124,11 +124,7 @@ public class RenovationTests
 
     const string Panel = "UIRoot/TestMainGamePanel/";
 
-    static void Tap(string path)
-    {
-        Assert.True(EngineHost.TapUI(Panel + path), "tap " + path);
-        EngineHost.Step(1f / 60);
-    }
+    static void Tap(string path) => GameRun.Tap(Panel + path);
 
     static bool Shown(string path) => GameObject.Find("UIRoot").transform.Find("TestMainGamePanel/" + path).gameObject.activeInHierarchy;
 

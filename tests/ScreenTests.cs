@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static GameRun;
+using static LevelScene;
 
 // Jobs 1-7, 9-11: the start's screens, the level bootstrap, saves, data, texts, sounds, settings,
 // the cheat page, the HUD and the camera, driven from the start by taps as a player does.
@@ -15,7 +16,6 @@ public class ScreenTests
 
     static PririTo.UIManager UI => (PririTo.UIManager)Mgr.uiMgr;
 
-    static void Seconds(float s) => EngineHost.Run((int)(s * 60));
 
     static bool Shown(string path) => GameObject.Find("UIRoot").transform.Find(path.Substring(7).TrimEnd('/')) is Transform t && t.gameObject.activeInHierarchy;
 
@@ -122,7 +122,7 @@ public class ScreenTests
         EvtDispatcher.Trigger(Events.OnCreatSingleCoinEffect, new Vector3(1, 2, 3));
         GameObject coin = GameObject.Find("SingleCoin(Clone)");
         Assert.Equal(new Vector3(1, 2, 3), coin.transform.position);
-        Seconds(3.1f);
+        Wait(3.1f);
         Assert.Null(GameObject.Find("SingleCoin(Clone)"));
     }
 
@@ -209,8 +209,6 @@ public class ScreenTests
         Directory.CreateDirectory(dir + "/Protos");
         using (FileStream f = File.Create(dir + "/Protos/DataSources.bytes"))
             ProtoBuf.Serializer.Serialize(f, shipped);
-        // as the type's initializer sets it when the program starts over this data folder
-        PririTo.StaticProtoDataManager.PROTO_PATH = Application.persistentDataPath + "/Protos/DataSources.bytes";
 
         Assert.True(GameRun.Boot());
         Assert.Equal("Updated", DicStatic.GetCharacterById(shipped.m_CharacterData[0].Id).Name);
@@ -259,7 +257,7 @@ public class ScreenTests
         Assert.NotNull(Playing("tap"));
 
         Tap(Grid + "Sound/OnBtn");
-        Seconds(2);
+        Wait(2);
         Tap(Grid + "Vibration/OffBtn");
         Assert.Null(Playing("tap"));
         Assert.NotNull(Playing("bgm_level1_1"));
@@ -347,7 +345,7 @@ public class ScreenTests
         GameRun.Restart();
         AppStatic.isCheat = true;   // as cpc.json's kouzhongzhihu sets it
         Assert.True(GameRun.Boot());
-        Seconds(1);   // the ads load
+        Wait(1);   // the ads load
         Tap(Main + "Top/Left/SettingBtn");
         for (int i = 0; i < 5; i++) Tap("UIRoot/SettingPanel/Root/Title/TitleTxt");
         Assert.False(Shown(Cheat));
@@ -371,7 +369,7 @@ public class ScreenTests
         EvtDispatcher.AddListener(Events.OnInterstitialReady, args => interstitialShown |= !(bool)args[0]);
         Tap(Cheat + "Grid/RewardVideo/ClickBtn");
         Tap(Cheat + "Grid/Intersitial/ClickBtn");
-        Seconds(3);
+        Wait(3);
         Assert.Equal("True", page.VideoStatusTxt.text);   // watched to the end
         Assert.True(interstitialShown);
 
@@ -447,18 +445,18 @@ public class ScreenTests
         BasePlayerCtrl player = Object.FindObjectOfType<BasePlayerCtrl>();
         Transform cam = CameraFollow.Get().transform;
         player.joyStick.axisY.axisValue = 1;
-        Seconds(2);
+        Wait(2);
         player.joyStick.axisY.axisValue = 0;
-        Seconds(5);
+        Wait(5);
         Assert.True(player.transform.position.z > 2);
         Assert.True(Vector3.Distance(player.transform.position + new Vector3(0, 12, -9), cam.position) < 0.1f);
 
         Vector3 from = cam.position;
         EvtDispatcher.Trigger(Events.OnFirstUnlockLevelUp, new object[] { 2 });   // as WorkTableUse at tech level 2
         Assert.False(player.joyStick.gameObject.activeSelf);
-        Seconds(1.1f);
+        Wait(1.1f);
         Assert.True(Vector3.Distance(new Vector3(10.43739f, -0.37f, -16.93557f), cam.position) < 0.001f);
-        Seconds(2.6f);
+        Wait(2.6f);
         Assert.True(Vector3.Distance(from, cam.position) < 0.001f);
         Assert.True(player.joyStick.gameObject.activeSelf);
     }
@@ -482,20 +480,20 @@ public class ScreenTests
         Vector2 at = cam.WorldToScreenPoint(balloon.transform.position);
 
         Tap(Main + "Top/Left/SettingBtn");
-        Seconds(0.2f);
+        Wait(0.2f);
         EngineHost.TapWorld(at);
         EngineHost.Run(2);
         Assert.False(balloon == null);
         Assert.Null(Playing("click"));
 
         Tap("UIRoot/SettingPanel/Root/CloseBtn");
-        Seconds(0.2f);
+        Wait(0.2f);
         EngineHost.TapWorld(at);
         EngineHost.Run(2);
         Assert.True(balloon == null);
         Assert.NotNull(Playing("click"));
         Assert.Same(root.transform, box.transform.parent);
-        Seconds(2.1f);
+        Wait(2.1f);
         Assert.True(box.GetComponent<BoxCollider>().enabled);
     }
 }

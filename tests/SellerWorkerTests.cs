@@ -20,17 +20,6 @@ public class SellerWorkerTests
         return go;
     }
 
-    // A box template the level root's inspector wires (hidden): its trigger, renderer and "Fix" child.
-    static GameObject Template<T>(string name) where T : BaseBoxCom
-    {
-        GameObject go = Child(Level, name, false);
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        go.AddComponent<MeshRenderer>();
-        Child(go.transform, "Fix");
-        go.AddComponent<T>();
-        return go;
-    }
-
     // The cake machine of plot 7 (LandExpandCom/Land07/chickMachiem) at (30,0,20): egg intake 4 m
     // left, milk intake 4 m right; awake when the plot is open.
     static CakeMachiemCom CakeMachine(bool open)
@@ -85,7 +74,6 @@ public class SellerWorkerTests
         for (int i = 0; i < 4; i++) Child(box.transform, "Egg" + i);
         box.AddComponent<EggBoxCom>();
         BaseIncGameController.ins.EggBox = box;
-        BaseIncGameController.ins.BaseBox = Template<MilkBoxCom>("BaseBox");
         CakeMachine(cakeOpen);
         MilkMachine();
         Child(Level, "ShipWorkerCom/ShopWom", false);
@@ -258,22 +246,14 @@ public class SellerWorkerTests
         Assert.Empty(worker.CakeBoxList);
     }
 
-    static T Seller<T>(Vector3 pos) where T : UseResourse
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.position = pos;
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        return go.AddComponent<T>();
-    }
-
     // The shop and ship sellers put up their sale bubble 2 s after they come; the ship's sits
     // higher on the last level.
     [Fact]
     public void SellersPutUpTheirBubbleTwoSecondsAfterComingTheShipsHigherOnTheLastLevel()
     {
         BootAt(6, 0);
-        Seller<ShopWorkerUse>(new Vector3(0, 0, 6));
-        Seller<ShipWorkerUse>(new Vector3(6, 0, 6));
+        Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
+        Zone<ShipWorkerUse>(new Vector3(6, 0, 6));
         Wait(1.9f);
         Assert.Null(Object.FindObjectOfType<SaleResourcesShowCom>());
         Assert.Null(Object.FindObjectOfType<SaleTwoResourcesShowCom>());
@@ -282,7 +262,7 @@ public class SellerWorkerTests
         Assert.Equal(new Vector3(-3.5f, 8, 0), Object.FindObjectOfType<SaleTwoResourcesShowCom>().offset);
 
         DataStatic.player.SetLevel(5);
-        Seller<ShipWorkerUse>(new Vector3(12, 0, 6));
+        Zone<ShipWorkerUse>(new Vector3(12, 0, 6));
         Wait(2.1f);
         Assert.Contains(Object.FindObjectsOfType<SaleTwoResourcesShowCom>(), b => b.offset == new Vector3(-1, 6, 0));
     }

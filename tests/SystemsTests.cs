@@ -19,16 +19,6 @@ public class SystemsTests
     static Transform UI(string path) => GameObject.Find("UIRoot").transform.Find(path);
     static bool Shows(string path) => UI(path)?.gameObject.activeInHierarchy == true;
 
-    // What the game's code wrote to the log while `act` ran.
-    static string Logged(Action act)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { act(); } finally { Console.SetOut(console); }
-        return log.ToString();
-    }
-
     // The player's last leave, as saved, moved `mins` minutes back (the clock of a test does not move).
     static void LeftMinutesAgo(int mins)
     {
@@ -204,7 +194,7 @@ public class SystemsTests
         Mgr.uiMgr.Add<RatingPanel>().AddCloseAct(() => closed = true);
         Assert.True(Shows("RatingPanel/DoYouLikeRoot") && !Shows("RatingPanel/DoYou5StarRoot") && Shows("Mask"));
 
-        string log = Logged(() => Assert.True(EngineHost.TapUI("RatingPanel/DoYouLikeRoot/DoYouLikeYesBtn")));
+        string log = GameRun.Log(() => Assert.True(EngineHost.TapUI("RatingPanel/DoYouLikeRoot/DoYouLikeYesBtn")));
         Assert.Contains("Application.OpenURL: market://details?id=" + Application.identifier, log);
         EngineHost.Run(1);
         Assert.True(closed);
@@ -218,7 +208,7 @@ public class SystemsTests
     {
         NewRun();
         Mgr.uiMgr.Add<RatingPanel>();
-        string log = Logged(() => Assert.True(EngineHost.TapUI("RatingPanel/DoYouLikeRoot/DoYouLikeNoBtn")));
+        string log = GameRun.Log(() => Assert.True(EngineHost.TapUI("RatingPanel/DoYouLikeRoot/DoYouLikeNoBtn")));
         Assert.DoesNotContain("OpenURL", log);
         Assert.Null(Mgr.uiMgr.Get<RatingPanel>());
         Assert.False(SavedRecord().CanRatingPopup());

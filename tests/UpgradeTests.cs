@@ -281,10 +281,6 @@ public class UpgradeTests
             saved.SetPackageBoxCount(2);
         });
         BaseIncGameController.ins.EggFullBox = Template<EggBoxCom>("EggFullBox");
-        GameObject milk = Template<MilkBoxCom>("BaseBox");
-        milk.AddComponent<MeshRenderer>();
-        Child(milk.transform, "Fix");
-        BaseIncGameController.ins.BaseBox = milk;
         CakeMachiemCom machine = CakeMachine(new Vector3(0, 0, 10));
         Wait(0.5f);
         Assert.Equal(2, machine.PackageGo.Count);
