@@ -96,7 +96,7 @@ public class ScreenTests
     // ---- 2 entering a level ----
 
     [Fact]
-    public void TheNextLevelsSceneStartsWithItsMusicTheTruckHiddenAndShadowsBySetting()
+    public void TheNextLevelsSceneStartsWithItsMusicItsTruckAndShadowsBySetting()
     {
         GameRun.Restart();
         Assert.True(GameRun.Boot());
@@ -114,7 +114,7 @@ public class ScreenTests
         Assert.Equal("S105", level.name);
         Assert.NotNull(Playing("bgm_level3_1"));
         Assert.Null(Playing("bgm_level1_1"));   // the last level's track ends
-        Assert.False(BaseIncGameController.ins.TruckUse.activeSelf);
+        Assert.True(BaseIncGameController.ins.TruckUse.activeSelf);   // hidden at load, shown by the open start zone
         Assert.False(level.Find("SceneRoot/StartMilkBox").gameObject.activeSelf);
         Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
 

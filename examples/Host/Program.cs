@@ -1,7 +1,8 @@
 // The host program: Unity's part for the game on the engine stand-in. It creates the boot scene's
 // objects, supplies the root objects each scene holds that the game's code looks up, runs frames at
-// the engine's pace (60 a second, on the clock) and taps the screen. Commands, one a line on standard input:
-//   frames N | seconds S | tap PATH | tapat X Y | screen | quit
+// the engine's pace (60 a second, on the clock), taps the screen and holds the joystick. Commands, one a line
+// on standard input:
+//   frames N | seconds S | tap PATH | tapat X Y | stick X Y S | screen | quit
 // With no input it runs until the main panel shows, prints the screen and ends.
 using System;
 using System.Diagnostics;
@@ -45,7 +46,17 @@ static class Program
                         break;
                     case "screen": Console.WriteLine(EngineHost.PrintScreen()); break;
                     case "quit": EngineHost.RaiseApplicationQuit(); return 0;
-                    default: Console.WriteLine("commands: frames N | seconds S | tap PATH | tapat X Y | screen | quit"); break;
+                    case "stick":
+                        string[] hold = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        ETCJoystick stick = UnityEngine.Object.FindObjectOfType<ETCJoystick>();
+                        stick.axisX.axisValue = float.Parse(hold[0], CultureInfo.InvariantCulture);
+                        stick.axisY.axisValue = float.Parse(hold[1], CultureInfo.InvariantCulture);
+                        Run((int)(float.Parse(hold[2], CultureInfo.InvariantCulture) / Frame));
+                        stick.axisX.axisValue = stick.axisY.axisValue = 0;
+                        Console.WriteLine("the player stands at " + UnityEngine.Object.FindObjectOfType<BasePlayerCtrl>().transform.position);
+                        Run(1);
+                        break;
+                    default: Console.WriteLine("commands: frames N | seconds S | tap PATH | tapat X Y | stick X Y S | screen | quit"); break;
                 }
             }
             catch (Exception e) { Console.WriteLine(e.Message); }

@@ -29,8 +29,8 @@ public static class Scenes
     }
 
     // A level scene S101..S106: the level root with BaseIncGameController and the box templates it is
-    // wired to, the truck, the player steered by the joystick with its animator and box stack, and the
-    // main camera following it.
+    // wired to, the first zone and the tech table, the truck, the player steered by the joystick with its
+    // animator and box stack, and the main camera following it.
     static void BuildLevel(string name)
     {
         GameObject joystick = new GameObject("Joystick");
@@ -54,6 +54,12 @@ public static class Scenes
 
         GameObject level = new GameObject(name);
         BuildTruck(level.transform, ctrl);
+        // the level's first zone: 8 milk open the milk machine and the tech table; once open, it shows them
+        // and the truck at each start
+        StartOpenMilkUse start = Zone<StartOpenMilkUse>(level.transform, new Vector3(-20, 0, -10), true);
+        start.MilkMachiem = Child(level.transform, "MilkMachiem").gameObject;
+        start.MilkMachiem.SetActive(false);
+        start.WorkTable = Zone<WorkTableUse>(level.transform, new Vector3(10, 0, -20), false, "yuanjiao").gameObject;
         new GameObject("BaseBoxRoot").transform.SetParent(level.transform);
         GameObject sceneRoot = new GameObject("SceneRoot");
         sceneRoot.transform.SetParent(level.transform);
@@ -70,28 +76,31 @@ public static class Scenes
     // once the truck is over, with the zone he buys in.
     static void BuildTruck(Transform level, BasePlayerCtrl player)
     {
-        GameObject use = Child(level, "TruckUse").gameObject;
-        use.transform.position = new Vector3(-20, 0, -20);
-        use.AddComponent<BoxCollider>().isTrigger = true;
-        Child(use.transform, "yuanjiao (1)");
         Transform truck = Child(level, "Truck");
         truck.position = new Vector3(-23, 0, -20);
         foreach (string part in new[] { "polySurface9056", "MoveMiddlePos", "MovePos", "MoneyRoot" }) Child(truck, part);
         truck.Find("MoneyRoot").gameObject.SetActive(false);
         player.truck = Child(truck, "Bed");
         for (int i = 0; i < 45; i++) Child(player.truck, "Slot" + i);
-        use.AddComponent<TruckUse>().truck = truck;
+        Zone<TruckUse>(level, new Vector3(-20, 0, -20), true, "yuanjiao (1)").truck = truck;
 
         Transform worker = Child(level, "ShopWorkerCom/ShopWom");
         worker.gameObject.SetActive(false);
         worker.gameObject.AddComponent<Animator>();
         worker.gameObject.AddComponent<PlayerAnimCom>();
         Child(worker, "Pos/P0").position = new Vector3(-20, 0, -17);
-        GameObject sale = Child(level, "ShopWorkerCom/ShopWorkerUse").gameObject;
-        sale.SetActive(false);
-        sale.transform.position = new Vector3(-20, 0, -17);
-        sale.AddComponent<BoxCollider>().isTrigger = true;
-        sale.AddComponent<ShopWorkerUse>();
+        Zone<ShopWorkerUse>(Child(level, "ShopWorkerCom"), new Vector3(-20, 0, -17), false);
+    }
+
+    // a zone the player walks into: its object under parent at pos, with its trigger and the children its code finds
+    static T Zone<T>(Transform parent, Vector3 pos, bool active, params string[] children) where T : UseResourse
+    {
+        GameObject zone = Child(parent, typeof(T).Name).gameObject;
+        zone.SetActive(active);
+        zone.transform.position = pos;
+        zone.AddComponent<BoxCollider>().isTrigger = true;
+        foreach (string c in children) Child(zone.transform, c);
+        return zone.AddComponent<T>();
     }
 
     // the object at path under parent, made where missing

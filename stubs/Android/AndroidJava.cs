@@ -112,6 +112,7 @@ namespace UnityEngine
         // from its show the type is not ready until a load answers again
         static void Show(string adType, float length)
         {
+            Debug.Log("Android activity: the " + adType + " ad plays");
             DeviceRunner.Get().readyAds.Remove(adType);
             DeviceRunner.Get().showEnds[adType] = Time.unscaledTime + length;
             Ad(adType, 0, "onShow");
