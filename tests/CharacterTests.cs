@@ -312,7 +312,10 @@ public class CharacterTests
         Assert.Equal(0, Role);
         Assert.True(models[0].activeSelf);
         Assert.True(Shown<RoleUseTimerPanel>());
-        Tap("UIRoot/RoleUseTimerPanel/Root/Content/RewardBtn");
+        Transform button = GameObject.Find("UIRoot").transform.Find("RoleUseTimerPanel/Root/Content/RewardBtn");
+        Tap(button.gameObject);
+        Assert.True(button.Find("NotReady").gameObject.activeSelf);   // no second ad while this one plays
+        Assert.False(button.GetComponent<VideoButton>().interactable);
         EngineHost.Run(180);
         Assert.False(Shown<RoleUseTimerPanel>());
         Assert.Equal(4, Role);
