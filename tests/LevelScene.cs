@@ -46,19 +46,6 @@ static class LevelScene
         return go;
     }
 
-    // A zone of the level: its object, named as its class, at pos under parent, shut when not active,
-    // with the trigger the player walks into and the children its code finds.
-    public static T Zone<T>(Vector3 pos, Transform parent = null, bool active = true, params string[] children) where T : UseResourse
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.SetActive(active);
-        go.transform.SetParent(parent);
-        go.transform.position = pos;
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        foreach (string c in children) Child(go.transform, c);
-        return go.AddComponent<T>();
-    }
-
     // Places for n boxes under a machine, as its model holds them.
     public static Transform Slots(Transform machine, string name, int n, Vector3 local)
     {

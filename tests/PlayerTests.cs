@@ -15,7 +15,7 @@ public class PlayerTests
         Assert.True(GameRun.Boot());
         BasePlayerCtrl player = Player;
         for (int i = 0; i < 3; i++) MilkBox(new Vector3(0, 0, 2));
-        OpenPackageMachiemUse zone = Zone<OpenPackageMachiemUse>(new Vector3(0, 0, 6));
+        OpenPackageMachiemUse zone = Scenes.Zone<OpenPackageMachiemUse>(new Vector3(0, 0, 6));
 
         string log = GameRun.Log(() => { WalkTo(new Vector3(0, 0, 2)); EngineHost.Run(30); });
         Assert.Equal(3, player.GetBoxCount(BoxType.Base));
@@ -39,7 +39,7 @@ public class PlayerTests
         BasePlayerCtrl player = Player;
         MilkBoxCom[] pile = new MilkBoxCom[11];
         for (int i = 0; i < pile.Length; i++) pile[i] = MilkBox(new Vector3(0, 0, 2)).GetComponent<MilkBoxCom>();
-        OpenPackageMachiemUse zone = Zone<OpenPackageMachiemUse>(new Vector3(0, 0, 6));
+        OpenPackageMachiemUse zone = Scenes.Zone<OpenPackageMachiemUse>(new Vector3(0, 0, 6));
 
         // the bag holds 10 at the start: the eleventh box stays lying
         WalkTo(new Vector3(0, 0, 2));

@@ -54,7 +54,7 @@ public class ProductionTests
         {
             GameObject stall = Stall(units, n, n == 1);
             if (n == 1) continue;
-            OpenMilkMachiemItemUse open = Zone<OpenMilkMachiemItemUse>(Vector3.zero, openRoot);
+            OpenMilkMachiemItemUse open = Scenes.Zone<OpenMilkMachiemItemUse>(Vector3.zero, openRoot);
             open.gameObject.SetActive(false);
             open.transform.localPosition = new Vector3(3 * n, 0, -4);
             open.MilkMachiemIndex = n - 1;
@@ -109,7 +109,7 @@ public class ProductionTests
         foreach (string name in new[] { "Machiem1", "Machiem2", "Machiem3" }) Child(go.transform, name, false);
         Child(go.transform, "PackageMachiemLvUpUse", false);
         Child(go.transform, "Pipe").AddComponent<PipeFlow>();
-        Zone<PackageMachiemUse>(pos + new Vector3(3, 0, 0), go.transform);
+        Scenes.Zone<PackageMachiemUse>(pos + new Vector3(3, 0, 0), go.transform);
         PackageMachiemCom machine = go.AddComponent<PackageMachiemCom>();
         machine.ContainRoot = Path(go.transform, "Contain", 5, new Vector3(3, 1, 0));
         machine.EnterTrans = Path(go.transform, "Enter", 3, new Vector3(1, 1, 0));
@@ -148,7 +148,7 @@ public class ProductionTests
         Child(go.transform, "nailaoji/yeti");
         Child(go.transform, "nailaoji/zhuan").AddComponent<DG.Tweening.DOTweenAnimation>();
         Child(go.transform, "nailaoji/jiyaji");
-        Zone<CheeseMachiemUse>(pos + new Vector3(3, 0, 0), go.transform);
+        Scenes.Zone<CheeseMachiemUse>(pos + new Vector3(3, 0, 0), go.transform);
         Child(go.transform, "CheeseMachiemLvUpUse", false);
         CheeseMachiemCom machine = go.AddComponent<CheeseMachiemCom>();
         machine.ExitTrans = Path(go.transform, "Exit", 3, new Vector3(-1, 0, 0));
@@ -189,7 +189,7 @@ public class ProductionTests
         for (int i = 0; i < 8; i++) MilkBox(new Vector3(0, 0, 2), pile);
         GameObject machine = new GameObject("MilkMachiem");
         machine.SetActive(false);
-        StartOpenMilkUse station = Zone<StartOpenMilkUse>(new Vector3(0, 0, 6));
+        StartOpenMilkUse station = Scenes.Zone<StartOpenMilkUse>(new Vector3(0, 0, 6));
         station.MilkMachiem = machine;
         bool opened = false;
         EvtDispatcher.AddListener(Events.OnOpenMilkMachiem, a => opened = true);
@@ -252,7 +252,7 @@ public class ProductionTests
         MilkMachiemCom machine = MilkMachine(new Vector3(-3, 0, 20));
         for (int i = 0; i < 5; i++) Box<PackageBoxCom>(new Vector3(0, 0, 2));
         FeedFieldCom field = FeedField(new Vector3(0, 0, 9));
-        FeedFieldUse fieldUse = Zone<FeedFieldUse>(new Vector3(0, 0, 5));
+        FeedFieldUse fieldUse = Scenes.Zone<FeedFieldUse>(new Vector3(0, 0, 5));
         fieldUse.FeedField = field.gameObject;
         EngineHost.Run(60 * 11);   // the cow walks into its stall and gets its trough
         FeederUse trough = machine.milkMachiemItems[0].feedUse;
@@ -283,7 +283,7 @@ public class ProductionTests
         LevelTemplates();
         for (int i = 0; i < 23; i++) MilkBox(new Vector3(0, 0, 2));
         PackageMachiemCom machine = PackageMachine(new Vector3(-3, 0, 10));
-        OpenPackageMachiemUse open = Zone<OpenPackageMachiemUse>(new Vector3(0, 0, 5));
+        OpenPackageMachiemUse open = Scenes.Zone<OpenPackageMachiemUse>(new Vector3(0, 0, 5));
         open.PackageMachiem = machine.gameObject;
         bool opened = false;
         EvtDispatcher.AddListener(Events.OnOpenPackageMachiem, a => opened = true);
@@ -323,7 +323,7 @@ public class ProductionTests
         PackageMachiemCom packer = PackageMachine(new Vector3(-8, 0, 10));
         packer.gameObject.SetActive(true);
         TranslateMachiemCom conveyor = Conveyor(new Vector3(0, 0, 10));
-        OpenTranslateMachiemUse open = Zone<OpenTranslateMachiemUse>(new Vector3(0, 0, 5));
+        OpenTranslateMachiemUse open = Scenes.Zone<OpenTranslateMachiemUse>(new Vector3(0, 0, 5));
         open.Machiem = conveyor.gameObject;
         EngineHost.Run(10);
 
@@ -357,7 +357,7 @@ public class ProductionTests
         for (int i = 0; i < 5; i++) MilkBox(new Vector3(0, 0, 2));
         for (int i = 0; i < 2; i++) Box<PackageBoxCom>(new Vector3(0, 0, 2));
         CheeseMachiemCom machine = CheeseMachine(new Vector3(-3, 0, 10));
-        OpenCheeseMachiemUse open = Zone<OpenCheeseMachiemUse>(new Vector3(0, 0, 5));
+        OpenCheeseMachiemUse open = Scenes.Zone<OpenCheeseMachiemUse>(new Vector3(0, 0, 5));
         open.CheeseMachiem = machine.gameObject;
         bool opened = false;
         EvtDispatcher.AddListener(Events.OnUnlockCheeseMachiem, a => opened = true);
@@ -396,16 +396,16 @@ public class ProductionTests
             w.SetCheeseMachiemUnlock(true);
         });
         Assert.False(BaseIncGameController.ins.SceneRoot.Find("StartMilkBox").gameObject.activeSelf);
-        StartOpenMilkUse start = Zone<StartOpenMilkUse>(new Vector3(0, 0, 6));
+        StartOpenMilkUse start = Scenes.Zone<StartOpenMilkUse>(new Vector3(0, 0, 6));
         start.MilkMachiem = new GameObject("MilkMachiem");
         start.MilkMachiem.SetActive(false);
-        FeedFieldUse feed = Zone<FeedFieldUse>(new Vector3(5, 0, 6));
+        FeedFieldUse feed = Scenes.Zone<FeedFieldUse>(new Vector3(5, 0, 6));
         feed.FeedField = FeedField(new Vector3(5, 0, 9)).gameObject;
-        OpenPackageMachiemUse package = Zone<OpenPackageMachiemUse>(new Vector3(10, 0, 6));
+        OpenPackageMachiemUse package = Scenes.Zone<OpenPackageMachiemUse>(new Vector3(10, 0, 6));
         package.PackageMachiem = PackageMachine(new Vector3(10, 0, 12)).gameObject;
-        OpenTranslateMachiemUse conveyor = Zone<OpenTranslateMachiemUse>(new Vector3(15, 0, 6));
+        OpenTranslateMachiemUse conveyor = Scenes.Zone<OpenTranslateMachiemUse>(new Vector3(15, 0, 6));
         conveyor.Machiem = Conveyor(new Vector3(15, 0, 12)).gameObject;
-        OpenCheeseMachiemUse cheese = Zone<OpenCheeseMachiemUse>(new Vector3(20, 0, 6));
+        OpenCheeseMachiemUse cheese = Scenes.Zone<OpenCheeseMachiemUse>(new Vector3(20, 0, 6));
         cheese.CheeseMachiem = CheeseMachine(new Vector3(20, 0, 12)).gameObject;
         EngineHost.Run(10);
 
@@ -434,7 +434,7 @@ public class ProductionTests
         worker.SetActive(true);
         GameObject guide = new GameObject("StartGuideArrow");
         guide.AddComponent<StartGuideArrowCom>();
-        StartOpenMilkUse station = Zone<StartOpenMilkUse>(new Vector3(0, 0, 6));
+        StartOpenMilkUse station = Scenes.Zone<StartOpenMilkUse>(new Vector3(0, 0, 6));
         station.MilkMachiem = new GameObject("MilkMachiem");
         GameObject stationArrow = Child(station.transform, "jiantou", false);
         MilkBox(new Vector3(0, 0, 2));
@@ -458,7 +458,7 @@ public class ProductionTests
         Assert.True(GameRun.Boot());
         LevelTemplates();
         for (int i = 0; i < 5; i++) MilkBox(new Vector3(0, 0, 2));
-        ChickHouseBoxCom site = Zone<ChickHouseBoxCom>(new Vector3(0, 0, 6));
+        ChickHouseBoxCom site = Scenes.Zone<ChickHouseBoxCom>(new Vector3(0, 0, 6));
         GameObject[] buildings = { site.ChickenHouse = new GameObject("ChickenHouse"), site.truck = new GameObject("Truck"), site.worker = new GameObject("Worker") };
         foreach (GameObject b in buildings) b.SetActive(false);
         EngineHost.Run(10);

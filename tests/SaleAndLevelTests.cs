@@ -44,7 +44,7 @@ public class SaleAndLevelTests
     {
         GameRun.Restart();
         Assert.True(GameRun.Boot());
-        Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
+        Scenes.Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
         EngineHost.Run(130);   // its bubble shows 2 s after the worker is there
         PickUp<MilkBoxCom>(3, new Vector3(0, 0, 2));
         WalkTo(new Vector3(0, 0, 6));
@@ -64,7 +64,7 @@ public class SaleAndLevelTests
         GameRun.Restart();
         Assert.True(GameRun.Boot());
         DataStatic.player.GetCurrentWorld().worldGoodsModel.SetGoodsLevel((int)BoxType.Package, 2);
-        Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
+        Scenes.Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
         EngineHost.Run(130);   // its bubble shows 2 s after the worker is there
         PickUp<PackageBoxCom>(1, new Vector3(0, 0, 2));
         WalkTo(new Vector3(0, 0, 6));
@@ -91,7 +91,7 @@ public class SaleAndLevelTests
         GameRun.Restart();
         Assert.True(GameRun.Boot());
         DataStatic.player.GetCurrentWorld().SetCheeseMachiemUnlock(true);
-        Zone<ShipWorkerUse>(new Vector3(0, 0, 6));
+        Scenes.Zone<ShipWorkerUse>(new Vector3(0, 0, 6));
         EngineHost.Run(130);   // its bubble shows 2 s after the worker is there
         PickUp<CheeseBoxCom>(2, new Vector3(0, 0, 2));
         WalkTo(new Vector3(0, 0, 6));
@@ -111,8 +111,8 @@ public class SaleAndLevelTests
     {
         GameRun.Restart();
         Assert.True(GameRun.Boot());
-        Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
-        Zone<ShipWorkerUse>(new Vector3(6, 0, 6));
+        Scenes.Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
+        Scenes.Zone<ShipWorkerUse>(new Vector3(6, 0, 6));
         EngineHost.Run(150);
         Button shop = Object.FindObjectOfType<SaleResourcesShowCom>().RewardBtn;
         Button ship = Object.FindObjectOfType<SaleTwoResourcesShowCom>().RewardBtn;
@@ -207,7 +207,7 @@ public class SaleAndLevelTests
         DataStatic.player.ChangeWorld();
         DataStatic.player.SetCoin(1000);
         Transform ship = new GameObject("Ship").transform;
-        Zone<ShipUse>(new Vector3(0, 0, 6)).ship = ship;
+        Scenes.Zone<ShipUse>(new Vector3(0, 0, 6)).ship = ship;
         EngineHost.Run(10);
 
         WalkTo(new Vector3(0, 0, 6));
@@ -230,7 +230,7 @@ public class SaleAndLevelTests
         DataStatic.player.SetCoin(20000);
         for (int run = 1; run <= 2; run++)
         {
-            Zone<ShipUse>(new Vector3(0, 0, 6)).ship = new GameObject("Ship").transform;
+            Scenes.Zone<ShipUse>(new Vector3(0, 0, 6)).ship = new GameObject("Ship").transform;
             EngineHost.Run(10);
             WalkTo(new Vector3(0, 0, 6));
             Assert.Equal("S106", RunUntilNextScene());
@@ -246,7 +246,7 @@ public class SaleAndLevelTests
         Assert.True(GameRun.Boot());
         Transform bin = new GameObject("Garbage").transform;
         Transform lid = Child(bin, "Garbage/polySurface9150").transform;
-        Zone<GarbageUse>(new Vector3(0, 0, 6), bin);
+        Scenes.Zone<GarbageUse>(new Vector3(0, 0, 6), bin);
         PickUp<MilkBoxCom>(3, new Vector3(0, 0, 2));
         PickUp<PackageBoxCom>(2, new Vector3(0, 0, 3));
         int coins = Coins;
@@ -278,7 +278,7 @@ public class SaleAndLevelTests
             Child(plot, "Land");
             Child(plot, "CountDown", false);
             Child(plot, "zhalan_Width", false);
-            Zone<LandExpandUse>(new Vector3(0, 0, 6 + 10 * i), zones, false);
+            Scenes.Zone<LandExpandUse>(new Vector3(0, 0, 6 + 10 * i), zones, false);
         }
         Child(art, "Land04/ShipUse", false);
         return zones.gameObject.AddComponent<LandExpandUseCom>();
@@ -340,9 +340,9 @@ public class SaleAndLevelTests
             Child(worker.transform, "Pos_in/P0").transform.position = new Vector3(-4 - 6 * i, 0, 0);
             Child(worker.transform, "Pos_out/P0").transform.position = new Vector3(-4 - 6 * i, 0, 30);
         }
-        Zone<LimitShopWorkerUse>(new Vector3(-4, 0, 0), root.Find("LimitShopWorkerCom"), false);
-        Zone<LimitShopWorkerUse>(new Vector3(-10, 0, 0), root.Find("LimitShopWorker2Com"), false);
-        Zone<LimitStatueWorkerUse>(new Vector3(-16, 0, 0), root.Find("LimitStatueWorkerCom"), false);
+        Scenes.Zone<LimitShopWorkerUse>(new Vector3(-4, 0, 0), root.Find("LimitShopWorkerCom"), false);
+        Scenes.Zone<LimitShopWorkerUse>(new Vector3(-10, 0, 0), root.Find("LimitShopWorker2Com"), false);
+        Scenes.Zone<LimitStatueWorkerUse>(new Vector3(-16, 0, 0), root.Find("LimitStatueWorkerCom"), false);
         GameObject pad = Child(root, "LimitUnlockRoleCom/Unlockrole", false);
         foreach (string part in new[] { "Button_Blue/pCubeBlue", "Button_Blue/pCubeBlueImg", "Button_Gray/pCubeGray" }) Child(pad.transform, part);
         UnlockRoleOnSceneCom eve = pad.AddComponent<UnlockRoleOnSceneCom>();
@@ -390,7 +390,7 @@ public class SaleAndLevelTests
     {
         GameRun.Restart();
         Assert.True(GameRun.Boot());
-        LimitShopWorkerUse seller = Zone<LimitShopWorkerUse>(new Vector3(0, 0, 6));
+        LimitShopWorkerUse seller = Scenes.Zone<LimitShopWorkerUse>(new Vector3(0, 0, 6));
         seller.SetType((int)BoxType.Base);   // as the train's first seller arrives
         seller.Init();
         PickUp<MilkBoxCom>(7, new Vector3(0, 0, 2));
@@ -558,7 +558,7 @@ public class SaleAndLevelTests
         DataStatic.player.SetLevel(4);
         DataStatic.player.ChangeWorld();
         DataStatic.player.SetCoin(100);
-        Zone<ShipUse>(new Vector3(0, 0, 6)).ship = new GameObject("Ship").transform;
+        Scenes.Zone<ShipUse>(new Vector3(0, 0, 6)).ship = new GameObject("Ship").transform;
         EngineHost.Run(10);
         WalkTo(new Vector3(0, 0, 6));
         EngineHost.Run(60);
@@ -566,7 +566,7 @@ public class SaleAndLevelTests
         Assert.Equal(4, DataStatic.player.GetLevel());
 
         StartAgain(dir);
-        ShipUse ship = Zone<ShipUse>(new Vector3(0, 0, 6));
+        ShipUse ship = Scenes.Zone<ShipUse>(new Vector3(0, 0, 6));
         EngineHost.Run(2);
         Assert.Equal(688 - 100, ship.need[4]);
     }

@@ -252,8 +252,8 @@ public class SellerWorkerTests
     public void SellersPutUpTheirBubbleTwoSecondsAfterComingTheShipsHigherOnTheLastLevel()
     {
         BootAt(6, 0);
-        Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
-        Zone<ShipWorkerUse>(new Vector3(6, 0, 6));
+        Scenes.Zone<ShopWorkerUse>(new Vector3(0, 0, 6));
+        Scenes.Zone<ShipWorkerUse>(new Vector3(6, 0, 6));
         Wait(1.9f);
         Assert.Null(Object.FindObjectOfType<SaleResourcesShowCom>());
         Assert.Null(Object.FindObjectOfType<SaleTwoResourcesShowCom>());
@@ -262,7 +262,7 @@ public class SellerWorkerTests
         Assert.Equal(new Vector3(-3.5f, 8, 0), Object.FindObjectOfType<SaleTwoResourcesShowCom>().offset);
 
         DataStatic.player.SetLevel(5);
-        Zone<ShipWorkerUse>(new Vector3(12, 0, 6));
+        Scenes.Zone<ShipWorkerUse>(new Vector3(12, 0, 6));
         Wait(2.1f);
         Assert.Contains(Object.FindObjectsOfType<SaleTwoResourcesShowCom>(), b => b.offset == new Vector3(-1, 6, 0));
     }

@@ -109,7 +109,7 @@ public class UpgradeTests
         levelUp.transform.position = up;
         levelUp.AddComponent<BoxCollider>().isTrigger = true;
         levelUp.AddComponent<ChickenHouseLevelUpUse>();
-        Zone<ChickenHouseUse>(buy);
+        Scenes.Zone<ChickenHouseUse>(buy);
         ChickenHouse house = go.AddComponent<ChickenHouse>();
         house.ChickenHouseLvUp = levelUp;
         return house;
@@ -416,7 +416,7 @@ public class UpgradeTests
     // tech level opens it) on the machine and its milk intake 10 m to the side.
     static PackageMachiemCom PackageMachine(Vector3 pos)
     {
-        Zone<PackageMachiemUse>(pos + new Vector3(10, 0, 0));
+        Scenes.Zone<PackageMachiemUse>(pos + new Vector3(10, 0, 0));
         GameObject go = new GameObject("PackageMachiem");
         go.SetActive(false);
         go.transform.position = pos;
@@ -492,7 +492,7 @@ public class UpgradeTests
     {
         string dir = BootAt(2, 0);
         MilkBoxes(15, new Vector3(0, 0, 3));
-        WorkTableUse table = Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
+        WorkTableUse table = Scenes.Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         Wait(0.2f);
         Assert.Equal(new List<int> { 5, 0, 0 }, table.need);
 
@@ -518,7 +518,7 @@ public class UpgradeTests
     public void AdsForceTechLevelsFromTheTablesBubbleEvery180SecondsAndFromTheFreePad()
     {
         BootAt(3, 2);
-        WorkTableUse table = Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
+        WorkTableUse table = Scenes.Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         GameObject pad = new GameObject("UnlockTechOnScene");
         pad.SetActive(false);
         pad.transform.position = new Vector3(6, 0, 8);
@@ -552,18 +552,18 @@ public class UpgradeTests
     {
         string dir = BootAt(2, 0);
         MilkBoxes(3, new Vector3(0, 0, 3));
-        Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
+        Scenes.Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         WalkTo(new Vector3(0, 0, 3));
         Wait(0.5f);
         WalkTo(new Vector3(0, 0, 8));
         Wait(1);
         Reboot(dir);
-        WorkTableUse table = Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
+        WorkTableUse table = Scenes.Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         Wait(0.2f);
         Assert.Equal(new List<int> { 2, 0, 0 }, table.need);
 
         BootAt(1, 0);   // level 1 caps the tech level at 0
-        table = Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
+        table = Scenes.Zone<WorkTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         Wait(0.2f);
         Assert.True(table.isOver);
         Assert.False(table.GetComponent<BoxCollider>().enabled);
@@ -577,7 +577,7 @@ public class UpgradeTests
     {
         string dir = BootAt(4, 29, 500);
         MilkBoxes(50, new Vector3(0, 0, 3));
-        GoodsTableUse table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
+        GoodsTableUse table = Scenes.Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         table.saleMan = new GameObject("SaleMan");
         Wait(0.2f);
         Assert.Equal(2, DataStatic.player.GetCurrentWorld().worldGoodsModel.GetGoodsPrice((int)BoxType.Base));
@@ -601,20 +601,20 @@ public class UpgradeTests
     {
         string dir = BootAt(4, 29);
         MilkBoxes(20, new Vector3(0, 0, 3));
-        GoodsTableUse table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
+        GoodsTableUse table = Scenes.Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         table.saleMan = new GameObject("SaleMan");
         WalkTo(new Vector3(0, 0, 3));
         Wait(1.5f);
         WalkTo(new Vector3(0, 0, 8));
         Wait(3);
         Reboot(dir);
-        table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
+        table = Scenes.Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         table.saleMan = new GameObject("SaleMan");
         Wait(0.2f);
         Assert.Equal(new List<int> { 30, 0, 0, 0, 500, 0, 0 }, table.need);
 
         BootAt(4, 29, 0, p => p.GetCurrentWorld().worldGoodsModel.SetUnlockLevel(AppStatic.GoodsLevelUnlockMaxIndex));
-        table = Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
+        table = Scenes.Zone<GoodsTableUse>(new Vector3(0, 0, 8), children: "yuanjiao");
         table.saleMan = new GameObject("SaleMan");
         Wait(0.2f);
         Assert.True(table.isOver);
@@ -628,7 +628,7 @@ public class UpgradeTests
     public void CoinsPaidAtTheCoinGateOpenIt()
     {
         string dir = BootAt(3, 5, 150);
-        MoneyCostForLevelUse gate = Zone<MoneyCostForLevelUse>(new Vector3(0, 0, 6));
+        MoneyCostForLevelUse gate = Scenes.Zone<MoneyCostForLevelUse>(new Vector3(0, 0, 6));
         Wait(0.2f);
 
         WalkTo(new Vector3(0, 0, 6));
@@ -643,7 +643,7 @@ public class UpgradeTests
     public void ThePlayerShortOfCoinsPaysWhatItHasAndTheGateStaysShut()
     {
         string dir = BootAt(3, 5, 30);
-        MoneyCostForLevelUse gate = Zone<MoneyCostForLevelUse>(new Vector3(0, 0, 6));
+        MoneyCostForLevelUse gate = Scenes.Zone<MoneyCostForLevelUse>(new Vector3(0, 0, 6));
         WalkTo(new Vector3(0, 0, 6));
         Wait(3);
 

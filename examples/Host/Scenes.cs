@@ -56,10 +56,10 @@ public static class Scenes
         BuildTruck(level.transform, ctrl);
         // the level's first zone: 8 milk open the milk machine and the tech table; once open, it shows them
         // and the truck at each start
-        StartOpenMilkUse start = Zone<StartOpenMilkUse>(level.transform, new Vector3(-20, 0, -10), true);
+        StartOpenMilkUse start = Zone<StartOpenMilkUse>(new Vector3(-20, 0, -10), level.transform);
         start.MilkMachiem = Child(level.transform, "MilkMachiem").gameObject;
         start.MilkMachiem.SetActive(false);
-        start.WorkTable = Zone<WorkTableUse>(level.transform, new Vector3(10, 0, -20), false, "yuanjiao").gameObject;
+        start.WorkTable = Zone<WorkTableUse>(new Vector3(10, 0, -20), level.transform, false, "yuanjiao").gameObject;
         new GameObject("BaseBoxRoot").transform.SetParent(level.transform);
         GameObject sceneRoot = new GameObject("SceneRoot");
         sceneRoot.transform.SetParent(level.transform);
@@ -82,21 +82,23 @@ public static class Scenes
         truck.Find("MoneyRoot").gameObject.SetActive(false);
         player.truck = Child(truck, "Bed");
         for (int i = 0; i < 45; i++) Child(player.truck, "Slot" + i);
-        Zone<TruckUse>(level, new Vector3(-20, 0, -20), true, "yuanjiao (1)").truck = truck;
+        Zone<TruckUse>(new Vector3(-20, 0, -20), level, true, "yuanjiao (1)").truck = truck;
 
         Transform worker = Child(level, "ShopWorkerCom/ShopWom");
         worker.gameObject.SetActive(false);
         worker.gameObject.AddComponent<Animator>();
         worker.gameObject.AddComponent<PlayerAnimCom>();
         Child(worker, "Pos/P0").position = new Vector3(-20, 0, -17);
-        Zone<ShopWorkerUse>(Child(level, "ShopWorkerCom"), new Vector3(-20, 0, -17), false);
+        Zone<ShopWorkerUse>(new Vector3(-20, 0, -17), Child(level, "ShopWorkerCom"), false);
     }
 
-    // a zone the player walks into: its object under parent at pos, with its trigger and the children its code finds
-    static T Zone<T>(Transform parent, Vector3 pos, bool active, params string[] children) where T : UseResourse
+    // A zone of the level: its object, named as its class, at pos under parent, shut when not active,
+    // with the trigger the player walks into and the children its code finds.
+    public static T Zone<T>(Vector3 pos, Transform parent = null, bool active = true, params string[] children) where T : UseResourse
     {
-        GameObject zone = Child(parent, typeof(T).Name).gameObject;
+        GameObject zone = new GameObject(typeof(T).Name);
         zone.SetActive(active);
+        zone.transform.SetParent(parent);
         zone.transform.position = pos;
         zone.AddComponent<BoxCollider>().isTrigger = true;
         foreach (string c in children) Child(zone.transform, c);
