@@ -144,6 +144,8 @@ public class NewWorkerCom : BaseFSMCom
         if (currentItem == null)
         {
             Debug.LogError("Worker Have None Item!");
+            carriedItems.Clear();
+            WaitToClean();
         }
     }
 
