@@ -22,33 +22,25 @@ public class AfterTruckDirectionPanel : UIObject
 
     void AddEvents()
     {
-        m_panel.FirstBtn.onClick.AddListener(() =>
-        {
-            ShowNextPage(2);
-        });
-        m_panel.SecondBtn.onClick.AddListener(() =>
-        {
-            ShowNextPage(3);
-        });
-        m_panel.GetBtn.onClick.AddListener(() =>
-        {
-            Close();
-        });
+        m_panel.FirstBtn.onClick.AddListener(OnFirstBtn);
+        m_panel.SecondBtn.onClick.AddListener(OnSecondBtn);
+        m_panel.GetBtn.onClick.AddListener(Close);
     }
     void RemoveEvents()
     {
-        m_panel.FirstBtn.onClick.RemoveListener(() =>
-        {
-            ShowNextPage(2);
-        });
-        m_panel.SecondBtn.onClick.RemoveListener(() =>
-        {
-            ShowNextPage(3);
-        });
-        m_panel.GetBtn.onClick.RemoveListener(() =>
-        {
-            Close();
-        });
+        m_panel.FirstBtn.onClick.RemoveListener(OnFirstBtn);
+        m_panel.SecondBtn.onClick.RemoveListener(OnSecondBtn);
+        m_panel.GetBtn.onClick.RemoveListener(Close);
+    }
+
+    private void OnFirstBtn()
+    {
+        ShowNextPage(2);
+    }
+
+    private void OnSecondBtn()
+    {
+        ShowNextPage(3);
     }
 
     public override void Close()
