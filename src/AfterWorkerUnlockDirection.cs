@@ -37,6 +37,8 @@ public class AfterWorkerUnlockDirection : PririTo.UIObject
         Mgr.uiMgr.CloseMask(this);
         this.m_panel.FirstBtn.onClick.RemoveAllListeners();
         this.m_panel.GetButton.onClick.RemoveAllListeners();
+        this.m_panel.SecondBtn.onClick.RemoveAllListeners();
+        this.count = 0;
         this.m_panel.OpenButton.onClick.RemoveAllListeners();
         Mgr.uiMgr.Close<AfterWorkerUnlockDirection>(true, false);
         base.Close();
