@@ -37,7 +37,7 @@ public class AnalyticsManager : IMgr
     {
         // Diagonal pixels over dpi gives inches, and 6.5 or more counts as a tablet. A 1080 by
         // 1920 screen at 400 dpi is about 2203 pixels, or 5.5 inches, so it is not a tablet.
-        return Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi >= 6.5f;
+        return Screen.dpi > 0 && Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi >= 6.5f;
     }
 
     public bool IsInited()
