@@ -69,7 +69,7 @@ public class AreaHen : MonoBehaviour
             m_Animator.SetBool("walk", false);
             temp = false;
             idleTimer = Random.Range(0, 4);
-            longIdle = Random.Range(1, 3);
+            longIdle = Random.Range(1, 4);
             return;
         }
 
