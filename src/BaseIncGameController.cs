@@ -359,7 +359,7 @@ public class BaseIncGameController : MonoBehaviour
     {
         if (DoorLeft && DoorLeft.transform.localEulerAngles.y < 100f)
             DoorLeft.transform.DOLocalRotate(new Vector3(0f, 170f, 0f), 0.5f);
-        if (DoorRight && DoorRight.transform.localEulerAngles.y > -10f)
+        if (DoorRight && Mathf.DeltaAngle(0f, DoorRight.transform.localEulerAngles.y) > -10f)
             DoorRight.transform.DOLocalRotate(new Vector3(0f, -170f, 0f), 0.5f);
     }
 

@@ -22,6 +22,8 @@ namespace UnityEngine
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
         public static int FloorToInt(float f) => (int)MathF.Floor(f);
         public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
+        // the shortest signed turn from current to target, -180 to 180
+        public static float DeltaAngle(float current, float target) { float d = (target - current) % 360f; if (d > 180f) d -= 360f; else if (d <= -180f) d += 360f; return d; }
         // Unity: equal within a small tolerance scaled by the operands' size
     }
 }
