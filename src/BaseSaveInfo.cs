@@ -57,6 +57,19 @@ public class BaseSaveInfo {
                         Array srcList = (Array)s.GetValue(data);
                         if(srcList.Length > 0) {
                             if(srcList.GetValue(0) is BaseSaveInfo) {
+                                // Extra saved elements are created, given defaults and placed in a longer array.
+                                if(srcList.Length > destList.Length) {
+                                    Array grown = Array.CreateInstance(destList.GetType().GetElementType(), srcList.Length);
+                                    Array.Copy(destList, grown, destList.Length);
+                                    for(int i = destList.Length; i < srcList.Length; i++) {
+                                        Type t = srcList.GetValue(i).GetType();
+                                        object temp = t.Assembly.CreateInstance(t.ToString());
+                                        ((BaseSaveInfo)temp).InitDefault();
+                                        grown.SetValue(temp, i);
+                                    }
+                                    destList = grown;
+                                    d.SetValue(this, destList);
+                                }
                                 for(int i = 0; i < srcList.Length; i++) {
                                     ((BaseSaveInfo)destList.GetValue(i)).Fill(srcList.GetValue(i));
                                 }
