@@ -56,13 +56,13 @@ public class BinStream {
         byte[] b = _lst.GetRange(0, _len).ToArray();
         String sType = Encoding.UTF8.GetString(b);
         _lst.RemoveRange(0, _len);
-        return sType.Trim();
+        return sType.TrimEnd('\0').Trim();
     }
 
     public static byte[] GetBytes(string s, int _len) {
         byte[] resb = new byte[_len];
         var sb = Encoding.UTF8.GetBytes(s);
-        Array.Copy(sb, resb, sb.Length);
+        Array.Copy(sb, resb, Math.Min(sb.Length, _len));
         return resb;
     }
 
