@@ -294,7 +294,7 @@ public class CakeMachiemCom : MonoBehaviour
         while (packageProgressCount < 1)
         {
             yield return new WaitForSeconds(packageTime * 0.01f);
-            packageProgressCount = (packageProgressCount + packageTime * 0.01f) > 1 ? 1 : packageProgressCount + (0.01f);
+            packageProgressCount = (packageProgressCount + 0.01f) > 1 ? 1 : packageProgressCount + (0.01f);
             EvtDispatcher.Trigger(Events.OnCakeEggProgress, packageProgressCount);
             EvtDispatcher.Trigger(Events.OnCakeMilkProgress, packageProgressCount);
         }
