@@ -240,6 +240,7 @@ public class CheeseMachiemCom : MonoBehaviour
         go.transform.DOPath(exitPoints, cheeseTime * 0.5f, PathType.Linear, PathMode.Full3D).SetDelay(cheeseTime * 0.5f).OnComplete(() =>
         {
             ContainGo.Remove(1);
+            yeti.transform.localPosition = new Vector3(yeti.transform.localPosition.x, yetiTransMinY + (float)ContainGo.Count / MaxContainCount, yeti.transform.localPosition.z);
             if (ContainGo.Count == 0)
             {
                 zhuanDOTween.DOPause();
@@ -277,6 +278,7 @@ public class CheeseMachiemCom : MonoBehaviour
         if (CheeseGo.Contains(go))
         {
             CheeseGo.Remove(go);
+            cheeseMachiemModel.SetCheeseBoxCount(CheeseGo.Count);
             CheckCheeseFull();
         }
 
