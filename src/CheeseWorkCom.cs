@@ -94,6 +94,7 @@ public class CheeseWorkCom : BaseFSMCom
         }
         goodsModel = DataStatic.player.GetCurrentWorld().worldGoodsModel;
         milkMachineCom = transform.parent.Find("MilkMachime").GetComponent<MilkMachiemCom>();
+        MilkMachine = milkMachineCom.transform;
         cheeseMachiemCom = transform.parent.Find("CheeseMachine").GetComponent<CheeseMachiemCom>();
         transform.localPosition = new Vector3(transform.localPosition.x, 2, transform.localPosition.z);
         
@@ -446,7 +447,7 @@ public class CheeseWorkCom : BaseFSMCom
         }
         currentCharacter = nextcharacter;
         anim = animators[nextcharacter];
-        anim.SetFloat("run", (onWait?0: moveAnimSpeed));
+        anim.SetFloat("run", ((!onWait && DOTween.IsTweening(transform)) ? moveAnimSpeed : 0));
     }
     public Transform EnterTrans;
     private Vector3[] enterPoints;

@@ -76,6 +76,9 @@ namespace DG.Tweening
     {
         public static void SetTweensCapacity(int tweenersCapacity, int sequencesCapacity) =>
             TweenRunner.tweens.Capacity = Math.Max(tweenersCapacity, TweenRunner.tweens.Count);
+
+        // a live tween on the target, waiting out its delay or running
+        public static bool IsTweening(object targetOrId) => TweenRunner.tweens.Exists(t => t.alive && t.target == targetOrId);
     }
 
     // The hidden runner: advances every live tween once per frame, from the frame after the tween was made.
