@@ -39,8 +39,8 @@ public class ConstructionManCom : MonoBehaviour
         _path = new Vector3[resolution];
         for (int i = 0; i < resolution; i++)
         {
-            float t = (float)i / (float)resolution;
-            // t runs 0, 0.125 up to 0.75 for the first seven points; the last is forced to 1 so
+            float t = (float)i / (float)(resolution - 1);
+            // t runs in even steps from 0 up to 1 over the points; the last is forced to 1 so
             // the hose ends exactly at the hand.
             if (i == resolution - 1) t = 1.0f;
             _path[i] = this.GetBezierPoint(t, LineRender.position, bezierControlPoint, RightHandTransform.position);
