@@ -74,11 +74,11 @@ public class FLM : LinkedList<FLMTask>
 			if (linkedListNode == null && first.Value.second > sec)
 			{
 				linkedListNode = first;
-				return;
 			}
 			if (first.Value.callback == cb)
 			{
 				base.Remove(first.Value);
+				Add(sec, cb);
 				return;
 			}
 			first = first.Next;
@@ -118,7 +118,7 @@ public class FLM : LinkedList<FLMTask>
 					}
 				}
 				Debug.Log("FLM finish!");
-				currentTask = base.First;
+				currentTask = (lastTask != null) ? lastTask.Next : base.First;
 			}
 		}
 	}
