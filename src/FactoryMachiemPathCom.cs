@@ -120,8 +120,8 @@ public class FactoryMachiemPathCom : MonoBehaviour
         {
             ContainGo.Add(go);
 
-            tempBoxPosExp = ContainGo.Count / 10;
-            tempBoxPosXAsixs = (ContainGo.Count - tempBoxPosExp * 10 + 1) * -0.25f;
+            tempBoxPosExp = (ContainGo.Count - 1) / 10;
+            tempBoxPosXAsixs = (ContainGo.Count - 1 - tempBoxPosExp * 10 + 1) * -0.25f;
             tempBoxPosYAsixs = -0.21f + tempBoxPosExp * -0.28f;
 
             go.transform.SetParent(ContainRoot);
