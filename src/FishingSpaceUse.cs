@@ -72,6 +72,7 @@ public class FishingSpaceUse : UseResourse
 			fishIndex = 2;
 		}
 		player = GameObject.Find("Player");
+		need.Clear();
 		need.Add(0);
 		need.Add(0);
 		need.Add(0);
@@ -173,6 +174,10 @@ public class FishingSpaceUse : UseResourse
 
 	public void ShowIcon(Transform other)
 	{
+		if (IsFishing)
+		{
+			EvtDispatcher.Trigger(Events.OnDestroyBubble, BubbleId);
+		}
 		Init();
 		IsFishing = true;
 		other.DOMove(base.transform.position, 0.2f);
