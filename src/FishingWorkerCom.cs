@@ -142,7 +142,7 @@ public class FishingWorkerCom : BaseFSMCom
         {
             CharacterList[i].SetActive(i == characterIndex);
         }
-        Hand = CharacterList[currentCharacter].transform.Find(
+        Hand = CharacterList[characterIndex].transform.Find(
         "QuickRigCharacter_Hips/QuickRigCharacter_Spine/QuickRigCharacter_RightShoulder" +
             "/QuickRigCharacter_RightArm/QuickRigCharacter_RightForeArm/QuickRigCharacter_RightHand"
         );
