@@ -130,6 +130,8 @@ public class FlyToGround : MonoBehaviour
         {
             StopCoroutine(Ce);
         }
+        timer = 0;
+        item = 1;
         Ce = FlyE(chicken);
         StartCoroutine(Ce);
     }
