@@ -78,6 +78,7 @@ public class ForkCar : MonoBehaviour
             if (playEffectCoroutine != null)
             {
                 StopCoroutine(playEffectCoroutine);
+                playEffectCoroutine = null;
             }
             if (!cubeEffect.isPlaying)
             {
@@ -86,7 +87,7 @@ public class ForkCar : MonoBehaviour
         }
         else
         {
-            if (cubeEffect.isPlaying)
+            if (cubeEffect.isPlaying && playEffectCoroutine == null)
             {
                 playEffectCoroutine = StartCoroutine(CloseEffectShow());
             }
@@ -105,6 +106,7 @@ public class ForkCar : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
         CloseEffect();
+        playEffectCoroutine = null;
     }
 
     /// <summary>
