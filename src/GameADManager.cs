@@ -483,25 +483,31 @@ public class OppoMessageReceiverCom : MonoBehaviour
     {
         // Calls the Java method named fun on the current Unity activity with one string argument;
         // the activity must define a method with that name and signature.
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject androidObj = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        androidObj.Call(fun, msg);
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject androidObj = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            androidObj.Call(fun, msg);
+        }
     }
 
     public bool IsIntReady()
     {
         Debug.Log("Call java int isready");
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject androidObj = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        return androidObj.Call<bool>("IsIntReady");
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject androidObj = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            return androidObj.Call<bool>("IsIntReady");
+        }
     }
 
     public bool IsRvReady()
     {
         Debug.Log("Call java rv isready");
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject androidObj = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        return androidObj.Call<bool>("IsRvReady");
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject androidObj = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            return androidObj.Call<bool>("IsRvReady");
+        }
     }
 
     public void ReceiveMessage(string str)

@@ -10,7 +10,7 @@ namespace UnityEngine
         internal AndroidJavaException(string message) : base(message) { }
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal readonly string cls;
         internal string unityObject; // JUTool's SetUnityObject: the GameObject its answers go to
@@ -27,6 +27,9 @@ namespace UnityEngine
             (ReturnType)JavaSide.Call(this, methodName, args, typeof(ReturnType));
 
         public FieldType GetStatic<FieldType>(string fieldName) => (FieldType)JavaSide.GetStatic(cls, fieldName, typeof(FieldType));
+
+        // lets go of the Java reference; the Java object lives on while Java holds it
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
