@@ -17,6 +17,7 @@ public class GetCoinQuest : BaseQuest
         lastCoin = DataStatic.player.GetCoin();
         targetPieces = GetTargetInt();
         EvtDispatcher.AddListener(Events.OnCoinChangeMore, Change);
+        EvtDispatcher.AddListener(Events.OnCoinChangeLess, Spend);
         base.Start(fcb);
     }
 
@@ -34,6 +35,11 @@ public class GetCoinQuest : BaseQuest
         }
 
         EvtDispatcher.Trigger(Events.OnRefreshQuestUI);
+    }
+
+    private void Spend(object[] args)
+    {
+        lastCoin = DataStatic.player.GetCoin();
     }
 
     public override float GetProgress()
@@ -59,6 +65,7 @@ public class GetCoinQuest : BaseQuest
     public override void OnFinish()
     {
         EvtDispatcher.RemoveListener(Events.OnCoinChangeMore, Change);
+        EvtDispatcher.RemoveListener(Events.OnCoinChangeLess, Spend);
         base.OnFinish();
     }
 
