@@ -55,7 +55,7 @@ public class Hen : MonoBehaviour
         if (Vector3.Distance(player.transform.position, transform.position) < scareDistance) { scared = true; canEat = false; }
 
         idleTimer += Time.deltaTime;
-        if (idleTimer >= 12 && !m_Animator.GetBool("Run1") && !m_Animator.GetBool("Run2") && !m_Animator.GetBool("walk") && !m_Animator.GetBool("Eat")) { m_Animator.SetBool("walk", false); temp = false; longIdle = Random.Range(1, 3); }
+        if (idleTimer >= 12 && !m_Animator.GetBool("Run1") && !m_Animator.GetBool("Run2") && !m_Animator.GetBool("walk") && !m_Animator.GetBool("Eat")) { m_Animator.SetBool("walk", false); temp = false; longIdle = Random.Range(1, 4); }
 
         if (scared) { if (m_Animator.GetBool("Eat") && Feeder.GetComponent<EggFeederUse>().content == 0) return; idleTimer = Random.Range(0, 4); scareMove(); return; };
 
@@ -106,7 +106,7 @@ public class Hen : MonoBehaviour
 
     void FindFood()
     {
-        if (FoodsPlace[0] == null) { print(FoodsPlace.Count); FoodsPlace.Add(GameObject.FindWithTag("weishiqi")); }
+        if (FoodsPlace[0] == null) { print(FoodsPlace.Count); FoodsPlace[0] = GameObject.FindWithTag("weishiqi"); }
         if (FoodsPlace[0] != null)
             foreach (GameObject Target in FoodsPlace)
                 if (Vector3.Distance(transform.position, Target.transform.position) < foodDistance) { StopAllCoroutines(); canEat = true; eatTarget = Target; return; }
@@ -176,8 +176,11 @@ public class Hen : MonoBehaviour
     void scareMove()
     {
         if (WaitCoroutine != null) StopCoroutine(WaitCoroutine);
-        if (Random.Range(1, 2) == 1) m_Animator.SetBool("Run1", true);
-        else m_Animator.SetBool("Run2", true);
+        if (!m_Animator.GetBool("Run1") && !m_Animator.GetBool("Run2"))
+        {
+            if (Random.Range(1, 3) == 1) m_Animator.SetBool("Run1", true);
+            else m_Animator.SetBool("Run2", true);
+        }
         if (Vector3.Distance(player.transform.position, transform.position) < scareDistance || scareTimer <= scareDistance)
         {
             scareTimer += Time.deltaTime;
