@@ -21,7 +21,7 @@ public class HoldOnTool : IMgr {
     }
 
     public bool IsInited() {
-        return isInited || targetMgr.IsInited();
+        return isInited && targetMgr.IsInited();
     }
 
     public bool CanSkip() {
