@@ -42,7 +42,7 @@ public class IPadFitCom : MonoBehaviour
         float orHeight = rectTrans.sizeDelta.y;
         float orMaxHeight = Screen.height * maxHeightPercent;
         targetHeight = orHeight > orMaxHeight ? orMaxHeight : orHeight;
-        targetWidth = (targetHeight * orWidthWindow) / orHeight  ;
+        targetWidth = orHeight != 0 ? (targetHeight * orWidthWindow) / orHeight : orWidthWindow;
     }
 
     void MatchWH()
