@@ -47,11 +47,14 @@ public class JavaUnityManager : MonoSingleton<JavaUnityManager>, IMgr
         // A second call before the answer arrives replaces the earlier callback, so only the
         // latest one fires.
         onGetInstallRefCb = cb;
+        if (javaClass != null) javaClass.Dispose();
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
         javaClass = new AndroidJavaObject(JAVA_CLASS);
         javaClass.Call("SetUnityObject", gameObject.name);
         javaClass.Call(GET_INSTALL_REF, activity, "OnReceiveInstallRef");
+        activity.Dispose();
+        jc.Dispose();
     }
 
     #region callbacks
@@ -72,6 +75,7 @@ public class JavaUnityManager : MonoSingleton<JavaUnityManager>, IMgr
     #region override
     public void Dispose()
     {
+        if (javaClass != null) { javaClass.Dispose(); javaClass = null; }
         Destroy(gameObject);
     }
     #endregion
