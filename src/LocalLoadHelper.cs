@@ -70,6 +70,7 @@ public class LocalLoadHelper : MonoBehaviour
     private bool isLoading = false;
     private string loadingPath = "";
     private Coroutine loadCoroutine;
+    private UnityWebRequest loadingRequest;
 
     private void Awake()
     {
@@ -117,6 +118,7 @@ public class LocalLoadHelper : MonoBehaviour
         request.SendWebRequest();
         isLoading = true;
         loadingPath = path;
+        loadingRequest = request;
         while (!request.isDone && string.IsNullOrEmpty(request.error))
         {
             for (int j = 0; j < listLocalRequest[path].progressCb.Count; j++)
@@ -142,6 +144,7 @@ public class LocalLoadHelper : MonoBehaviour
             }
         }
         loadingPath = "";
+        loadingRequest = null;
         listLocalRequest.Remove(path);
         isLoading = false;
     }
@@ -153,6 +156,12 @@ public class LocalLoadHelper : MonoBehaviour
             if (loadCoroutine != null)
             {
                 StopCoroutine(loadCoroutine);
+            }
+            if (loadingRequest != null)
+            {
+                loadingRequest.Abort();
+                loadingRequest.Dispose();
+                loadingRequest = null;
             }
             loadingPath = "";
             isLoading = false;

@@ -58,6 +58,12 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler => handler;
         internal string fileName => Path.GetFileNameWithoutExtension(url);
 
+        // ends a request still running: it is done, with Unity's error for an aborted request
+        public void Abort()
+        {
+            if (!done) { done = true; err = "Request aborted"; }
+        }
+
         public void Dispose() => handler = null;
     }
 
