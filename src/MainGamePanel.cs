@@ -834,6 +834,7 @@ public class MainGamePanel : PririTo.UIObject
             {
                 questItems[i].gameObject.SetActive(true);
                 questItems[i].Init(list[i]);
+                questItems[i].gameObject.SetActive(isOpenQuestItems);
             }
             if (value < 0)
             {
