@@ -61,7 +61,9 @@ public class Mgr {
             }
             return;
         }
-        this.onInitedCb.Add(_onInitedCb);
+        if(_onInitedCb != null) {
+            this.onInitedCb.Add(_onInitedCb);
+        }
 
         Mgr.webMgr = new PririTo.WebManager();
         this.Add(Mgr.webMgr);
