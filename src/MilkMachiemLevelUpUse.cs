@@ -140,7 +140,7 @@ public class MilkMachiemLevelUpUse : UseResourse {
     }
 
     public override void OnFinish() {
-        FindObjectOfType<MilkMachiemCom>().canLevelUp = true;
+        transform.parent.GetComponent<MilkMachiemCom>().canLevelUp = true;
         base.OnFinish();
     }
 
