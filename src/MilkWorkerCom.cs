@@ -378,7 +378,7 @@ public class MilkWorkerCom : BaseFSMCom
         }
         else
         {
-            toPackage = false;
+            toPackage = true;
             anim.SetFloat(eAnimType.run.ToString(), 0);
             onWait = true;
         }
