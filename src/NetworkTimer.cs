@@ -50,11 +50,16 @@ public class NetworkTimer : MonoBehaviour
         socket.ReceiveTimeout = 3000;//3秒超时
 
         //发送收取
-        socket.Send(ntpData);
-        socket.Receive(ntpData);
-
-        // 关闭连接
-        socket.Close();
+        try
+        {
+            socket.Send(ntpData);
+            socket.Receive(ntpData);
+        }
+        finally
+        {
+            // 关闭连接
+            socket.Close();
+        }
 
         // 解析服务器响应的数据包40-47字节，包含这秒的小数位，并转换为秒
         ulong intPart = System.BitConverter.ToUInt32(ntpData, 40);
@@ -96,21 +101,29 @@ public class NetworkTimer : MonoBehaviour
         string hostName;
         byte[] buffer = new byte[1024];
         int bytesRead = 0;
-        TcpClient client = new TcpClient();
+        TcpClient client = null;
         for (int i = 0; i < arrDay.Length; i++)
         {
             hostName = timeSrvMatrix[arrDay[i], 0];
             Debug.LogError("hostName:" + hostName);
             try
             {
+                client = new TcpClient();
+                client.ReceiveTimeout = 3000;//3秒超时
                 client.Connect(hostName, Convert.ToInt32(timeSrvMatrix[arrDay[i], 1]));
                 bytesRead = client.GetStream().Read(buffer, 0, buffer.Length);
-                client.Close();
             }
             catch (Exception)
             {
                 Debug.LogError("错误!");
                 continue;
+            }
+            finally
+            {
+                if (client != null)
+                {
+                    client.Close();
+                }
             }
             break;
         }
@@ -129,7 +142,10 @@ public class NetworkTimer : MonoBehaviour
         String[] tmpStrArray = str1.Split(spearator);
 
         // Checking  Date and Time string format.
-        dat = System.DateTime.Parse(tmpStrArray[1] + " " + tmpStrArray[2]);
+        if (tmpStrArray.Length < 3 || !System.DateTime.TryParse(tmpStrArray[1] + " " + tmpStrArray[2], out dat))
+        {
+            return new DateTime();
+        }
         dat = dat.AddHours(8);//东8区加8  //返回加8时区的时间
         return dat;
     }
