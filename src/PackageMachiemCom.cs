@@ -333,6 +333,7 @@ public class PackageMachiemCom : MonoBehaviour
         if (PackageGo.Contains(go))
         {
             PackageGo.Remove(go);
+            packageMachiemModel.SetPackageBoxCount(PackageGo.Count);
             CheckPackageFull();
         }
     }
