@@ -115,8 +115,8 @@ public class PlayerChangePanel : UIObject
         var industB = DicStatic.GetCharacterById(b.Id).UnlockConsume;
         var na = new List<int>(industA);
         var nb = new List<int>(industB);
-        if (na[0] != 3) return -1;
-        if (nb[0] != 3) return -1;
+        if (na[0] != 3) return nb[0] != 3 ? 0 : -1;
+        if (nb[0] != 3) return 1;
 
         int A = na[1];
         int B = nb[1];
@@ -130,9 +130,9 @@ public class PlayerChangePanel : UIObject
         var industB = DicStatic.GetCharacterById(b.Id).UnlockConsume;
         var na = new List<int>(industA);
         var nb = new List<int>(industB);
-        if (na[0] != 3) return -1;
-        if (nb[0] != 3) return -1;
-        return 0;
+        if (na[0] != 3) return nb[0] != 3 ? 0 : -1;
+        if (nb[0] != 3) return 1;
+        return CompCharacterVideoId(a, b);
     }
     private void AddListener()
     {
