@@ -207,6 +207,11 @@ public class PlayerModel
 		}
 		else
 		{
+			int missing = 4 - info.UnlockLevelLastUse.Count;
+			for (int i = 0; i < missing; i++)
+			{
+				info.UnlockLevelLastUse.Add(0);
+			}
 			info.UnlockLevelLastUse.Add(index);
 
 		}
