@@ -31,6 +31,7 @@ public class PlayerRecordModel
 		{
 			info.watchVideoNumToday++;
 		}
+		info.lastWatchADTime = TimeUtils.GetDateTimeStr();
 
 		Save();
 	}
