@@ -36,6 +36,8 @@ namespace PririTo
                 }
             }, (err) => {
                 Debug.LogError("LoadError!" + err);
+                if (callback != null)
+                    callback(null);
             });
         }
 
@@ -43,8 +45,8 @@ namespace PririTo
         {
             LoadFromSD(eAssetType.Texture, name, (www) =>
             {
-                callback(DownloadHandlerTexture.GetContent(www));
-                www.Dispose();
+                callback(www == null ? null : DownloadHandlerTexture.GetContent(www));
+                www?.Dispose();
             }, progressCb);
         }
 
@@ -54,24 +56,24 @@ namespace PririTo
                 name += ".ab";
             LoadFromSD(eAssetType.AssetBundle, name, (www) =>
             {
-                callback(DownloadHandlerAssetBundle.GetContent(www));
-                www.Dispose();
+                callback(www == null ? null : DownloadHandlerAssetBundle.GetContent(www));
+                www?.Dispose();
             }, progressCb);
         }
         public void LoadAudioFromSD(string name, Action<AudioClip> callback, Action<float> progressCb)
         {
             LoadFromSD(eAssetType.Audio, name, (www) =>
             {
-                callback(DownloadHandlerAudioClip.GetContent(www));
-                www.Dispose();
+                callback(www == null ? null : DownloadHandlerAudioClip.GetContent(www));
+                www?.Dispose();
             }, progressCb);
         }
          public void LoadTxtFromSD(string name, Action<string> callback, Action<float> progressCb)
         {
             LoadFromSD(eAssetType.Text, name, (www) =>
             {
-                callback(DownloadHandlerBuffer.GetContent(www));
-                www.Dispose();
+                callback(www == null ? null : DownloadHandlerBuffer.GetContent(www));
+                www?.Dispose();
             }, progressCb);
         }
 
