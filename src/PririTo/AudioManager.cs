@@ -85,6 +85,10 @@ namespace PririTo
                     m_musicSource.Play();
                     musicSources.Add(name, m_musicSource);
                 });
+                if (!musicSources.ContainsKey(name))
+                {
+                    UnityEngine.Object.Destroy(go);
+                }
             
             } 
         }
@@ -154,6 +158,10 @@ namespace PririTo
                     soundObj.GetComponent<AudioSource>().Play();
                     AddSoundPlayTime(name, Time.time);
                 });
+                if (!PoolManager.inst.HasPool(name))
+                {
+                    UnityEngine.Object.Destroy(go);
+                }
 
             }
 
