@@ -64,7 +64,7 @@ namespace PririTo
                     }
                 }
                 // The measured velocity is what Rebound and rolling work from.
-                m_averSpeed = (transform.position - m_lastPos) / Time.deltaTime;
+                if (Time.deltaTime > 0) m_averSpeed = (transform.position - m_lastPos) / Time.deltaTime;
                 m_lastPos = transform.position;
                 // The ground height plus the radius keeps the ball's centre one radius above the
                 // surface.
