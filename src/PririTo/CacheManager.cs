@@ -125,11 +125,16 @@ namespace PririTo
                 (ab)=> {
                     Debug.Log("StartFinished");
                     asset.ab=ab;
-                    loadingList.RemoveAt(0);
+                    loadingList.Remove(asset);
                     loadingAsset=null;
+                    if (!currentSceneCachedObjects.Contains(asset))
+                    {
+                        asset.Dispose();
+                    }
                 },
                 (p)=> {
-                    loadingProgress=p/loadingList.Count+(1-loadingList.Count/(float)currentSceneCachedObjects.Count);
+                    if (currentSceneCachedObjects.Count > 0)
+                        loadingProgress=(p+currentSceneCachedObjects.Count-loadingList.Count)/(float)currentSceneCachedObjects.Count;
                     Debug.Log("Progress"+loadingProgress);
                 });
         }
@@ -141,6 +146,7 @@ namespace PririTo
             if (res != null)
             {
                 currentSceneCachedObjects.Remove(res);
+                res.Dispose();
             }
             else
             {
@@ -160,6 +166,7 @@ namespace PririTo
             }
 
             currentSceneCachedObjects.Clear();
+            loadingList.Clear();
         }
 
         public bool IsLoadingAsset(){
