@@ -83,6 +83,7 @@ namespace PririTo
         {
 
             DownloadHelper.inst.StopDownload(url);
+            allWebReqs.Remove(url);
         }
         public void StopLoadFromWeb(List<string> urls)
         {
@@ -194,7 +195,8 @@ namespace PririTo
         {
             for (int i = 0; i < progressCb.Count; i++)
             {
-                progressCb[i](p);
+                if (progressCb[i] != null)
+                    progressCb[i](p);
             }
         }
         public void OnTotal(int p)
