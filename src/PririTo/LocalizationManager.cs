@@ -127,6 +127,10 @@ namespace PririTo
                             l = r.Replace(l, "");
                         }
                         string[] s = l.Split(new char[] { '=' }, 2);
+                        if (s.Length < 2)
+                        {
+                            continue;
+                        }
                         s[1] = s[1].Replace(@"\n", "\n");
 
                         languageDic.Add(s[0], s[1]);
