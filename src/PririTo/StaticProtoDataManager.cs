@@ -17,6 +17,8 @@ namespace PririTo
         private float progressValue = 0;
         private DataSources m_data;
         private EmfData emf_data;
+        private Coroutine m_protoRoutine;
+        private Coroutine m_emfRoutine;
 
         public bool IsInited()
         {
@@ -28,8 +30,8 @@ namespace PririTo
             InitPath();
             if (SupportBehavior.inst != null)
             {
-                SupportBehavior.inst.StartCoroutine(LoadProtoFiles());
-                SupportBehavior.inst.StartCoroutine(LoadEmfFiles());
+                m_protoRoutine = SupportBehavior.inst.StartCoroutine(LoadProtoFiles());
+                m_emfRoutine = SupportBehavior.inst.StartCoroutine(LoadEmfFiles());
             }
         }
 
@@ -63,8 +65,13 @@ namespace PririTo
         IEnumerator LoadProtoFiles()
         {
             UnityWebRequest www = UnityWebRequest.Get(PROTO_PATH);
+            UnityWebRequestAsyncOperation op = www.SendWebRequest();
+            while (!op.isDone)
+            {
+                progressValue = www.downloadProgress;
+                yield return null;
+            }
             progressValue = www.downloadProgress;
-            yield return www.SendWebRequest();
             if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error);
@@ -73,6 +80,7 @@ namespace PririTo
             {
                 m_data = Serializer.Deserialize<DataSources>(new MemoryStream(www.downloadHandler.data));
             }
+            www.Dispose();
         }
 
         IEnumerator LoadEmfFiles()
@@ -89,6 +97,7 @@ namespace PririTo
                 emf_data = JsonMapper.ToObject<EmfData>(data);
 
             }
+            www.Dispose();
         }
 
         public float GetProgress()
@@ -100,8 +109,10 @@ namespace PririTo
         {
             if (SupportBehavior.inst != null)
             {
-                SupportBehavior.inst.StopCoroutine(LoadProtoFiles());
-                SupportBehavior.inst.StopCoroutine(LoadEmfFiles());
+                if (m_protoRoutine != null)
+                    SupportBehavior.inst.StopCoroutine(m_protoRoutine);
+                if (m_emfRoutine != null)
+                    SupportBehavior.inst.StopCoroutine(m_emfRoutine);
             }
             m_data = null;
         }
