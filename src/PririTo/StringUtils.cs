@@ -34,9 +34,8 @@ namespace PririTo
         }
         public static string GetNumStr(float num)
         {
-            // Convert.ToInt32 rounds to the nearest integer, ties to even, and throws outside the
-            // int range.
-            return GetNumStr(Convert.ToInt32(num));
+            // Math.Round rounds to the nearest integer, ties to even. NaN and infinity throw.
+            return GetNumStr(new BigInteger(Math.Round((double)num)));
         }
         public static int GetIntNumber(string strInput)
         {
