@@ -26,6 +26,10 @@ namespace PririTo
 
         public override void ModifyMesh(VertexHelper vh)
         {
+            if (!IsActive())
+            {
+                return;
+            }
             List<UIVertex> _vertexList = new List<UIVertex>();
             vh.GetUIVertexStream(_vertexList);
 

@@ -12,7 +12,7 @@ namespace UnityEngine.EventSystems
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
-        internal bool IsActive() => this != null && enabled && gameObject.activeInHierarchy;
+        public bool IsActive() => this != null && enabled && gameObject.activeInHierarchy;
     }
 
     public interface IEventSystemHandler { }
