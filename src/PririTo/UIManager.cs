@@ -355,12 +355,12 @@ namespace PririTo
                     if (mask != null)
                     {
                         // With more than one masked panel, the mask drops under the second-to-last
-                        // entry, treating the closing panel as the last; the entry itself is not
+                        // entry when the closing panel is the last; the entry itself is not
                         // removed here.
                         if (maskUIs.Count > 1)
                         {
                             UIObject uiObj = maskUIs[maskUIs.Count - 2];
-                            if(mask.GetComponent<Canvas>() != null)
+                            if(mask.GetComponent<Canvas>() != null && maskUIs[maskUIs.Count - 1] == ui)
                                 MoveMaskToUI(uiObj);
                         }
                         else
