@@ -68,7 +68,7 @@ namespace PririTo
                         }
                     }, (p)=>
                     {
-                        progressCb(((float)fileUpdated / fileCount + (float)fileUpdated / fileCount * p));
+                        progressCb(((float)fileUpdated / fileCount + p / fileCount));
                     }, errorCb);
                 }
             
@@ -95,7 +95,7 @@ namespace PririTo
                     string[] files = Encoding.UTF8.GetString(((UnityWebRequest)obj).downloadHandler.data).Split('\n');
 
                     //增加时间戳，保证更新是执行刷新缓存的Url获取
-                    string ts = DateTime.Now.ToString("yyyymmddhhmmss");
+                    string ts = DateTime.Now.ToString("yyyyMMddHHmmss");
                     List<UpdateFile> needUpdateFile = new List<UpdateFile>();
 
                     for (int index = 0; index < files.Length; index++)
@@ -105,6 +105,8 @@ namespace PririTo
                             // Fields are split on '|': field 1 is the relative path and field 2
                             // the expected MD5, while field 0 is not read here.
                             string[] keyValue = files[index].Split('|');
+                            if (keyValue.Length < 2)
+                                continue;
                             string strfile = keyValue[1];
                             if (!IsRelativeResourcePath(strfile))
                             {
@@ -130,7 +132,7 @@ namespace PririTo
                                 // Trim also strips a trailing carriage return left when lines end
                                 // in CRLF, since the split was on '\n' only; the comparison itself
                                 // is exact and case-sensitive.
-                                string md5 = keyValue[2].Trim();
+                                string md5 = keyValue.Length > 2 ? keyValue[2].Trim() : string.Empty;
                                 string curMd5 = IOHelper.md5file(curPath);
                                 UnityEngine.Debug.Log(md5 + "-----------" + curMd5 + "-----------" + keyValue[1]);
                                 canUpdate = !md5.Equals(curMd5);
