@@ -14,6 +14,8 @@ namespace PririTo
 {
     public class WebManager : IWebManager
     {
+        private Dictionary<UnityWebRequest, Coroutine> m_running = new Dictionary<UnityWebRequest, Coroutine>();
+
         public WebManager()
         {
         }
@@ -34,10 +36,15 @@ namespace PririTo
 
         public void Dispose()
         {
-            if (SupportBehavior.inst != null)
+            foreach (var kv in m_running)
             {
-                SupportBehavior.inst.StopCoroutine("SendReq");
+                if (SupportBehavior.inst != null && kv.Value != null)
+                {
+                    SupportBehavior.inst.StopCoroutine(kv.Value);
+                }
+                kv.Key.Dispose();
             }
+            m_running.Clear();
         }
 
         public void SendWebRequest(string url, Action<string> cb, Action<string> errCb)
@@ -47,7 +54,7 @@ namespace PririTo
             UnityWebRequest req = UnityWebRequest.Get(url);
             if (SupportBehavior.inst != null)
             {
-                SupportBehavior.inst.StartCoroutine(SendReq(req, cb, errCb));
+                m_running[req] = SupportBehavior.inst.StartCoroutine(SendReq(req, cb, errCb));
             }
         }
 
@@ -55,7 +62,7 @@ namespace PririTo
         {
             if (SupportBehavior.inst != null)
             {
-                SupportBehavior.inst.StartCoroutine(SendReq(req, cb, errCb));
+                m_running[req] = SupportBehavior.inst.StartCoroutine(SendReq(req, cb, errCb));
             }
         }
 
@@ -65,6 +72,8 @@ namespace PririTo
 
             // Any error goes to errCb. Otherwise cb gets the body only for status 200, and other
             // codes call neither callback.
+            try
+            {
             if (req.error != null)
             {
                 errCb(req.error);
@@ -75,6 +84,12 @@ namespace PririTo
                 {
                     cb(req.downloadHandler.text);
                 }
+            }
+            }
+            finally
+            {
+                m_running.Remove(req);
+                req.Dispose();
             }
 
         }
