@@ -190,6 +190,12 @@ public class RecordStateList
 		// fraction (0.03 - 0.02) / 0.03 ≈ 0.33. An exact key match snaps to that key.
 		for (int i = 0; i < frameKeys.Count; i++)
 		{
+			string keyEvt;
+			if (frameKeys[i] <= t && Recorder.allEvents.TryGetValue(frameKeys[i], out keyEvt) && !string.IsNullOrEmpty(keyEvt) && !Recorder.playedEvents.Contains(frameKeys[i]))
+			{
+				EvtDispatcher.Trigger(Events.RecordEvent, keyEvt);
+				Recorder.playedEvents.Add(frameKeys[i]);
+			}
 			if (i + 1 < frameKeys.Count)
 			{
 				if (t == frameKeys[i])
