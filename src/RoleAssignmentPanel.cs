@@ -197,7 +197,7 @@ public class RoleAssignmentPanel : UIObject
                     if (new_CharacterId != temp)
                     {
                         new_CharacterId = temp;
-                        DataStatic.player.AddWorkerStateDic((currentPanel_index + 7).ToString(), PlayerChangeItemCom._State.none + "_noraml");
+                        DataStatic.player.AddWorkerStateDic((currentPanel_index + 7).ToString(), PlayerChangeItemCom._State.none + "_normal");
                     }
                     isAssigned = true;
                 }
@@ -240,7 +240,7 @@ public class RoleAssignmentPanel : UIObject
                     if (new_CharacterId != temp)
                     {
                         new_CharacterId = temp;
-                        DataStatic.player.AddWorkerStateDic((Fodder.Count + 4).ToString(), PlayerChangeItemCom._State.none + "_noraml");
+                        DataStatic.player.AddWorkerStateDic((Fodder.Count + 4).ToString(), PlayerChangeItemCom._State.none + "_normal");
                     }
                     isAssigned = true;
                 }
@@ -508,7 +508,7 @@ public class RoleAssignmentPanel : UIObject
                     if (new_CharacterId != temp)
                     {
                         new_CharacterId = temp;
-                        DataStatic.player.AddWorkerStateDic((currentPanel_index + offset).ToString(), PlayerChangeItemCom._State.none + "_noraml");
+                        DataStatic.player.AddWorkerStateDic((currentPanel_index + offset).ToString(), PlayerChangeItemCom._State.none + "_normal");
                     }
                     isAssigned = true;
                 }
