@@ -251,7 +251,7 @@ public class RoleAssignmentPanelCom : MonoBehaviour
 		ChangeButtonBtn = transform.Find("Root/ScrollRoot/VerticalLayoutRoot/JobRoot_blue/bg_blue/CharacterPanel/ButtonGroup/ChangeButton").GetComponent<Button>();
 		StopButtonBtn = transform.Find("Root/ScrollRoot/VerticalLayoutRoot/JobRoot_blue/bg_blue/CharacterPanel/ButtonGroup/StopButton").GetComponent<Button>();
 		StoppedButtonBtn = transform.Find("Root/ScrollRoot/VerticalLayoutRoot/JobRoot_blue/bg_blue/CharacterPanel/ButtonGroup/StoppedButton").GetComponent<Button>();
-		TitleTxt = transform.Find("Root/ScrollRoot/VerticalLayoutRoot/JobRoot_blue/bg_blue/CharacterPanel/TitleBG/Title").GetComponent<Text>();
+		SubTitleTxt = transform.Find("Root/ScrollRoot/VerticalLayoutRoot/JobRoot_blue/bg_blue/CharacterPanel/TitleBG/Title").GetComponent<Text>();
 		MilkImageImg = transform.Find("Root/ScrollRoot/VerticalLayoutRoot/JobRoot_blue/bg_blue/CharacterPanel/TitleBG/ItemImage/MilkImage").GetComponent<Image>();
 		FeedImageImg = transform.Find("Root/ScrollRoot/VerticalLayoutRoot/JobRoot_blue/bg_blue/CharacterPanel/TitleBG/ItemImage/FeedImage").GetComponent<Image>();
 		PackedImageImg = transform.Find("Root/ScrollRoot/VerticalLayoutRoot/JobRoot_blue/bg_blue/CharacterPanel/TitleBG/ItemImage/PackedImage").GetComponent<Image>();
