@@ -74,6 +74,7 @@ public class S0 : MonoBehaviour
                 AppStatic.fakedata = true;
             }
         }
+        www.Dispose();
         classThat = new ClassThatShowPopup();
         classThat.Init();
     }
