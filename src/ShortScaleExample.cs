@@ -10,7 +10,8 @@ public class ShortScaleExample : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		inputValue = double.Parse(inputTarget.text);
+		double parsed;
+		if (double.TryParse(inputTarget.text, out parsed)) inputValue = parsed;
 		outputTarget.text = ShortScaleString.parseDouble(inputValue, 1, 1000, true);
 	}
 }
