@@ -82,7 +82,6 @@ public class SupportBehavior : MonoBehaviour
                         {
                             if (m_cbs.Contains(cur))
                                 m_cbs.Remove(cur);
-                            RemoveCb(cur.m_cb);
                             cur.m_cb();
                         }
                     }
