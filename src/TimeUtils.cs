@@ -39,7 +39,7 @@ public class TimeUtils
         return (startZeroS ? (day.ToString("00") + ":") : ("")) +
              ((startZeroH) ? (hour.ToString("00") + ":") : ("")) +
              (min.ToString("00") + ":") +
-             sec.ToString(secStr);
+             ((int)(remainMS ? sec * 100 : sec)).ToString(secStr);
     }
     public static string GetBoostsTimeStrExact(float s)
     {
@@ -54,7 +54,7 @@ public class TimeUtils
         return (startZeroS ? (day.ToString("00") + "d") : ("")) +
              ((startZeroH) ? (hour.ToString("00") + "h") : ("")) +
              (min.ToString("00") + "m") +
-             sec.ToString("00") + "s";
+             ((int)sec).ToString("00") + "s";
     }
     /// <summary>
     /// 当前具体时间 如2018-01-02 14:30:59
