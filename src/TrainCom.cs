@@ -141,6 +141,7 @@ public class TrainCom : MonoBehaviour
             {
                 if(autoTrain!=null) StopCoroutine(autoTrain);
                 transform.position = StartPos;
+                trainModel.SetState(true, false);
                 signCom.OnTrainMoveOut();
                 EvtDispatcher.Trigger(Events.OnTrainMoveIn);
             }
