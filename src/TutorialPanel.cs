@@ -112,7 +112,7 @@ public class TutorialPanel : UIObject
 
     void OnUpdate()
     {
-        if (currentTutorial != null && currentTutorial.IsFinish())
+        if (isPlaying && currentTutorial != null && currentTutorial.IsFinish())
         {
             currentTutorial.Exit();
             index++;
@@ -129,7 +129,7 @@ public class TutorialPanel : UIObject
 
     void OnFinish()
     {
-        currentTutorial.Exit();
+        currentTutorial = null;
         finishCb?.Invoke();
     }
     
