@@ -254,9 +254,9 @@ public static class UnityExtension
     }
     public static void MoveToPerFrame(this Transform t, Vector3 p, float speed)
     {
-        // Each call moves speed * deltaTime toward p, so speed is in units per second. At exactly
-        // p the normalized direction is zero, and the transform stays where it is.
-        t.position += (p - t.position).normalized * speed * Time.deltaTime;
+        // Each call moves speed * deltaTime toward p, so speed is in units per second. A step
+        // longer than the remaining distance ends exactly at p, and at p the transform stays put.
+        t.position = Vector3.MoveTowards(t.position, p, speed * Time.deltaTime);
     }
 
     /// <summary>
