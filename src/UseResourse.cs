@@ -67,6 +67,11 @@ public class UseResourse : MonoBehaviour
         info.BaseCount = need[0];
         info.Package = need[1] != 0 || forceShow[1];
         info.PackageCount = need[1];
+        if (need.Count > 2)
+        {
+            info.Feed = need[2] != 0;
+            info.FeedCount = need[2];
+        }
         if (need.Count > 3)
         {
             info.Cheese = need[3] != 0 || forceShow[3];
