@@ -406,6 +406,7 @@ public class CakeMachiemCom : MonoBehaviour
         if (PackageGo.Contains(go))
         {
             PackageGo.Remove(go);
+            cakeMachiemModel.SetPackageBoxCount(PackageGo.Count);
             CheckPackageFull();
         }
     }
