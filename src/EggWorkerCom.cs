@@ -663,7 +663,7 @@ public class EggWorkerCom : BaseFSMCom
         }
         currentCharacter = currentId;
         anim = animators[currentId];
-        anim.SetFloat("run", onWait? 0 : moveAnimSpeed);
+        anim.SetFloat("run", ((!onWait && DOTween.IsTweening(transform)) ? moveAnimSpeed : 0));
     }
 
     public Vector3[] GetEnterMilkPath()

@@ -507,7 +507,7 @@ public class MilkWorkerCom : BaseFSMCom
             }
             currentCharacter = value;
             anim = animators[value];
-            anim.SetFloat("run", onWait ? 0 : moveAnimSpeed);
+            anim.SetFloat("run", ((!onWait && DOTween.IsTweening(transform)) ? moveAnimSpeed : 0));
         }
     }
     public Vector3 GetPackageTrans()
