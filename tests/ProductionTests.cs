@@ -700,4 +700,16 @@ public class ProductionTests
         EngineHost.Run(60 * 11);
         Assert.Equal(18, machine.ContainGo.Count);   // making cheese again
     }
+
+    [Fact]
+    public void CheeseTakenFromTheMachineStaysTakenInTheSave()
+    {
+        string dir = BootOver(w => w.cheeseMachiemModel.SetCheeseBoxCount(19));
+        CheeseMachine(new Vector3(-3, 0, 10)).gameObject.SetActive(true);
+        EngineHost.Run(10);
+        WalkTo(new Vector3(-4, 0, 7));   // along the cheese, with room for 10 in the bag
+        WalkTo(new Vector3(-10, 0, 7));
+        Assert.Equal(10, Player.GetBoxCount(BoxType.Cheese));
+        Assert.Equal(9, SavedWorld(dir).cheeseMachiemModel.GetCheeseBoxCount());
+    }
 }

@@ -20,7 +20,7 @@ public class SystemsTests
     static bool Shows(string path) => UI(path)?.gameObject.activeInHierarchy == true;
 
     // The player's last leave, as saved, moved `mins` minutes back (the clock of a test does not move).
-    static void LeftMinutesAgo(int mins)
+    internal static void LeftMinutesAgo(int mins)
     {
         PlayerRecordInfo record = Mgr.saveMgr.Load<PlayerRecordInfo>();
         record.lastLeaveGameDate = TimeUtils.GetDateTimeStr(DateTime.Now.AddMinutes(-mins));
