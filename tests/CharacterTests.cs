@@ -8,7 +8,7 @@ using Xunit;
 using static GameRun;
 using static LevelScene;
 
-// Jobs 35-38, workers and characters: worker posts assigned from the main panel, the player's
+// Workers and characters: worker posts assigned from the main panel, the player's
 // character changed and unlocked (coins, ads), the flash role's pad, Eve's pad at the train.
 public class CharacterTests
 {
@@ -28,7 +28,7 @@ public class CharacterTests
 
     static void TapCard(int id) => Tap(Object.FindObjectsOfType<CharacterBtnCom>().First(c => c.GetId() == id).gameObject);
 
-    // ---- 35 worker posts ----
+    // ---- worker posts ----
 
     [Fact]
     public void AWorkerPostGetsTheCharacterChosenForItAfterTheConfirm()
@@ -121,7 +121,7 @@ public class CharacterTests
         Assert.Equal("milk_normal", DataStatic.player.GetWorkerStateDic()["7"]);
     }
 
-    // ---- 36 the player's character ----
+    // ---- the player's character ----
 
     const string Cards = "UIRoot/PlayerChangePanel/Root/CharactListRoot/Horizon/";
     const string UnlockBtn = "UIRoot/PlayerChangePanel/Root/CharactShow/UnlockButton/Button";
@@ -255,7 +255,7 @@ public class CharacterTests
         Assert.Equal("none_normal", DataStatic.player.GetWorkerStateDic()["0"]);
     }
 
-    // ---- 37 the flash role ----
+    // ---- the flash role ----
 
     static int Role => DataStatic.player.GetCurRoleIndex();
 
@@ -346,7 +346,7 @@ public class CharacterTests
         Assert.Equal(2, DataStatic.player.GetWatchFlashTimes());
     }
 
-    // ---- 38 Eve at the train ----
+    // ---- Eve at the train ----
 
     // The train at its station with what its TrainCom looks up (as SaleAndLevelTests builds it,
     // without the statue worker): start and station points, the sign, the two sellers with their

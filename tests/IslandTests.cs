@@ -1,4 +1,4 @@
-// Job 59, the island game's parts no farm job reaches: its tutorial, boost panel, buffs, ball and
+// The island game's parts no farm job reaches: its tutorial, boost panel, buffs, ball and
 // recorder, opened through UIManager from the start or built as an island scene holds them.
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +27,7 @@ public class IslandTests
     class StackBuff : CountBuff { }
     class GameBuff : CountBuff { }
 
-    // 59: a tutorial of the four step kinds on TutorialPanel: a text until the player taps on, a
+    // A tutorial of the four step kinds on TutorialPanel: a text until the player taps on, a
     // closing hole over a target until the awaited event comes with the right value, the camera rig
     // brought to a target, a deferred action; then the finish callback, which saves the flag.
     [Fact]
@@ -81,7 +81,7 @@ public class IslandTests
         Assert.True(TutorialModel.GetTutorial(Mgr.saveMgr.Load<TutorialInfo>()).HasFinishSpeedBoostsTutorial());
     }
 
-    // 59: the boost panel over the mask: four boost kinds, too many to fit, so they scroll; no
+    // The boost panel over the mask: four boost kinds, too many to fit, so they scroll; no
     // running booster, so no count or time; the close button closes it with its mask and listeners.
     [Fact]
     public void TheSpeedBoostsPanelListsTheBoostsAndCloses()
@@ -107,7 +107,7 @@ public class IslandTests
         Assert.Empty(EvtDispatcher.evts[Events.OnSpeedBoostsChange].Concat(EvtDispatcher.evts[Events.OnSpeedBoostsCountsChange]));
     }
 
-    // 59: buffs ticked each frame by their owner: a repeat of a lasting buff lengthens it, a
+    // Buffs ticked each frame by their owner: a repeat of a lasting buff lengthens it, a
     // stacking one is added again; each ends once its time has passed, on enemy time unless it
     // runs on game time, and a buff of duration -1 lasts until all are stopped.
     [Fact]
@@ -139,7 +139,7 @@ public class IslandTests
         Assert.Empty(buffs.allbuffs);
     }
 
-    // 59: a ball sent to a point on the ground flies its arc (highest at half time), lands there,
+    // A ball sent to a point on the ground flies its arc (highest at half time), lands there,
     // bounces lower each time and comes to rest on the ground further on.
     [Fact]
     public void TheBallFliesBouncesAndComesToRest()
@@ -168,7 +168,7 @@ public class IslandTests
         Assert.True(ball.transform.position.x > 4);
     }
 
-    // 59: the recorder keeps a boat's pose, and its crane's, each frame with an event added on the
+    // The recorder keeps a boat's pose, and its crane's, each frame with an event added on the
     // way, and plays them back: the boat retraces its path, the event fires once, the boat's
     // behaviours rest while it plays and the callback comes at the recorded end.
     [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 using static GameRun;
 using static LevelScene;
 
-// Jobs 39-40: the quest list on the main panel, its titles and the quest gift, from the start.
+// The quest list on the main panel, its titles and the quest gift, from the start.
 public class QuestTests
 {
     const string Left = "UIRoot/MainGamePanel/Root/Top/Left/";
@@ -38,7 +38,7 @@ public class QuestTests
         });
     }
 
-    // ---- 39 quests ----
+    // ---- quests ----
 
     [Fact]
     public void TheFirstTitlesQuestsTickOffInTheLevelOpenTheNextTitleAndComeBackAfterARestart()
@@ -117,7 +117,7 @@ public class QuestTests
         Assert.False(EngineHost.TapUI(Left + "Quest/Bg"));
     }
 
-    // ---- 40 the quest gift ----
+    // ---- the quest gift ----
 
     [Fact]
     public void TheQuestGiftGivesRole18FromLevelFourAndRole19FromLevelFive()

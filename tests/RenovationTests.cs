@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static LevelScene;
 
-// Job 57, the house renovation leftover: BaseGameController's dismantle flow, its workers, TestMainGamePanel.
+// The house renovation leftover: BaseGameController's dismantle flow, its workers, TestMainGamePanel.
 public class RenovationTests
 {
     static System.Action<Transform> furnish;

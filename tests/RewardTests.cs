@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static LevelScene;
 
-// The ad car (job 42) and the drop balloon (job 45) in a level scene: the host's level (GameRun.Boot)
+// The ad car and the drop balloon in a level scene: the host's level (GameRun.Boot)
 // with only the objects their components look up added to it, the player walking by the joystick,
 // rewarded ads answered by the phone's ad service through "OppoReceiver".
 public class RewardTests

@@ -6,7 +6,7 @@ using Xunit;
 using static GameRun;
 using static LevelScene;
 
-// Jobs 1-7, 9-11: the start's screens, the level bootstrap, saves, data, texts, sounds, settings,
+// The start's screens, the level bootstrap, saves, data, texts, sounds, settings,
 // the cheat page, the HUD and the camera, driven from the start by taps as a player does.
 public class ScreenTests
 {
@@ -38,7 +38,7 @@ public class ScreenTests
         }
     }
 
-    // ---- 1 boot and the UI framework ----
+    // ---- boot and the UI framework ----
 
     [Fact]
     public void TheSettingsPanelOpensAboveTheMainPanelOverTheMaskAndCloses()
@@ -93,7 +93,7 @@ public class ScreenTests
         Assert.Null(Mgr.uiMgr.Get<LoadingPanel>());
     }
 
-    // ---- 2 entering a level ----
+    // ---- entering a level ----
 
     [Fact]
     public void TheNextLevelsSceneStartsWithItsMusicItsTruckAndShadowsBySetting()
@@ -148,7 +148,7 @@ public class ScreenTests
         Assert.True(truck.activeSelf);
     }
 
-    // ---- 3 save and load ----
+    // ---- save and load ----
 
     [Fact]
     public void CoinsLevelAndSettingsComeBackInTheNextRun()
@@ -196,7 +196,7 @@ public class ScreenTests
         Assert.Equal(900, DataStatic.player.GetCoin());
     }
 
-    // ---- 4 static data ----
+    // ---- static data ----
 
     [Fact]
     public void ATableCopyInTheDataFolderIsReadBeforeTheShippedOne()
@@ -214,7 +214,7 @@ public class ScreenTests
         Assert.Equal("Updated", DicStatic.GetCharacterById(shipped.m_CharacterData[0].Id).Name);
     }
 
-    // ---- 5 localization ----
+    // ---- localization ----
 
     static Dictionary<string, string> Zh() =>
         File.ReadAllLines(Application.dataPath + "/Resources/Localization/zh.txt")
@@ -244,7 +244,7 @@ public class ScreenTests
             Assert.Equal(SystemLanguage.ChineseSimplified, loc.GetFinalLang(lang));
     }
 
-    // ---- 6 music and sounds ----
+    // ---- music and sounds ----
 
     [Fact]
     public void TheLevelsMusicPlaysTapsSoundAndTheSwitchesAndSliderRuleThem()
@@ -305,7 +305,7 @@ public class ScreenTests
         Assert.NotNull(Playing("bgm_level2_1"));
     }
 
-    // ---- 7 settings ----
+    // ---- settings ----
 
     [Fact]
     public void EachSettingsToggleSavesAndShowsItsOtherButtonAndTheVolumeIsKept()
@@ -337,7 +337,7 @@ public class ScreenTests
         Assert.Equal(ShadowQuality.All, QualitySettings.shadows);
     }
 
-    // ---- 9 the cheat page ----
+    // ---- the cheat page ----
 
     [Fact]
     public void SixTapsOnTheSettingsTitleOpenTheCheatPageWhoseButtonsWork()
@@ -400,7 +400,7 @@ public class ScreenTests
         Assert.Equal(1, player.GetBoxCount(BoxType.Base));
     }
 
-    // ---- 10 the HUD ----
+    // ---- the HUD ----
 
     [Fact]
     public void TheHudCountsTheCarriedBoxesAndTheCoins()
@@ -435,7 +435,7 @@ public class ScreenTests
         }
     }
 
-    // ---- 11 the camera ----
+    // ---- the camera ----
 
     [Fact]
     public void TheCameraFollowsThePlayerAndPansToANewUnlockAndBackWithTheJoystickHidden()

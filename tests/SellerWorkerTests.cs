@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static LevelScene;
 
-// Job 34 in a level scene: the egg worker (eggs and milk to the cake machine, cakes to the factory)
+// In a level scene: the egg worker (eggs and milk to the cake machine, cakes to the factory)
 // and the shop and ship sellers, with only the objects their components look up added to the level.
 public class SellerWorkerTests
 {

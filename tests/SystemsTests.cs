@@ -49,7 +49,7 @@ public class SystemsTests
         Assert.True(GameRun.Boot());
     }
 
-    // 46: the machine dialog, as WorkTableUse, StartOpenMilkUse, OpenPackage/CheeseMachiemUse and
+    // The machine dialog, as WorkTableUse, StartOpenMilkUse, OpenPackage/CheeseMachiemUse and
     // LandExpandUseCom open it: the title, text and picture of the machine type; Get closes it.
     [Fact]
     public void TheMachineDialogShowsThePageOfEachMachineType()
@@ -71,7 +71,7 @@ public class SystemsTests
         Assert.Null(UI("MachineDirection"));
     }
 
-    // 46: at level 4 the truck opens its three-page guide once: pages by taps, one lit dot per
+    // At level 4 the truck opens its three-page guide once: pages by taps, one lit dot per
     // page (none on the last), Get closes it and its mask; the truck's next start does not reopen it.
     [Fact]
     public void TheTruckAtLevel4ShowsItsThreePagesOnce()
@@ -97,7 +97,7 @@ public class SystemsTests
         Assert.Null(Mgr.uiMgr.Get<AfterTruckDirectionPanel>());
     }
 
-    // 46: the guide after the feed worker's unlock, opened as FeedWorkerCom.StopFollow opens it:
+    // The guide after the feed worker's unlock, opened as FeedWorkerCom.StopFollow opens it:
     // its button starts it, each page takes taps only once its picture has faded in, and the third
     // tap on the second page closes it.
     [Fact]
@@ -126,7 +126,7 @@ public class SystemsTests
         Assert.Null(UI("Mask"));
     }
 
-    // 46: in level 1 the drag guide shows until the player moves, and again after 3 s standing still;
+    // In level 1 the drag guide shows until the player moves, and again after 3 s standing still;
     // from level 2 on it never shows.
     [Fact]
     public void TheDragGuideShowsInLevel1UntilThePlayerMovesAndAfterStandingStill()
@@ -150,7 +150,7 @@ public class SystemsTests
         Assert.False(Shows(guide));
     }
 
-    // 47: the next start counts the minutes since the player left (what TrainCom reads at its
+    // The next start counts the minutes since the player left (what TrainCom reads at its
     // start); switching away and quitting record a new leave time.
     [Fact]
     public void LeavingRecordsTheLeaveTimeAndTheNextStartCountsTheMinutesAway()
@@ -183,7 +183,7 @@ public class SystemsTests
         Assert.Equal(0, PlayerRecordModel.GetPlayerRecord(record).GetOfflineMins());
     }
 
-    // 52: the rating panel as its code offers it: "like it?" first; yes opens the store page, and
+    // The rating panel as its code offers it: "like it?" first; yes opens the store page, and
     // after any answer it is not offered again.
     [Fact]
     public void TheRatingPanelOpensTheStorePageOnYesAndIsNotOfferedAgain()
@@ -221,7 +221,7 @@ public class SystemsTests
         Assert.False(SavedRecord().CanRatingPopup());
     }
 
-    // 53: the quit panel as its code offers it: yes saves the player and quits the application.
+    // The quit panel as its code offers it: yes saves the player and quits the application.
     [Fact]
     public void QuitYesSavesThePlayerAndQuits()
     {
@@ -248,7 +248,7 @@ public class SystemsTests
         Assert.False(EngineHost.QuitRequested);
     }
 
-    // 54: daily sign-in through SignupUtils: once a day, counting the days.
+    // Daily sign-in through SignupUtils: once a day, counting the days.
     [Fact]
     public void SignInWorksOnceADay()
     {
@@ -275,7 +275,7 @@ public class SystemsTests
         Assert.False(PlayerRecordModel.GetPlayerRecord(record).CanSignup());
     }
 
-    // 55: the drop-resource offer as its code offers it: the resource's picture, title and amount;
+    // The drop-resource offer as its code offers it: the resource's picture, title and amount;
     // the video's reward runs the offer's action and closes it.
     [Fact]
     public void TheDropOfferGivesItsRewardAfterTheVideo()
@@ -312,7 +312,7 @@ public class SystemsTests
         Assert.False(rewarded);
     }
 
-    // 55: the tip toast shows its text, plays its animation back after its time and closes.
+    // The tip toast shows its text, plays its animation back after its time and closes.
     [Fact]
     public void TheTipToastShowsItsTextForItsTimeAndCloses()
     {
@@ -325,7 +325,7 @@ public class SystemsTests
         Assert.Null(UI("TipPanel"));
     }
 
-    // 55: the finger effect jumps to the finger on OnClickSpeedUp and fades out.
+    // The finger effect jumps to the finger on OnClickSpeedUp and fades out.
     [Fact]
     public void TheFingerEffectFollowsTheFingerAndFades()
     {
@@ -345,7 +345,7 @@ public class SystemsTests
         Assert.Equal(0.8f, finger.transform.localScale.x, 3);
     }
 
-    // 50: the screen fits on the stand-in's screen (an Android phone): the iPad and iPhone-notch
+    // The screen fits on the stand-in's screen (an Android phone): the iPad and iPhone-notch
     // fits leave their panel alone.
     [Fact]
     public void TheScreenFitsFollowTheStandInsScreen()
@@ -364,7 +364,7 @@ public class SystemsTests
         Assert.Equal(new Vector3(0, 50, 0), device.localPosition);
     }
 
-    // 50: progress bars: the sized bar jumps to its value (clamped, two decimals) or glides there
+    // Progress bars: the sized bar jumps to its value (clamped, two decimals) or glides there
     // when smooth, the fill bars fill, and the circle fills over its time and goes.
     [Fact]
     public void ProgressBarsShowTheirValues()
@@ -405,7 +405,7 @@ public class SystemsTests
         Assert.True(circleGo == null);
     }
 
-    // 50: the roll number spins up, and once a result is chosen slows down to it and reports it.
+    // The roll number spins up, and once a result is chosen slows down to it and reports it.
     [Fact]
     public void TheRollNumberStopsOnTheChosenText()
     {
@@ -427,7 +427,7 @@ public class SystemsTests
         Assert.Contains(roll.textObjs, o => o.transform.Find("TextNum").GetComponent<Text>().text == "7" && Mathf.Abs(o.transform.localPosition.y) < roll.num_height / 2);
     }
 
-    // 50: red points: a tap on a button toggles its point; a lit point lights its parents, which
+    // Red points: a tap on a button toggles its point; a lit point lights its parents, which
     // clear only once none of their children is lit.
     [Fact]
     public void RedPointsLightTheirParentsUntilAllChildrenAreClear()
@@ -464,7 +464,7 @@ public class SystemsTests
         return path;
     }
 
-    // 56: a scene that lists bundles: the scene manager has the cache load each one from the data
+    // A scene that lists bundles: the scene manager has the cache load each one from the data
     // folder (asset manager, load manager, local loader) and finishes only once they are in.
     [Fact]
     public void ASceneChangeLoadsItsBundlesFromTheDataFolderFirst()
@@ -483,7 +483,7 @@ public class SystemsTests
         Assert.False(Mgr.cacheMgr.IsLoadingAsset());
     }
 
-    // 56: web loads run on local file URLs (the stand-in's web reaches files only): the file is
+    // Web loads run on local file URLs (the stand-in's web reaches files only): the file is
     // saved to its path (folders made), two callers of one URL share the download, the list form
     // reports all paths, and UpdateFile replaces its old copy.
     [Fact]
@@ -516,7 +516,7 @@ public class SystemsTests
         Assert.Equal("new", File.ReadAllText(local));
     }
 
-    // 56: local loads: callers of one path share one load and get the finished request; a missing
+    // Local loads: callers of one path share one load and get the finished request; a missing
     // file reports its error; a stopped load calls nobody.
     [Fact]
     public void LocalLoadsShareAPathReportMissingFilesAndStop()
@@ -534,7 +534,7 @@ public class SystemsTests
         Assert.Equal(new[] { "text", "second", "HTTP/1.1 404 Not Found" }, got);
     }
 
-    // 56: the web manager's requests, pointed at this machine's files, give the text or the error.
+    // The web manager's requests, pointed at this machine's files, give the text or the error.
     [Fact]
     public void WebRequestsGiveTheirTextOrTheirError()
     {
@@ -547,7 +547,7 @@ public class SystemsTests
         Assert.Equal(new[] { "{}", "error HTTP/1.1 404 Not Found" }, got);
     }
 
-    // 56: the install referrer, asked of the phone's Java helper, comes back once.
+    // The install referrer, asked of the phone's Java helper, comes back once.
     [Fact]
     public void TheInstallReferrerComesBackFromTheJavaHelper()
     {

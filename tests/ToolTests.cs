@@ -1,4 +1,4 @@
-// Job 60, the debug and tool parts: the localization key list, the red-point test driver and the
+// The debug and tool parts: the localization key list, the red-point test driver and the
 // mesh merge, opened through UIManager from the start or built as a scene holds them.
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +10,7 @@ public class ToolTests
 {
     static Transform UI(string path) => GameObject.Find("UIRoot").transform.Find(path);
 
-    // 60: one row per localization key, key and text (line breaks shown as \n), under the hidden
+    // One row per localization key, key and text (line breaks shown as \n), under the hidden
     // template; the list scrolls back to its top once laid out; Exit closes it.
     [Fact]
     public void TheLocalizationTestPanelListsEveryKey()
@@ -35,7 +35,7 @@ public class ToolTests
         Assert.Null(UI("TestLocalizationPanel"));
     }
 
-    // 60: RedPointTest at its start clears every point it is given, then lights its own one: that
+    // RedPointTest at its start clears every point it is given, then lights its own one: that
     // point and its parent show their dots, the others not.
     [Fact]
     public void TheRedPointTestLightsItsPointAfterClearingAll()
@@ -68,7 +68,7 @@ public class ToolTests
         Assert.True(RedPointHandler.IsNodeRed("mail") && !RedPointHandler.IsNodeRed("shop"));
     }
 
-    // 60: ExportMesh's merge (an editor tool; nothing in the game calls it): the meshes of a model's
+    // ExportMesh's merge (an editor tool; nothing in the game calls it): the meshes of a model's
     // parts combined, in world space, into one mesh on the model, drawn with the Koala material.
     [Fact]
     public void ExportMeshMergesAModelsMeshes()

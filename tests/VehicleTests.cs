@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static LevelScene;
 
-// Job 58, the construction and oil vehicles and tools of the studio's other games: each built as
+// The construction and oil vehicles and tools of the studio's other games: each built as
 // its scene holds it (tags, colliders, meshes and Inspector references), driven by frames, held
 // keys and finger gestures through the stand-in.
 public class VehicleTests

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static LevelScene;
 
-// The auto workers (job 34) in a level scene: the host's level (GameRun.Boot) with the machines and
+// The auto workers in a level scene: the host's level (GameRun.Boot) with the machines and
 // the workers as the level root holds them, enabled by BaseIncGameController at their tech level.
 public class WorkerTests
 {
