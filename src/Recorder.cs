@@ -1,249 +1,219 @@
-/*
- * Records a GameObject's local position, rotation and scale from SupportBehavior's late-update
- * list into a dictionary keyed by elapsed time, together with any pending Recorder event string,
- * and then replays it. Play stops recording and copies the keys. Each fixed update advances a
- * speed-scaled clock and lets RefreshFrame interpolate between the two keys around it, firing each
- * stored event once. Past the last key the object snaps to the final frame and the end callback
- * runs.
- */
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-public struct RecordFrame
-{
-	public float sec;
-	public Vector3 pos;
-	public Quaternion rot;
-	public Vector3 scale;
-	public string evtData;
-	public RecordFrame(float t, Vector3 p, Quaternion r, Vector3 s, string e = "")
-	{
-		sec = t;
-		pos = p;
-		rot = r;
-		scale = s;
-		evtData = e;
-	}
-}
-public class RecordStateList
-{
-	public Dictionary<float, RecordFrame> frames = new Dictionary<float, RecordFrame>();
-	/// <summary>
-	/// Copied by Play; RefreshFrame expects ascending keys, which is the order Record adds them.
-	/// </summary>
-	public List<float> frameKeys = new List<float>();
-	public bool isDispose;
-	private GameObject go;
-	private float playSpd = 1f;
-	private float startRecordTime;
-	private float startPlayTime;
-	private bool stoped;
-	private Action endCb;
-	private RecordFrame lastFrame;
-	private float currentTime;
-	public RecordStateList(GameObject g)
-	{
-		go = g;
-	}
-	public void Start()
-	{
-		// Stop and Reset overwrite lastFrame; playback shows it once it passes the last key.
-		lastFrame = new RecordFrame(Time.unscaledTime - startRecordTime, go.transform.localPosition, go.transform.localRotation, go.transform.localScale, "");
-		startRecordTime = Time.unscaledTime;
-		Record();
-		if (SupportBehavior.inst != null)
-		{
-			SupportBehavior.inst.m_onLateUpdate.Add(Record);
-		}
-	}
-	public void Record()
-	{
-		if (go == null)
-		{
-			// Flagging disposal makes a later Play report its end at once instead of moving a
-			// destroyed object.
-			Stop();
-			isDispose = true;
-		}
-		else if (!frames.ContainsKey(Time.unscaledTime - startRecordTime))
-		{
-			// Two calls at the same unscaled timestamp share one key, so only the first is stored.
-			frames.Add(Time.unscaledTime - startRecordTime, new RecordFrame(Time.unscaledTime - startRecordTime, go.transform.localPosition, go.transform.localRotation, go.transform.localScale));
-			// A pending event is tied to this frame's time and then cleared, so each event is
-			// stored only once.
-			if (!string.IsNullOrEmpty(Recorder.lastEventStr))
-			{
-				Recorder.allEvents.Add(Time.unscaledTime - startRecordTime, Recorder.lastEventStr);
-				Recorder.lastEventStr = "";
-			}
-		}
-	}
-	public void Stop()
-	{
-		if (go != null)
-		{
-			lastFrame = new RecordFrame(Time.unscaledTime - startRecordTime, go.transform.localPosition, go.transform.localRotation, go.transform.localScale);
-		}
-		stoped = true;
-		if (SupportBehavior.inst != null)
-		{
-			SupportBehavior.inst.m_onLateUpdate.Remove(Record);
-		}
-	}
-	public void Play(Action playEndCb, float spd = 1f)
-	{
-		if (!stoped)
-		{
-			Stop();
-		}
-		endCb = playEndCb;
-		playSpd = spd;
-		startPlayTime = Time.time;
-		frameKeys = new List<float>(frames.Keys);
-		// Starting the clock at startPlayTime makes t the plain sum of playSpd x deltaTime: speed
-		// 0.5 over one second of updates gives t 0.5.
-		currentTime = startPlayTime;
-		PlayPreframe();
-		if (SupportBehavior.inst != null)
-		{
-			SupportBehavior.inst.m_onFixedUpdate.Add(PlayPreframe);
-		}
-	}
-	public void SetSpeed(float spd)
-	{
-		// Clamped to 0..1 here, while Play takes its speed unclamped.
-		playSpd = Mathf.Clamp(spd, 0f, 1f);
-	}
-	public void PlayPreframe()
-	{
-		try
-		{
-			if (!isDispose)
-			{
-				currentTime += playSpd * Time.deltaTime;
-				float t = currentTime - startPlayTime;
-				bool hasCb = false;
-				Action cb = delegate
-				{
-					if (!hasCb)
-					{
-						hasCb = true;
-						if (SupportBehavior.inst != null)
-						{
-							SupportBehavior.inst.m_onFixedUpdate.Remove(PlayPreframe);
-						}
-						endCb();
-					}
-				};
-				if (go != null)
-				{
-					RefreshFrame(t, frames, delegate
-					{
-						cb();
-					});
-				}
-				else
-				{
-					cb();
-				}
-			}
-			else
-			{
-				if (SupportBehavior.inst != null)
-				{
-					SupportBehavior.inst.m_onFixedUpdate.Remove(PlayPreframe);
-				}
-				endCb();
-			}
-		}
-		catch (Exception ex)
-		{
-			// On an exception, playback is unhooked and logged, but endCb is not called.
-			if (SupportBehavior.inst != null)
-			{
-				SupportBehavior.inst.m_onFixedUpdate.Remove(PlayPreframe);
-			}
-			Debug.LogError("!Error!" + ex);
-		}
-	}
-	public void Reset()
-	{
-		if (go != null)
-		{
-			lastFrame = new RecordFrame(Time.unscaledTime - startRecordTime, go.transform.localPosition, go.transform.localRotation, go.transform.localScale);
-		}
-	}
-	public void Dispose()
-	{
-		if (SupportBehavior.inst != null)
-		{
-			SupportBehavior.inst.m_onFixedUpdate.Remove(PlayPreframe);
-			SupportBehavior.inst.m_onLateUpdate.Remove(Record);
-		}
-		frames.Clear();
-		lastFrame = default(RecordFrame);
-		isDispose = true;
-	}
-	private void RefreshFrame(float t, Dictionary<float, RecordFrame> dic, Action cb)
-	{
-		// With keys 0, 0.02, 0.05 and t 0.03, index 0 passes through and index 1 brackets t with
-		// fraction (0.03 - 0.02) / 0.03 ≈ 0.33. An exact key match snaps to that key.
-		for (int i = 0; i < frameKeys.Count; i++)
-		{
-			string keyEvt;
-			if (frameKeys[i] <= t && Recorder.allEvents.TryGetValue(frameKeys[i], out keyEvt) && !string.IsNullOrEmpty(keyEvt) && !Recorder.playedEvents.Contains(frameKeys[i]))
-			{
-				EvtDispatcher.Trigger(Events.RecordEvent, keyEvt);
-				Recorder.playedEvents.Add(frameKeys[i]);
-			}
-			if (i + 1 < frameKeys.Count)
-			{
-				if (t == frameKeys[i])
-				{
-					go.transform.localPosition = dic[frameKeys[i]].pos;
-					go.transform.localRotation = dic[frameKeys[i]].rot;
-					go.transform.localScale = dic[frameKeys[i]].scale;
-					return;
-				}
-				if (frameKeys[i] < t && frameKeys[i + 1] > t)
-				{
-					float num = frameKeys[i];
-					float num2 = frameKeys[i + 1];
-					RecordFrame recordFrame = dic[num];
-					RecordFrame recordFrame2 = dic[num2];
-					float num3 = (t - num) / (num2 - num);
-					go.transform.localPosition = recordFrame.pos + (recordFrame2.pos - recordFrame.pos) * num3;
-					go.transform.localRotation = Quaternion.Lerp(recordFrame.rot, recordFrame2.rot, num3);
-					go.transform.localScale = recordFrame.scale + (recordFrame2.scale - recordFrame.scale) * num3;
-					string value;
-					// playedEvents limits each key's event to one trigger across fixed updates.
-					if (Recorder.allEvents.TryGetValue(num, out value) && !string.IsNullOrEmpty(value) && !Recorder.playedEvents.Contains(num))
-					{
-						EvtDispatcher.Trigger(Events.RecordEvent, value);
-						Recorder.playedEvents.Add(num);
-					}
-					return;
-				}
-				if (t <= frameKeys[0])
-				{
-					go.transform.localPosition = dic[frameKeys[0]].pos;
-					go.transform.localRotation = dic[frameKeys[0]].rot;
-					go.transform.localScale = dic[frameKeys[0]].scale;
-					return;
-				}
-				continue;
-			}
-			// Reaching the last index, when t equals or passes the last key, snaps to lastFrame
-			// and ends playback.
-			go.transform.localPosition = lastFrame.pos;
-			go.transform.localRotation = lastFrame.rot;
-			go.transform.localScale = lastFrame.scale;
-			cb();
-			return;
-		}
-		// With no keys the loop never runs, so the object snaps to lastFrame without calling cb.
-		go.transform.localPosition = lastFrame.pos;
-		go.transform.localRotation = lastFrame.rot;
-		go.transform.localScale = lastFrame.scale;
-	}
+
+/// <summary>
+/// 记录器
+/// </summary>
+public class Recorder{
+
+    public static bool isRecording = false;                                 //是否正在记录
+    public static float startTime = 0f;                                     //开始记录的时间
+    public static List<Recorder> allRecords = new List<Recorder>();         //记录器集合，一一对应需要记录的GameObject
+    public static Dictionary<float,string> allEvents = new Dictionary<float,string>();    //时间参数集合
+    public static List<float> playedEvents = new List<float>();             //已经触发的参数
+    public static string lastEventStr = "";             //最后添加的事件
+
+    /// <summary>
+    /// 遍历GameObject下的全部子物体并加入到RecordStateList中
+    /// </summary>
+    public Dictionary<GameObject, RecordStateList> records = new Dictionary<GameObject, RecordStateList>();
+    GameObject root;
+    /// <summary>
+    /// 构造函数
+    /// </summary>
+    /// <param name="go"></param>
+    public Recorder(GameObject go)
+    {
+        root = go;
+        Clear();
+    }
+    /// <summary>
+    /// 清空记录键值对
+    /// </summary>
+    public void Clear()
+    {
+        records.Clear();
+        root.IterateGameObject(g =>
+        {
+            records.Add(g, new RecordStateList(g));
+        });
+    }
+    /// <summary>
+    /// 开始记录
+    /// </summary>
+    public void StartRecord()
+    {
+        Clear();
+        foreach (var kvp in records)
+        {
+            kvp.Value.Start();
+        }
+    }
+    /// <summary>
+    /// 设置速度比值
+    /// </summary>
+    /// <param name="spd"></param>
+    public void SetSpeed(float spd)
+    {
+        foreach (var kvp in records)
+        {
+            kvp.Value.SetSpeed(spd);
+        }
+    }
+    /// <summary>
+    /// 停止记录
+    /// </summary>
+    public void Stop()
+    {
+        foreach (var kvp in records)
+        {
+            kvp.Value.Stop();
+        }
+    }
+    /// <summary>
+    /// 释放
+    /// </summary>
+    public void Dispose()
+    {
+        foreach (var kvp in records)
+        {
+            kvp.Value.Dispose();
+        }
+        records.Clear();
+        root = null;
+    }
+    /// <summary>
+    /// 记录回放
+    /// </summary>
+    /// <param name="spd">速度比</param>
+    public void Play(float spd, System.Action cb)
+    {
+        int cbNum = 0;
+
+        var keys = new List<GameObject>(records.Keys);
+        for (int i = 0; i < keys.Count; i++)
+        {
+            if (keys[i] == null)
+            {
+                records.Remove(keys[i]);
+            }
+        }
+
+        var comps = root.GetComponents<Behaviour>();
+        for (int i = 0; i < comps.Length; i++)
+        {
+            comps[i].enabled = false;
+        }
+        foreach (var kvp in records)
+        {
+            kvp.Value.Play(()=> {
+                cbNum++;
+                if (cbNum >= records.Count)
+                {
+                    for (int i = 0; i < comps.Length; i++)
+                    {
+                        comps[i].enabled = true;
+                    }
+                    foreach (var kvp2 in records)
+                    {
+                        kvp2.Value.Reset();
+                    }
+                    cb();
+                }
+            }, spd);
+        }
+    }
+    /// <summary>
+    /// 记录
+    /// </summary>
+    /// <param name="objs">需要记录的gameobject</param>
+    public static void Record(List<GameObject> objs)
+    {
+        ClearAllRecords();
+        isRecording = true;
+        startTime = Time.time;
+        for (int i = 0; i < objs.Count; i++)
+        {
+            Recorder rec = new Recorder(objs[i]);
+            allRecords.Add(rec);
+            rec.StartRecord();
+        }
+    }
+    /// <summary>
+    /// 停止记录
+    /// </summary>
+    public static void StopRecord()
+    {
+        isRecording = false;
+        startTime = 0;
+        for (int i = 0; i < allRecords.Count; i++)
+        {
+            allRecords[i].Stop();
+        }
+    }
+    /// <summary>
+    /// 添加事件，参数为事件内容字符串
+    /// </summary>
+    /// <param name="evt">添加事件，参数为事件内容字符串</param>
+    public static void AddEvent(string evt)
+    {
+        lastEventStr = evt;
+    }
+    /// <summary>
+    /// 设置速度的间接入口
+    /// </summary>
+    /// <param name="spd">按比值设置速度</param>
+    public static void SetSpd(float spd)
+    {
+        for (int i = 0; i < allRecords.Count; i++)
+        {
+            allRecords[i].SetSpeed(spd);
+        }
+    }
+    /// <summary>
+    /// 开始回放
+    /// </summary>
+    /// <param name="spd">按比值设置速度</param>
+    public static void ReplayRecord(float spd, Action cb)
+    {
+        isRecording = false;
+        startTime = 0;
+        lastEventStr = "";
+        playedEvents.Clear();
+        int id = 0;
+        for (int i = 0; i < allRecords.Count; i++)
+        {
+            allRecords[i].Play(spd, () =>
+            {
+                id++;
+                if(id == allRecords.Count)
+                {
+                    cb();
+                }
+            });
+        }
+    }
+    /// <summary>
+    /// 静态参数释放
+    /// </summary>
+    private static void StaticDispose()
+    {
+        allEvents.Clear();
+        allRecords.Clear();
+        playedEvents.Clear();
+        lastEventStr = "";
+    }
+    /// <summary>
+    /// 清空记录
+    /// </summary>
+    public static void ClearAllRecords()
+    {
+        isRecording = false;
+        for (int i = 0; i < allRecords.Count; i++)
+        {
+            allRecords[i].Dispose();
+        }
+        StaticDispose();
+    }
 }
