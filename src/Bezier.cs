@@ -20,9 +20,9 @@ public class Bezier
 	{
 		// Clamped fraction of the duration; at sec = m_time/2 the result is 0.25 start + 0.5
 		// middle + 0.25 end.
-		float num = Mathf.Clamp(sec / m_time, 0f, 1f);
-		Vector3 vector = m_start + (m_middle - m_start) * num;
-		Vector3 vector2 = m_middle + (m_end - m_middle) * num;
-		return (vector2 - vector) * num + vector;
+		float lerp = Mathf.Clamp(sec / m_time, 0f, 1f);
+		Vector3 startToMiddle = m_start + (m_middle - m_start) * lerp;
+		Vector3 middleToEnd = m_middle + (m_end - m_middle) * lerp;
+		return (middleToEnd - startToMiddle) * lerp + startToMiddle;
 	}
 }

@@ -21,22 +21,22 @@ public class EvtDispatcher
 	{
 		if (evts.ContainsKey(evt))
 		{
-			List<Action<object[]>> list = evts[evt];
-			if (list.Count > 0)
+			List<Action<object[]>> listeners = evts[evt];
+			if (listeners.Count > 0)
 			{
 				// Walking backwards lets a listener remove itself during dispatch without shifting
 				// entries not yet visited.
-				for (int num = list.Count - 1; num > -1; num--)
+				for (int i = listeners.Count - 1; i > -1; i--)
 				{
-					if (list[num] != null)
+					if (listeners[i] != null)
 					{
 						try
 						{
-							list[num](param);
+							listeners[i](param);
 						}
-						catch (Exception arg)
+						catch (Exception ex)
 						{
-							Debug.LogError("Event is Trigger:" + evt.ToString() + ":" + arg);
+							Debug.LogError("Event is Trigger:" + evt.ToString() + ":" + ex);
 						}
 					}
 					else
@@ -54,9 +54,9 @@ public class EvtDispatcher
 	{
 		if (evts.ContainsKey(evt))
 		{
-			for (int num = evts[evt].Count - 1; num > -1; num--)
+			for (int i = evts[evt].Count - 1; i > -1; i--)
 			{
-				if (evts[evt][num] == cb)
+				if (evts[evt][i] == cb)
 				{
 					evts[evt].Remove(cb);
 				}

@@ -27,8 +27,8 @@ public class MathPath
 	public virtual float GetCurrentPathLastSec(float z)
 	{
 		// Start z 0, end z 10 and time 2 give speed 5, so z = 4 leaves 1.2 seconds.
-		float num = Mathf.Abs((m_end - m_start).z) / m_time;
-		return Mathf.Abs(z - m_end.z) / num;
+		float zSpeed = Mathf.Abs((m_end - m_start).z) / m_time;
+		return Mathf.Abs(z - m_end.z) / zSpeed;
 	}
 	public virtual Vector3 GetPointAroundZ(float z)
 	{

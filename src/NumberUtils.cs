@@ -20,12 +20,12 @@ public static class NumberUtils
 	{
 		d1 *= new BigInteger(10000);
 		// 1 / 3 becomes 10000 / 3 = 3333, returned as 0.3333.
-		BigInteger bigInteger = BigInteger.Divide(d1, d2);
-		if (bigInteger >= new BigInteger(float.MaxValue))
+		BigInteger quotient = BigInteger.Divide(d1, d2);
+		if (quotient >= new BigInteger(float.MaxValue))
 		{
 			throw new System.Exception("result float too large!");
 		}
-		return (float)(float)bigInteger / 10000f;
+		return (float)quotient / 10000f;
 	}
 	public static BigInteger PowBigInt(this float n, int x)
 	{
@@ -33,15 +33,15 @@ public static class NumberUtils
 		{
 			return new BigInteger(Mathf.Pow(n, x));
 		}
-		int num = x;
-		int num2 = 0;
+		int finiteExp = x;
+		int peeledExp = 0;
 		// Peels five off the exponent until the float power is finite, then multiplies by the
 		// recursively built remainder.
-		while (Mathf.Pow(n, num) == float.PositiveInfinity && num >= 1)
+		while (Mathf.Pow(n, finiteExp) == float.PositiveInfinity && finiteExp >= 1)
 		{
-			num -= 5;
-			num2 += 5;
+			finiteExp -= 5;
+			peeledExp += 5;
 		}
-		return new BigInteger(Mathf.Pow(n, num)) * PowBigInt(n, num2);
+		return new BigInteger(Mathf.Pow(n, finiteExp)) * PowBigInt(n, peeledExp);
 	}
 }

@@ -18,14 +18,14 @@ public class Radar : MathPath
 		m_end = end;
 		m_time = time;
 		G = g;
-		Vector3 vector = end - start;
+		Vector3 delta = end - start;
 		if (m_time != 0f)
 		{
-			m_xspeed = vector.x / m_time;
-			m_zspeed = vector.z / m_time;
+			m_xspeed = delta.x / m_time;
+			m_zspeed = delta.z / m_time;
 			// Solves y(T) = vy T - G T²/2 = dy; dy 0, T 2 and G 10 give vy 10 and an apex of
 			// height 5 at t 1.
-			m_yspeed = vector.y / m_time + G * m_time / 2f;
+			m_yspeed = delta.y / m_time + G * m_time / 2f;
 		}
 		else
 		{
@@ -37,10 +37,10 @@ public class Radar : MathPath
 	}
 	public override Vector3 GetPointAt(float sec)
 	{
-		Vector3 vector = m_start + new Vector3(m_xspeed * sec, m_yspeed * sec - G * sec * sec * 0.5f, m_zspeed * sec);
-		if (!float.IsNaN(vector.x) && !float.IsInfinity(vector.x) && !float.IsNaN(vector.y) && !float.IsInfinity(vector.y) && !float.IsNaN(vector.z) && !float.IsInfinity(vector.z))
+		Vector3 point = m_start + new Vector3(m_xspeed * sec, m_yspeed * sec - G * sec * sec * 0.5f, m_zspeed * sec);
+		if (!float.IsNaN(point.x) && !float.IsInfinity(point.x) && !float.IsNaN(point.y) && !float.IsInfinity(point.y) && !float.IsNaN(point.z) && !float.IsInfinity(point.z))
 		{
-			return vector;
+			return point;
 		}
 		// Any NaN or infinite component collapses the whole result to the origin.
 		return Vector3.zero;
