@@ -131,15 +131,15 @@ public class NetworkTimer : MonoBehaviour
         //Checking for a good response
         char[] spearator = { ' ' };
         DateTime dat = new DateTime();
-        String str1 = Encoding.ASCII.GetString(buffer, 0, bytesRead);
-        Debug.LogError("ntp time:" + str1);
+        String response = Encoding.ASCII.GetString(buffer, 0, bytesRead);
+        Debug.LogError("ntp time:" + response);
 
-        if (str1.Equals(string.Empty) || str1.Equals(" "))
+        if (response.Equals(string.Empty) || response.Equals(" "))
         {
-            Debug.LogError("str1 = " + str1);
+            Debug.LogError("str1 = " + response);
             return dat;
         }
-        String[] tmpStrArray = str1.Split(spearator);
+        String[] tmpStrArray = response.Split(spearator);
 
         // Checking  Date and Time string format.
         if (tmpStrArray.Length < 3 || !System.DateTime.TryParse(tmpStrArray[1] + " " + tmpStrArray[2], out dat))

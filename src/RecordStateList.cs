@@ -207,20 +207,20 @@ public class RecordStateList
 				}
 				if (frameKeys[i] < t && frameKeys[i + 1] > t)
 				{
-					float num = frameKeys[i];
-					float num2 = frameKeys[i + 1];
-					RecordFrame recordFrame = dic[num];
-					RecordFrame recordFrame2 = dic[num2];
-					float num3 = (t - num) / (num2 - num);
-					go.transform.localPosition = recordFrame.pos + (recordFrame2.pos - recordFrame.pos) * num3;
-					go.transform.localRotation = Quaternion.Lerp(recordFrame.rot, recordFrame2.rot, num3);
-					go.transform.localScale = recordFrame.scale + (recordFrame2.scale - recordFrame.scale) * num3;
-					string value;
+					float fromKey = frameKeys[i];
+					float toKey = frameKeys[i + 1];
+					RecordFrame fromFrame = dic[fromKey];
+					RecordFrame toFrame = dic[toKey];
+					float lerp = (t - fromKey) / (toKey - fromKey);
+					go.transform.localPosition = fromFrame.pos + (toFrame.pos - fromFrame.pos) * lerp;
+					go.transform.localRotation = Quaternion.Lerp(fromFrame.rot, toFrame.rot, lerp);
+					go.transform.localScale = fromFrame.scale + (toFrame.scale - fromFrame.scale) * lerp;
+					string fromKeyEvt;
 					// playedEvents limits each key's event to one trigger across fixed updates.
-					if (Recorder.allEvents.TryGetValue(num, out value) && !string.IsNullOrEmpty(value) && !Recorder.playedEvents.Contains(num))
+					if (Recorder.allEvents.TryGetValue(fromKey, out fromKeyEvt) && !string.IsNullOrEmpty(fromKeyEvt) && !Recorder.playedEvents.Contains(fromKey))
 					{
-						EvtDispatcher.Trigger(Events.RecordEvent, value);
-						Recorder.playedEvents.Add(num);
+						EvtDispatcher.Trigger(Events.RecordEvent, fromKeyEvt);
+						Recorder.playedEvents.Add(fromKey);
 					}
 					return;
 				}

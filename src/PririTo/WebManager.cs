@@ -102,7 +102,7 @@ namespace PririTo
         /// </summary>
         public bool RemoteCertificateValidationCallback(System.Object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
         {
-            bool flag = true;
+            bool isValid = true;
             if ((sslPolicyErrors & System.Net.Security.SslPolicyErrors.RemoteCertificateNameMismatch) != 0)
             {
                 return false;
@@ -118,16 +118,15 @@ namespace PririTo
                         chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan(0, 1, 0);
                         chain.ChainPolicy.VerificationFlags = System.Security.Cryptography.X509Certificates.X509VerificationFlags.NoFlag;
                         // certificate is cast to X509Certificate2 because Build takes that type.
-                        bool flag2 = !chain.Build((System.Security.Cryptography.X509Certificates.X509Certificate2)certificate);
-                        if (flag2)
+                        if (!chain.Build((System.Security.Cryptography.X509Certificates.X509Certificate2)certificate))
                         {
-                            flag = false;
+                            isValid = false;
                             break;
                         }
                     }
                 }
             }
-            return flag;
+            return isValid;
         }
     }
 }
