@@ -18,12 +18,12 @@ public class AddReward : MonoBehaviour
         adReward = GameObject.Find("reward").GetComponent<ADReward>();
         BubbleId = 4396;
         EvtDispatcher.Trigger(Events.OnShowVideoResources, transform, new Vector3(0f, 4f, 0f), BubbleId);
-        GameObject obj = Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "VideoRes"), transform.GetChild(0));
-        obj.transform.localPosition = Vector3.zero;
-        obj.transform.localEulerAngles = Vector3.zero;
-        obj.transform.localScale = Vector3.one;
-        obj.SetActive(value: true);
-        resTrans = obj.transform;
+        GameObject videoRes = Object.Instantiate(Mgr.assetMgr.LoadFromResource<GameObject>(eAssetType.Prefab, "VideoRes"), transform.GetChild(0));
+        videoRes.transform.localPosition = Vector3.zero;
+        videoRes.transform.localEulerAngles = Vector3.zero;
+        videoRes.transform.localScale = Vector3.one;
+        videoRes.SetActive(value: true);
+        resTrans = videoRes.transform;
 
         if (DataStatic.player.GetCurrentWorld().adRewardModel.GetBaseBoxCount() <= 0 && DataStatic.player.GetCurrentWorld().adRewardModel.GetPackageBoxCount() <= 0)
         {
@@ -94,15 +94,15 @@ public class AddReward : MonoBehaviour
     }
     public void OnPlayerEnter()
     {
-        int num = playerCtrl.GetCanAddBoxCount();
-        if (num > 1)
+        int canAddCount = playerCtrl.GetCanAddBoxCount();
+        if (canAddCount > 1)
         {
-            baseCount = num / 2;
+            baseCount = canAddCount / 2;
 
             if (adReward.packageBoxCount < baseCount)
             {
                 //给基础箱子太多了
-                baseCount = num - adReward.packageBoxCount;
+                baseCount = canAddCount - adReward.packageBoxCount;
             }
 
             boxType = 0;
@@ -114,7 +114,7 @@ public class AddReward : MonoBehaviour
         }
         else
         {
-            baseCount = num;
+            baseCount = canAddCount;
             boxType = 0;
             if (adReward.baseBoxCount == 0)
             {

@@ -57,12 +57,12 @@ public class AssignWorkersPanel : PririTo.UIObject
         List<int> temp = DataStatic.player.GetUnlockRoleList();
 
         // A copy of all characters. Removing every unlocked id leaves only the locked ones.
-        List<CharacterData> list2 = new List<CharacterData>(DicStatic.GetAllCharacter());
+        List<CharacterData> lockedCharacters = new List<CharacterData>(DicStatic.GetAllCharacter());
         foreach (int i in temp)
         {
 
             CharacterData cd = DicStatic.GetCharacterById(i);
-            list2.Remove(cd);
+            lockedCharacters.Remove(cd);
             // Default-unlocked characters are skipped here. The station's own default is added
             // once below.
             if (cd.DefaultUnlock != 1)
@@ -93,7 +93,7 @@ public class AssignWorkersPanel : PririTo.UIObject
         }
 
         initCharacterPanel(DicStatic.GetCharacterById(id), false, true);
-        foreach (CharacterData cd in list2)
+        foreach (CharacterData cd in lockedCharacters)
             initCharacterPanel(cd, true, false);
 
         foreach (CharacterBtnCom com in characterList)
@@ -243,9 +243,9 @@ public class AssignWorkersPanel : PririTo.UIObject
     /// </summary>
     public void initCharacterPanel(CharacterData cd, bool isLock, bool AddToList)
     {
-        GameObject obj = GameObject.Instantiate(m_panel.CharacterBtn.gameObject, m_panel.CharacterBtn.transform.parent);
-        obj.SetActive(true);
-        CharacterBtnCom temp = obj.GetComponent<CharacterBtnCom>();
+        GameObject cardObj = GameObject.Instantiate(m_panel.CharacterBtn.gameObject, m_panel.CharacterBtn.transform.parent);
+        cardObj.SetActive(true);
+        CharacterBtnCom temp = cardObj.GetComponent<CharacterBtnCom>();
         if (AddToList)
         {
             temp.SetOnClickCharacter(OnClickCharacter);

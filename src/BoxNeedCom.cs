@@ -138,14 +138,14 @@ public class BoxNeedCom : MonoBehaviour
 
 	private void OnTurnBlack(object[] args)
 	{
-		string text = (string)args[0];
-		if (text == "PackageMachiem")
+		string machineName = (string)args[0];
+		if (machineName == "PackageMachiem")
 		{
 			PackageText.color = Color.black;
 			PackageDoubtImg.SetActive(false);
 			PackageFinishImg.transform.parent.Find("icon").gameObject.SetActive(true);
 		}
-		if (text == "CheeseMachine")
+		if (machineName == "CheeseMachine")
 		{
 			CheeseText.color = Color.black;
 			CheeseDoubtImg.SetActive(false);
@@ -165,10 +165,10 @@ public class BoxNeedCom : MonoBehaviour
 
 	private void OnDestroyInfluence(object[] args)
 	{
-		if ((int)args[0] == id && (bool)base.gameObject)
+		if ((int)args[0] == id && base.gameObject)
 		{
 			isFinish = true;
-			if ((bool)base.gameObject)
+			if (base.gameObject)
 			{
 				Object.Destroy(base.gameObject);
 			}
@@ -650,7 +650,7 @@ public class BoxNeedCom : MonoBehaviour
 
 	private void ResetScale()
 	{
-		if ((bool)base.gameObject && (bool)cameraMain)
+		if (base.gameObject && cameraMain)
 		{
 			base.transform.localScale = Vector3.one * scaleIndex * scaleAddIndex;
 		}

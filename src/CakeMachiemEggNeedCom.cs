@@ -46,9 +46,9 @@ public class CakeMachiemEggNeedCom : MonoBehaviour
 
     private void OnCheeseProgress(object[] args)
     {
-        float num = (float)args[0];
+        float progress = (float)args[0];
 
-        this.CheeseProgressImg.fillAmount = num / 1f;
+        this.CheeseProgressImg.fillAmount = progress / 1f;
     }
     
     private void OnChangeBoxNeed(object[] args)

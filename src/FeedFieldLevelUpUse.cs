@@ -12,7 +12,7 @@ public class FeedFieldLevelUpUse : UseResourse
 
 	public void Open(int curLevel, int needMaxLevel, Action act)
 	{
-		Debug.Log((object)"FeedFieldLevelUpUse Open!");
+		Debug.Log("FeedFieldLevelUpUse Open!");
 		if (needLevel >= needMaxLevel)
 		{
 			return;
@@ -23,35 +23,35 @@ public class FeedFieldLevelUpUse : UseResourse
 		callBack = act;
 		if (need.Count < 1)
 		{
-			List<List<int>> list = target;
-			List<int> obj = new List<int>
+			List<List<int>> levelNeeds = target;
+			List<int> level0Need = new List<int>
 			{
 				0,
 				0,
 				0
 			};
-			List<int> obj2 = new List<int>
+			List<int> level1Need = new List<int>
 			{
 				0,
 				0,
 				0
 			};
-			List<int> obj3 = new List<int>
+			List<int> level2Need = new List<int>
 			{
 				0,
 				10,
 				0
 			};
-			List<int> item = new List<int>
+			List<int> level3Need = new List<int>
 			{
 				0,
 				15,
 				0
 			};
-			list.Add(obj);
-			list.Add(obj2);
-			list.Add(obj3);
-			list.Add(item);
+			levelNeeds.Add(level0Need);
+			levelNeeds.Add(level1Need);
+			levelNeeds.Add(level2Need);
+			levelNeeds.Add(level3Need);
 			need = target[CurLevel];
 			for (int i = 0; i < need.Count; i++)
 			{
@@ -64,10 +64,10 @@ public class FeedFieldLevelUpUse : UseResourse
 					forceShow[i] = false;
 				}
 			}
-			List<int> list2 = DataStatic.player.GetCurrentWorld().feedFieldModel.GetUnlockLevelLastUse();
+			List<int> lastUse = DataStatic.player.GetCurrentWorld().feedFieldModel.GetUnlockLevelLastUse();
 			for (int j = 0; j < need.Count; j++)
 			{
-				need[j] -= list2[j];
+				need[j] -= lastUse[j];
 				if (need[j] < 0)
 				{
 					need[j] = 0;
@@ -78,7 +78,7 @@ public class FeedFieldLevelUpUse : UseResourse
 		if (isOver)
 		{
 			isOver = false;
-			((Collider)((Component)this).GetComponent<BoxCollider>()).enabled = true;
+			GetComponent<BoxCollider>().enabled = true;
 			need = target[CurLevel];
 			for (int k = 0; k < need.Count; k++)
 			{

@@ -50,10 +50,10 @@ public class RollNumCom : MonoBehaviour
     {
         for (int j = 0; j < 2; j++)
         {
-            GameObject gameObject = GameObject.Instantiate(this.prefab);
-            gameObject.SetActive(true);
-            this.textObjs.Add(gameObject);
-            this.ResetObj(gameObject, this.GetRandTxt(), -this.num_height + (float)j * this.num_height);
+            GameObject textObj = GameObject.Instantiate(this.prefab);
+            textObj.SetActive(true);
+            this.textObjs.Add(textObj);
+            this.ResetObj(textObj, this.GetRandTxt(), -this.num_height + (float)j * this.num_height);
         }
     }
 
@@ -123,8 +123,8 @@ public class RollNumCom : MonoBehaviour
         this.currentLength += this.currentSpeed * Time.unscaledDeltaTime;
         for (int i = this.textObjs.Count - 1; i > -1; i--)
         {
-            float num = (Time.unscaledDeltaTime == 0f) ? Time.deltaTime : Time.unscaledDeltaTime;
-            this.textObjs[i].transform.localPosition += new Vector3(0f, this.currentSpeed, 0f) * num;
+            float frameDelta = (Time.unscaledDeltaTime == 0f) ? Time.deltaTime : Time.unscaledDeltaTime;
+            this.textObjs[i].transform.localPosition += new Vector3(0f, this.currentSpeed, 0f) * frameDelta;
             Vector3 localPosition = this.textObjs[i].transform.localPosition;
             while (localPosition.y > 1.5f * this.num_height)
             {

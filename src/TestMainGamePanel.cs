@@ -378,7 +378,7 @@ public class TestMainGamePanel : UIObject
     {
         CloseAllBtn();
 
-        int num = (int)args[0];
+        int tvIndex = (int)args[0];
         
         if (!m_panel.TVOneBtn.gameObject.activeSelf)
         {
@@ -396,7 +396,7 @@ public class TestMainGamePanel : UIObject
         }
 
 
-        switch (num)
+        switch (tvIndex)
         {
             case 1:
                 m_panel.TVOneBtn.transform.GetChild(0).gameObject.SetActive(true);
@@ -420,7 +420,7 @@ public class TestMainGamePanel : UIObject
     {
         CloseAllBtn();
 
-        int num = (int)args[0];
+        int tableIndex = (int)args[0];
         
         if (!m_panel.TableOneBtn.gameObject.activeSelf)
         {
@@ -437,7 +437,7 @@ public class TestMainGamePanel : UIObject
             m_panel.TableThreeBtn.gameObject.SetActive(true);
         }
         
-        switch (num)
+        switch (tableIndex)
         {
             case 1:
                 m_panel.TableOneBtn.transform.GetChild(0).gameObject.SetActive(true);
