@@ -64,10 +64,10 @@ public class BaseFullShowCom : MonoBehaviour
 
 	private void OnDestroyInfluence(object[] args)
 	{
-		if ((int)args[0] == id && (bool)base.gameObject)
+		if ((int)args[0] == id && base.gameObject)
 		{
 			isFinish = true;
-			if ((bool)base.gameObject)
+			if (base.gameObject)
 			{
 				Object.Destroy(base.gameObject);
 			}
@@ -148,7 +148,7 @@ public class BaseFullShowCom : MonoBehaviour
 
 	private void ResetScale()
 	{
-		if ((bool)base.gameObject && (bool)cameraMain)
+		if (base.gameObject && cameraMain)
 		{
 			base.transform.localScale = Vector3.one * scaleIndex * scaleAddIndex;
 		}

@@ -48,11 +48,11 @@ public class FeedFieldUse : UseResourse
 	{
 		base.OnFinish();
 		DataStatic.player.GetCurrentWorld().SetFeedUnlock(unlock: true);
-		if ((bool)FeedField)
+		if (FeedField)
 		{
 			FeedField.SetActive(true);
 		}
-		((Component)this).gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public override void FreshUI()

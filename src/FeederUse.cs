@@ -160,7 +160,7 @@ public class FeederUse : UseResourse
 
 	private void OnShowFeedAdd(object[] args)
 	{
-		if ((bool)guideArrow)
+		if (guideArrow)
 		{
 			guideArrow.transform.DOKill();
 			Object.Destroy(guideArrow);

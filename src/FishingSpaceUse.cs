@@ -63,7 +63,7 @@ public class FishingSpaceUse : UseResourse
 
 	public override void Init()
 	{
-		if (((Object)base.transform.parent).name.StartsWith("Land09") || ((Object)base.transform.parent.parent).name.StartsWith("Land09"))
+		if (base.transform.parent.name.StartsWith("Land09") || base.transform.parent.parent.name.StartsWith("Land09"))
 		{
 			fishIndex = 1;
 		}
@@ -141,12 +141,12 @@ public class FishingSpaceUse : UseResourse
 		CheckFishFull();
 		if (IsFishFull())
 		{
-			if ((bool)worker)
+			if (worker)
 			{
 				isWorkerWorking = true;
 			}
 		}
-		else if ((bool)worker)
+		else if (worker)
 		{
 			worker.FishingCompelet();
 		}
@@ -154,10 +154,10 @@ public class FishingSpaceUse : UseResourse
 
 	private void OnTriggerEnter(Collider other)
 	{
-		if (((Object)other).name.Equals("Player"))
+		if (other.name.Equals("Player"))
 		{
 			isPlayerFish = true;
-			ShowIcon(((Component)other).transform);
+			ShowIcon(other.transform);
 			EvtDispatcher.Trigger(Events.OnFishingBegin);
 		}
 	}
@@ -167,7 +167,7 @@ public class FishingSpaceUse : UseResourse
 		worker = work;
 		if (isPlayerFish)
 		{
-			((Collider)((Component)this).GetComponent<BoxCollider>()).enabled = false;
+			GetComponent<BoxCollider>().enabled = false;
 			EvtDispatcher.Trigger(Events.OnFishingStop);
 		}
 	}
@@ -183,15 +183,15 @@ public class FishingSpaceUse : UseResourse
 		other.DOMove(base.transform.position, 0.2f);
 		if (DataStatic.player.GetLevel() == 6)
 		{
-			other.DOLocalRotate(((Component)this).transform.eulerAngles + new Vector3(0f, -90f, 0f), 0.1f);
+			other.DOLocalRotate(transform.eulerAngles + new Vector3(0f, -90f, 0f), 0.1f);
 		}
 		else
 		{
-			other.DOLocalRotate(((Component)this).transform.eulerAngles + new Vector3(0f, 90f, 0f), 0.1f);
+			other.DOLocalRotate(transform.eulerAngles + new Vector3(0f, 90f, 0f), 0.1f);
 		}
-		if (!((Object)other).name.Equals("Player"))
+		if (!other.name.Equals("Player"))
 		{
-			((Collider)((Component)this).GetComponent<BoxCollider>()).enabled = false;
+			GetComponent<BoxCollider>().enabled = false;
 		}
 		if (isShowFishFull)
 		{

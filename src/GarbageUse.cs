@@ -12,7 +12,7 @@ public class GarbageUse : UseResourse
 	private void Start()
 	{
 		Garbage = base.transform.parent.Find("Garbage");
-		if ((bool)Garbage)
+		if (Garbage)
 		{
 			GarbageT1 = Garbage.Find("polySurface9150");
 			GarbageT2 = Garbage.Find("polySurface9158");
@@ -47,11 +47,11 @@ public class GarbageUse : UseResourse
 	public override void OnPlayerEnter()
 	{
 		base.OnPlayerEnter();
-		if ((bool)GarbageT1)
+		if (GarbageT1)
 		{
 			GarbageT1.DOLocalRotateQuaternion(Quaternion.Euler(new Vector3(-120f, 0f, 0f)), 0.5f).SetEase(Ease.Linear);
 		}
-		if ((bool)GarbageT2)
+		if (GarbageT2)
 		{
 			GarbageT2.DOLocalRotateQuaternion(Quaternion.Euler(new Vector3(-120f, 0f, 0f)), 0.5f).SetEase(Ease.Linear);
 		}
@@ -60,12 +60,12 @@ public class GarbageUse : UseResourse
 	public override void OnPlayerExit()
 	{
 		base.OnPlayerExit();
-		if ((bool)GarbageT1)
+		if (GarbageT1)
 		{
 			GarbageT1.DOKill();
 			GarbageT1.DOLocalRotateQuaternion(Quaternion.Euler(Vector3.zero), 0.5f).SetEase(Ease.Linear);
 		}
-		if ((bool)GarbageT2)
+		if (GarbageT2)
 		{
 			GarbageT2.DOKill();
 			GarbageT2.DOLocalRotateQuaternion(Quaternion.Euler(Vector3.zero), 0.5f).SetEase(Ease.Linear);

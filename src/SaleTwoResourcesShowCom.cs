@@ -214,7 +214,7 @@ public class SaleTwoResourcesShowCom : MonoBehaviour
 	private IEnumerator LateOpenRewardBtn()
 	{
 		yield return new WaitForSeconds(180f);
-		if ((bool)RewardBtn)
+		if (RewardBtn)
 		{
 			RewardBtn.gameObject.SetActive(true);
 		}
@@ -222,10 +222,10 @@ public class SaleTwoResourcesShowCom : MonoBehaviour
 
 	private void OnDestroyInfluence(object[] args)
 	{
-		if ((int)args[0] == id && (bool)base.gameObject)
+		if ((int)args[0] == id && base.gameObject)
 		{
 			isFinish = true;
-			if ((bool)base.gameObject)
+			if (base.gameObject)
 			{
 				UnityEngine.Object.Destroy(base.gameObject);
 			}
@@ -350,7 +350,7 @@ public class SaleTwoResourcesShowCom : MonoBehaviour
 
 	private void ResetScale()
 	{
-		if ((bool)base.gameObject && (bool)cameraMain)
+		if (base.gameObject && cameraMain)
 		{
 			SaleTip.localScale = Vector3.one * (1f - scaleAddIndex);
 			for (int i = 0; i < ResourcesTrans.childCount; i++)

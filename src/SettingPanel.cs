@@ -219,7 +219,7 @@ public class SettingPanel : UIObject
 	private void OnClickAddMilk()
 	{
 		BasePlayerCtrl basePlayerCtrl = UnityEngine.Object.FindObjectOfType<BasePlayerCtrl>();
-		if ((bool)basePlayerCtrl)
+		if (basePlayerCtrl)
 		{
 			basePlayerCtrl.AddBaseBox();
 		}
@@ -228,7 +228,7 @@ public class SettingPanel : UIObject
 	private void OnClickAddPackage()
 	{
 		BasePlayerCtrl basePlayerCtrl = UnityEngine.Object.FindObjectOfType<BasePlayerCtrl>();
-		if ((bool)basePlayerCtrl)
+		if (basePlayerCtrl)
 		{
 			basePlayerCtrl.AddPackageBox();
 		}
@@ -241,7 +241,7 @@ public class SettingPanel : UIObject
 			return;
 		}
 		BasePlayerCtrl basePlayerCtrl = UnityEngine.Object.FindObjectOfType<BasePlayerCtrl>();
-		if ((bool)basePlayerCtrl)
+		if (basePlayerCtrl)
 		{
 			basePlayerCtrl.AddCheeseBox();
 		}
