@@ -68,13 +68,8 @@ public class FLM : LinkedList<FLMTask>
 	public void ModifySec(Action cb, float sec)
 	{
 		LinkedListNode<FLMTask> first = base.First;
-		LinkedListNode<FLMTask> linkedListNode = null;
 		while (first != null)
 		{
-			if (linkedListNode == null && first.Value.second > sec)
-			{
-				linkedListNode = first;
-			}
 			if (first.Value.callback == cb)
 			{
 				base.Remove(first.Value);
