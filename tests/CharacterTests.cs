@@ -69,6 +69,7 @@ public class CharacterTests
         EvtDispatcher.AddListener(Events.OnChangeFeederRole, a => changes.Add("feed " + a[0] + ">" + a[1]));
         Tap(Bottom + "WorkerBtn");
         Assert.Equal(7, Post(PlayerChangeItemCom._State.milk).id);
+        Assert.Equal("none_normal", DataStatic.player.GetWorkerStateDic()["8"]);   // the milk post's own worker is free
         Tap(Post(PlayerChangeItemCom._State.feed).gameObject);
         TapCard(7);
         Tap("UIRoot/AssignWorkersPanel/CloseBtn");
