@@ -388,22 +388,19 @@ public class SaleAndLevelTests
     [Fact]
     public void ATrainLeftAtTheStationFiveMinutesAgoComesAgainWithItsSellers()
     {
-        string dir = GameRun.Restart();
-        Assert.True(GameRun.Boot());
-        DataStatic.player.SetLevel(3);
-        DataStatic.player.ChangeWorld();
-        DataStatic.player.GetCurrentWorld().landExpandModel.SetLandExpandLevel(3);
-        DataStatic.player.GetCurrentWorld().landExpandModel.SetIsTrainUnlock(true);
-        TrainModel model = DataStatic.player.GetCurrentWorld().trainModel;
-        model.SetState(false, true);
-        DataStatic.player.Save();
-        SystemsTests.LeftMinutesAgo(6);
-        GameRun.Restart(dir);
-        Assert.True(GameRun.Boot());
+        BootSaved(p =>
+        {
+            p.SetLevel(3);
+            p.ChangeWorld();
+            p.GetCurrentWorld().landExpandModel.SetLandExpandLevel(3);
+            p.GetCurrentWorld().landExpandModel.SetIsTrainUnlock(true);
+            p.GetCurrentWorld().trainModel.SetState(false, true);
+            SystemsTests.LeftMinutesAgo(6);
+        });
         TrainCom train = Train();
         Lands();
         EngineHost.Run(60 * 8);
-        model = DataStatic.player.GetCurrentWorld().trainModel;
+        TrainModel model = DataStatic.player.GetCurrentWorld().trainModel;
         Assert.Equal(0, train.transform.localPosition.x, 2);
         Assert.True(model.GetMiddleState());
         Assert.Equal(2, Object.FindObjectsOfType<LimitShopWorkerUse>().Length);
