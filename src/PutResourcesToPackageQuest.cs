@@ -12,7 +12,7 @@ public class PutResourcesToPackageQuest : BaseQuest
 
     public override void Start(System.Action<BaseQuest> fcb)
     {
-        addedPieces = 0;
+        addedPieces = QuestHandler.GetIntQuestValue(id);
         targetPieces = GetTargetInt();
         if (addedPieces > targetPieces)
         {

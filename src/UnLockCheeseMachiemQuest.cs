@@ -12,7 +12,7 @@ public class UnLockCheeseMachiemQuest : BaseQuest
 
     public override void Start(System.Action<BaseQuest> fcb)
     {
-        addedPieces = 0;
+        addedPieces = QuestHandler.GetIntQuestValue(id);
         targetPieces = GetTargetInt();
         EvtDispatcher.AddListener(Events.OnOpenCheeseMachiem, OnChange);
         base.Start(fcb);

@@ -13,7 +13,7 @@ public class UnlockMilkMachiemQuest : BaseQuest
 
     public override void Start(Action<BaseQuest> fcb)
     {
-        addedPieces = 0;
+        addedPieces = QuestHandler.GetIntQuestValue(id);
         targetPieces = GetTargetInt();
         if (addedPieces > targetPieces)
         {

@@ -65,11 +65,14 @@ public class QuestTests
         Assert.True(machine.activeSelf);
         Assert.Equal(Expect(1, "3", "4"), Shown());
         Assert.Equal(1, DataStatic.player.GetQuestInfo().CurQuestTitle);
+        EvtDispatcher.Trigger(Events.OnTruckUseFinish);   // the truck quest done, the cows' not yet
 
         EngineHost.RaiseApplicationFocus(false);   // the game saves PlayerInfo, its quests inside
         GameRun.Restart(dir);
         Assert.True(GameRun.Boot());
-        Assert.Equal(Expect(1, "3", "4"), Shown());
+        Assert.Equal(Expect(1, "3", "4+"), Shown());   // a done quest stays done
+        EvtDispatcher.Trigger(Events.OnAddCow, new Vector3(1, 0, 1));
+        Assert.Equal(2, DataStatic.player.GetQuestInfo().CurQuestTitle);
     }
 
     [Fact]
