@@ -84,7 +84,7 @@ public class FeedWorkerCom : MonoBehaviour
         {
             for (int j = 0; j < grass1.GetLength(1); j++)
             {
-                grass1[i, j] = grass1P.transform.GetChild(i * grass1.GetLength(0) + j + 1).gameObject;
+                grass1[i, j] = grass1P.transform.GetChild(i * grass1.GetLength(1) + j + 1).gameObject;
             }
         }
         if (DataStatic.player.GetWorkerRoleIndex().ContainsKey(PlayerChangeItemCom._State.feed + "_" + workerIndex)) {
@@ -599,7 +599,11 @@ public class FeedWorkerCom : MonoBehaviour
         }
         else
         {
-            FindGrass();
+            if (Coroutine_Find != null)
+            {
+                StopCoroutine(Coroutine_Find);
+            }
+            Coroutine_Find = StartCoroutine(Find());
         }
     }
 	public void OnChangeCharacter(object[] args)
@@ -651,6 +655,9 @@ public class FeedWorkerCom : MonoBehaviour
         if ((int)args[0] != currentCharacter)
             return;
         gameObject.SetActive(true);
+        RemoveEvents();
+        CowToChickenPos.Clear();
+        ChickenToCowPos.Clear();
         Awake();
     }
     public int GetDetailIndex()

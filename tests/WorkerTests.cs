@@ -130,17 +130,17 @@ public class WorkerTests
         return worker;
     }
 
-    // The feed field: a first child, then the 83 grass patches the worker's 9 x 11 table reads, in
-    // rows of 9 from pos towards +z; wired as the level's FeedField1.
+    // The feed field: a first child, then the 99 grass patches of the worker's 9 x 11 table, in
+    // rows of 11 from pos towards +z; wired as the level's FeedField1.
     static GameObject FeedField(Vector3 pos)
     {
         GameObject go = Child(Level, "FeedField");
         go.transform.position = pos;
         Child(go.transform, "tian");
-        for (int i = 0; i < 83; i++)
+        for (int i = 0; i < 99; i++)
         {
             GameObject patch = Child(go.transform, "Grass" + i, false);
-            patch.transform.localPosition = new Vector3(i % 9 * 0.5f, 0, i / 9 * 0.5f);
+            patch.transform.localPosition = new Vector3(i % 11 * 0.5f, 0, i / 11 * 0.5f);
             patch.AddComponent<BoxCollider>().isTrigger = true;
             FeedGrassCom grass = patch.AddComponent<FeedGrassCom>();
             grass.FullGo = Child(patch.transform, "Full");
@@ -184,7 +184,27 @@ public class WorkerTests
 
         Assert.Equal(1f, trough.content);   // five boxes of nine patches each
         Assert.Empty(worker.boxs);
-        Assert.Equal(83 - 45, System.Array.FindAll(field.GetComponentsInChildren<FeedGrassCom>(), g => g.isFull).Length);
+        Assert.Equal(99 - 45, System.Array.FindAll(field.GetComponentsInChildren<FeedGrassCom>(), g => g.isFull).Length);
+    }
+
+    // Its table reaches the patches of the field's last rows, and after a box with no ripe grass
+    // left it keeps looking until the grass grows back.
+    [Fact]
+    public void TheFeedWorkerCutsInEveryRowAndGoesOnWhenTheGrassGrowsBack()
+    {
+        BootAt(5);
+        FeedGrassCom[] grass = FeedField(new Vector3(-14, 0, 5)).GetComponentsInChildren<FeedGrassCom>();
+        grass[86].OnWork();   // row 7, column 9: ripe again alone at 40 s
+        Wait(10);
+        for (int i = 8; i < 99; i++) grass[i].OnWork();   // the first eight ripe, the rest at 50 s
+        FeedWorkerCom worker = FeedWorker(grass[0].transform.parent.gameObject);
+        DataStatic.player.SetUnlockLevel(6);
+        for (int s = 10; s < 48 && worker.boxs.Count < 1; s++) Wait(1);
+        Assert.False(grass[86].isFull);
+        Assert.Single(worker.boxs);   // eight cuts, then the ninth when it grew back
+
+        for (int s = 0; s < 30 && worker.boxs.Count < 2; s++) Wait(1);
+        Assert.Equal(2, worker.boxs.Count);
     }
 
     [Fact]
@@ -302,6 +322,7 @@ public class WorkerTests
         Assert.Equal(grass, full());
 
         EvtDispatcher.Trigger(Events.OnFeedWorkerContinue, 5);
+        Assert.Single(EvtDispatcher.evts[Events.OnFeedWorkerContinue], cb => cb.Target == worker);   // listening once, as before the stop
         FeederUse trough = machine.milkMachiemItems[0].feedUse;
         for (int s = 0; s < 60 && trough.content < 1; s++) Wait(1);
         Assert.True(worker.gameObject.activeSelf);
