@@ -31,6 +31,10 @@ public class RedPointCom : MonoBehaviour,IRedPointNodeReciever
         btn.onClick.AddListener(OnClick);
 
     }
+    private void OnDestroy()
+    {
+        RedPointHandler.Unregister(this);
+    }
     public string path = "";
     public string parent = "";
     private void OnClick()

@@ -38,6 +38,22 @@ public class RedPointHandler
         }
     }
 
+    /// <summary>
+    /// 注销红点节点
+    /// </summary>
+    /// <param name="reciever"></param>
+    public static void Unregister(IRedPointNodeReciever reciever)
+    {
+        foreach (var n in nodeDic)
+        {
+            if (n.Value.reciever == reciever)
+            {
+                nodeDic.Remove(n.Key);
+                return;
+            }
+        }
+    }
+
     private static string GetParentPath(string path)
     {
         string[] pathArr = path.Split('/');

@@ -453,6 +453,17 @@ public class SystemsTests
         Assert.True(RedPointHandler.IsNodeRed("menu"));
         Assert.True(EngineHost.TapUI(worker));
         Assert.False(RedPointHandler.IsNodeRed("menu") || Shows("MainGamePanel/Root/menu/redPoint") || Shows(worker + "/redPoint"));
+
+        GameObject.Destroy(UI(worker).gameObject);   // the button's screen unloaded and loaded again
+        EngineHost.Run(1);
+        GameObject again = Widget("worker", menu.transform);
+        again.AddComponent<Image>();
+        RedPointCom point = again.AddComponent<RedPointCom>();
+        point.path = "menu/worker";
+        point.redPointGo = Widget("redPoint", again.transform);
+        again.SetActive(true);
+        Assert.True(EngineHost.TapUI(worker));
+        Assert.True(Shows(worker + "/redPoint") && Shows("MainGamePanel/Root/menu/redPoint"));
     }
 
     // A file of this run's data folder (the device's own storage), written with `text`.
