@@ -2,7 +2,8 @@
  * Downloads files with UnityWebRequest, one coroutine per url, and saves each to its save path.
  * StartDownload gives null for a url already downloading. Nothing completes before the next frame,
  * so callers register on the handle right after StartDownload. A failed download is logged and
- * dropped. All state lives on one lazily created instance that survives scene changes.
+ * its error handed to the handle. All state lives on one lazily created instance that survives
+ * scene changes.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -75,6 +76,7 @@ public class DownloadHelper : MonoBehaviour
         else
         {
             Debug.LogError("Download failed: " + handler.url + " " + request.error);
+            handler.OnError(request.error);
         }
         request.Dispose();
     }

@@ -1,6 +1,7 @@
 /*
  * Handle of one DownloadHelper download: callers register for its progress (0..1), its total length
- * in bytes and its completion, which passes the saved file's path.
+ * in bytes, its completion, which passes the saved file's path, and its failure, which passes the
+ * error.
  */
 using System;
 
@@ -11,6 +12,7 @@ public class WebloadHandler
     private Action<float> progressCb;
     private Action<int> totalLengthCb;
     private Action<string> completeCb;
+    private Action<string> errorCb;
 
     public WebloadHandler(string _url, string _savePath)
     {
@@ -33,6 +35,11 @@ public class WebloadHandler
         completeCb += cb;
     }
 
+    public void RegisteErrorBack(Action<string> cb)
+    {
+        errorCb += cb;
+    }
+
     public void OnProgress(float p)
     {
         progressCb?.Invoke(p);
@@ -46,5 +53,10 @@ public class WebloadHandler
     public void OnComplete()
     {
         completeCb?.Invoke(savePath);
+    }
+
+    public void OnError(string error)
+    {
+        errorCb?.Invoke(error);
     }
 }

@@ -495,8 +495,9 @@ public class SystemsTests
     }
 
     // Web loads run on local file URLs (the stand-in's web reaches files only): the file is
-    // saved to its path (folders made), two callers of one URL share the download, the list form
-    // reports all paths, and UpdateFile replaces its old copy.
+    // saved to its path (folders made), two callers of one URL share the download, a failed one
+    // reports its error and can be tried again, the list form reports all paths, and UpdateFile
+    // replaces its old copy.
     [Fact]
     public void WebLoadsSaveTheirFilesAndUpdateFileReplacesItsCopy()
     {
@@ -509,6 +510,16 @@ public class SystemsTests
         EngineHost.Run(5);
         Assert.Equal(new[] { save, save }, got);
         Assert.Equal("new", File.ReadAllText(save));
+
+        string c = "file://" + Path.Combine(Application.persistentDataPath, "server/c.txt");
+        string saveC = Path.Combine(Application.persistentDataPath, "got/c.txt");
+        Mgr.loadMgr.LoadFromWeb(c, saveC, p => { }, got.Add, e => got.Add("error"));
+        EngineHost.Run(5);
+        Assert.Equal("error", got[got.Count - 1]);
+        DataFile("server/c.txt", "c");
+        Mgr.loadMgr.LoadFromWeb(c, saveC, p => { }, got.Add, e => got.Add("error"));
+        EngineHost.Run(5);
+        Assert.Equal(saveC, got[got.Count - 1]);
 
         string b = "file://" + DataFile("server/b.txt", "b");
         var paths = new List<string> { Path.Combine(Application.persistentDataPath, "x/a"), Path.Combine(Application.persistentDataPath, "x/b") };

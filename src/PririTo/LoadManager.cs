@@ -43,6 +43,11 @@ namespace PririTo
                     newDl.RegisteProgressBack(allWebReqs[url].OnProgress);
                     newDl.RegisteReceiveTotalLengthBack(allWebReqs[url].OnTotal);
                     newDl.RegisteCompleteBack(cb);
+                    newDl.RegisteErrorBack(e =>
+                    {
+                        allWebReqs[url].OnError(e);
+                        allWebReqs.Remove(url);
+                    });
                 }
             }
             else
