@@ -196,11 +196,11 @@ public class AnalyticsManager : IMgr
     public void AddWatchTime()
     {
         // A milestone fires only when today's reward-video count is exactly 5, 10 or 15 and the
-        // Hours part of the time since install is under 6; any other count sends nothing.
+        // game was installed less than six hours ago; any other count sends nothing.
         int time = DataStatic.playerRecord.GetTodayWatchRewardADTime();
         DateTime d = DataStatic.playerRecord.GetInstallGameDate();
         TimeSpan t = TimeUtils.GetTimeSub(DateTime.Now, d);
-        bool sixHours = t.Hours < 6;
+        bool sixHours = t.TotalHours < 6;
         if (time == 5 && sixHours)
         {
             Event("Watch5ADToday");

@@ -64,6 +64,7 @@ public class JumpNumCom : MonoBehaviour
 
     public void Select(System.Action<string> cb, string txt = "")
     {
+        stoped = false;
         waitForNext = true;
         onSelectCb = cb;
         if (string.IsNullOrEmpty(txt))

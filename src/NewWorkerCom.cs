@@ -396,6 +396,7 @@ public class WorkerCleanWork : BaseState
             if (worker.carriedItems[i] == null || worker.carriedItems[i].gameObject == null)
             {
                 worker.carriedItems.Remove(worker.carriedItems[i]);
+                i--;
             }
             else
             {

@@ -19,9 +19,10 @@ public class TimeScaleTweenCom : MonoBehaviour
         {
             Time.timeScale = targetSpd;
             MonoSingleton<TimeScaleStatic>.inst.SetEnemyTimeScale(targetSpd);
-            if (callback != null)
-                callback();
+            System.Action cb = callback;
             Dispose();
+            if (cb != null)
+                cb();
         }
         else
         {
