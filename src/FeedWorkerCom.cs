@@ -636,6 +636,8 @@ public class FeedWorkerCom : MonoBehaviour
     {
         if ((int)args[0] != currentCharacter)
             return;
+        transform.DOKill();
+        isOnMoveFeedMachiem = false;
         transform.position = defaultPos;
         foreach (Transform item in Extend.GetChilds(NeckTrans))
         {

@@ -307,8 +307,8 @@ public class WorkerTests
         FeedWorkerCom worker = FeedWorker(field);
         System.Func<int> full = () => System.Array.FindAll(field.GetComponentsInChildren<FeedGrassCom>(), g => g.isFull).Length;
         DataStatic.player.SetUnlockLevel(6);
-        Wait(12);
-        Assert.NotEmpty(worker.boxs);
+        for (int s = 0; s < 60 && !worker.isOnMoveFeedMachiem; s++) Wait(0.5f);
+        Assert.NotEmpty(worker.boxs);   // on its way to the trough
 
         EvtDispatcher.Trigger(Events.OnFeedWorkerStop, 4);   // another character's post
         Assert.True(worker.gameObject.activeSelf);
@@ -320,10 +320,11 @@ public class WorkerTests
         int grass = full();
         Wait(5);
         Assert.Equal(grass, full());
+        FeederUse trough = machine.milkMachiemItems[0].feedUse;
+        Assert.Equal(0, trough.content);
 
         EvtDispatcher.Trigger(Events.OnFeedWorkerContinue, 5);
         Assert.Single(EvtDispatcher.evts[Events.OnFeedWorkerContinue], cb => cb.Target == worker);   // listening once, as before the stop
-        FeederUse trough = machine.milkMachiemItems[0].feedUse;
         for (int s = 0; s < 60 && trough.content < 1; s++) Wait(1);
         Assert.True(worker.gameObject.activeSelf);
         Assert.Equal(1f, trough.content);   // five new boxes of feed
